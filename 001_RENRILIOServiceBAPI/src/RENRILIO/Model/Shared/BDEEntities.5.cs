@@ -1,0 +1,8 @@
+using RENRILIO.Utilities.ServiceContractLib;
+
+namespace RENRILIO.Model.Shared
+{
+    public partial class BDEEntities : ITEContext, IEntityValidation
+    {
+    }
+}

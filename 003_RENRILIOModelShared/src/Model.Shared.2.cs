@@ -1,0 +1,944 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.ComponentModel;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
+
+namespace RENRILIO.Model.Shared
+{
+    //============================================================
+    // Entity Type: MASCHINE
+    //============================================================
+
+    [DataContract(IsReference = true)]
+    public class MASCHINE : IObjectWithChangeTracker, INotifyPropertyChanged, IBDEEntity, IPrimaryKeyUpdated, IValidation
+    {
+        /// <summary>
+        /// The key dictionary is created up front so a key edit on a loaded entity can be recorded
+        /// without a null check failing.
+        /// </summary>
+        public MASCHINE()
+        {
+            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+            UniqueKey = new System.Data.Entity.Core.EntityKey();
+            UniqueKey.EntitySetName = "MASCHINE";
+        }
+
+        [DataMember]
+        public System.Data.Entity.Core.EntityKey UniqueKey { get; set; }
+    
+        [DataMember]
+        public short MACHINENUM
+        {
+            get { return _mACHINENUM; }
+            set
+            {
+                if (_mACHINENUM != value)
+                {
+                    // The original key is recorded only for entities that already exist in the
+                    // store; for an Added entity there is no stored key to find the row by, so no
+                    // change info is kept.
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        if (PrimaryKeyChangeInfos == null)
+                        {
+                            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+                        }
+                        // The first change stores the original value and later changes only
+                        // overwrite NewValue, so after edits 5 -> 7 -> 9 the entry still holds
+                        // OriginalValue 5 and NewValue 9.
+                        PrimaryKeyChangeInfo propModified = null;
+                        if (PrimaryKeyChangeInfos.ContainsKey("MACHINENUM"))
+                        {
+                            propModified = PrimaryKeyChangeInfos["MACHINENUM"];
+                        }
+                        else
+                        {
+                            propModified = new PrimaryKeyChangeInfo();
+                            propModified.PropertyName = "MACHINENUM";
+                            propModified.OriginalValue = _mACHINENUM;
+                            PrimaryKeyChangeInfos.Add("MACHINENUM", propModified);
+                        }
+                        propModified.NewValue = value;
+                    }
+                    _mACHINENUM = value;
+                    OnPropertyChanged("MACHINENUM");
+                }
+            }
+        }
+        private short _mACHINENUM;
+    
+        [DataMember]
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                if (_name != value)
+                {
+                    _name = value;
+                    OnPropertyChanged("Name");
+                }
+            }
+        }
+        private string _name;
+    
+        [DataMember]
+        public Nullable<short> Gruppe
+        {
+            get { return _gruppe; }
+            set
+            {
+                if (_gruppe != value)
+                {
+                    _gruppe = value;
+                    OnPropertyChanged("Gruppe");
+                }
+            }
+        }
+        private Nullable<short> _gruppe;
+    
+        [DataMember]
+        public Nullable<short> RULEID
+        {
+            get { return _rULEID; }
+            set
+            {
+                if (_rULEID != value)
+                {
+                    _rULEID = value;
+                    OnPropertyChanged("RULEID");
+                }
+            }
+        }
+        private Nullable<short> _rULEID;
+    
+        [DataMember]
+        public Nullable<short> IsMaterial
+        {
+            get { return _isMaterial; }
+            set
+            {
+                if (_isMaterial != value)
+                {
+                    _isMaterial = value;
+                    OnPropertyChanged("IsMaterial");
+                }
+            }
+        }
+        private Nullable<short> _isMaterial;
+    
+        [DataMember]
+        public Nullable<short> Version
+        {
+            get { return _version; }
+            set
+            {
+                if (_version != value)
+                {
+                    _version = value;
+                    OnPropertyChanged("Version");
+                }
+            }
+        }
+        private Nullable<short> _version;
+    
+        [DataMember]
+        public Nullable<decimal> fMaxDiameter
+        {
+            get { return _fMaxDiameter; }
+            set
+            {
+                if (_fMaxDiameter != value)
+                {
+                    _fMaxDiameter = value;
+                    OnPropertyChanged("fMaxDiameter");
+                }
+            }
+        }
+        private Nullable<decimal> _fMaxDiameter;
+    
+        [DataMember]
+        public Nullable<decimal> fMinDiameter
+        {
+            get { return _fMinDiameter; }
+            set
+            {
+                if (_fMinDiameter != value)
+                {
+                    _fMinDiameter = value;
+                    OnPropertyChanged("fMinDiameter");
+                }
+            }
+        }
+        private Nullable<decimal> _fMinDiameter;
+    
+        [DataMember]
+        public Nullable<decimal> fMinTenStrength
+        {
+            get { return _fMinTenStrength; }
+            set
+            {
+                if (_fMinTenStrength != value)
+                {
+                    _fMinTenStrength = value;
+                    OnPropertyChanged("fMinTenStrength");
+                }
+            }
+        }
+        private Nullable<decimal> _fMinTenStrength;
+    
+        [DataMember]
+        public Nullable<decimal> fMaxTenStrength
+        {
+            get { return _fMaxTenStrength; }
+            set
+            {
+                if (_fMaxTenStrength != value)
+                {
+                    _fMaxTenStrength = value;
+                    OnPropertyChanged("fMaxTenStrength");
+                }
+            }
+        }
+        private Nullable<decimal> _fMaxTenStrength;
+    
+        [DataMember]
+        public Nullable<decimal> fMinWickelVerh
+        {
+            get { return _fMinWickelVerh; }
+            set
+            {
+                if (_fMinWickelVerh != value)
+                {
+                    _fMinWickelVerh = value;
+                    OnPropertyChanged("fMinWickelVerh");
+                }
+            }
+        }
+        private Nullable<decimal> _fMinWickelVerh;
+    
+        [DataMember]
+        public Nullable<decimal> fMAxWickelverh
+        {
+            get { return _fMAxWickelverh; }
+            set
+            {
+                if (_fMAxWickelverh != value)
+                {
+                    _fMAxWickelverh = value;
+                    OnPropertyChanged("fMAxWickelverh");
+                }
+            }
+        }
+        private Nullable<decimal> _fMAxWickelverh;
+    
+        [DataMember]
+        public Nullable<decimal> fCapacity
+        {
+            get { return _fCapacity; }
+            set
+            {
+                if (_fCapacity != value)
+                {
+                    _fCapacity = value;
+                    OnPropertyChanged("fCapacity");
+                }
+            }
+        }
+        private Nullable<decimal> _fCapacity;
+    
+        [DataMember]
+        public byte[] upsize_ts
+        {
+            get { return _upsize_ts; }
+            set
+            {
+                // The byte array is compared by reference, so assigning a new array with equal
+                // contents still raises a change and marks the entity Modified.
+                if (_upsize_ts != value)
+                {
+                    _upsize_ts = value;
+                    OnPropertyChanged("upsize_ts");
+                }
+            }
+        }
+        private byte[] _upsize_ts;
+    
+        [DataMember]
+        public Nullable<int> BRGROUP
+        {
+            get { return _bRGROUP; }
+            set
+            {
+                if (_bRGROUP != value)
+                {
+                    _bRGROUP = value;
+                    OnPropertyChanged("BRGROUP");
+                }
+            }
+        }
+        private Nullable<int> _bRGROUP;
+    
+        [DataMember]
+        public Nullable<System.DateTime> BRGROUPCHANGETIME
+        {
+            get { return _bRGROUPCHANGETIME; }
+            set
+            {
+                if (_bRGROUPCHANGETIME != value)
+                {
+                    _bRGROUPCHANGETIME = value;
+                    OnPropertyChanged("BRGROUPCHANGETIME");
+                }
+            }
+        }
+        private Nullable<System.DateTime> _bRGROUPCHANGETIME;
+
+        /// <summary>
+        /// True as soon as any key property has been changed on a tracked, not Added entity, even
+        /// if it was later set back to the original value.
+        /// </summary>
+        public bool IsPrimaryKeyUpdated()
+        {
+            return (PrimaryKeyChangeInfos != null && PrimaryKeyChangeInfos.Count > 0);
+        }
+
+        [DataMember]
+        public Dictionary<string, PrimaryKeyChangeInfo> PrimaryKeyChangeInfos { get; set; }
+    
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            // Added and Deleted are left as they are, so a change to a new entity does not demote
+            // it to Modified and a change to a deleted entity does not revive it.
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            if (_propertyChanged != null)
+            {
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    
+        /// <summary>
+        /// Navigation changes only raise the event and leave the state alone; the relationship
+        /// change is recorded in OriginalValues by the fixup methods instead.
+        /// </summary>
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null)
+            {
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        {
+            add { _propertyChanged += value; }
+            remove { _propertyChanged -= value; }
+        }
+        private event PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            // The tracker is created on first access and immediately subscribed, so the Deleted
+            // handler is attached whether the tracker is created here or assigned.
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                // Unsubscribing from the old tracker before replacing it keeps a discarded tracker
+                // from still clearing this entity's navigation properties.
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                }
+                _changeTracker = value;
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+            }
+        }
+    
+        /// <summary>
+        /// Entering Deleted clears the navigation properties so the entity is removed from the
+        /// related collections.
+        /// </summary>
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                ClearNavigationProperties();
+            }
+        }
+    
+        bool _isDeserializing;
+        protected bool IsDeserializing
+        {
+            get { return _isDeserializing; }
+            private set { _isDeserializing = value; }
+        }
+        /// <summary>
+        /// Setters check this flag to skip relationship fixup while the serializer fills members in
+        /// an undefined order.
+        /// </summary>
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+
+        /// <summary>
+        /// Tracking is switched on only after all members are read, so filling in values during
+        /// deserialization is not itself recorded as changes.
+        /// </summary>
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            IsDeserializing = false;
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+    
+        protected virtual void ClearNavigationProperties() {
+        }
+
+
+        /// <summary>
+        /// The name must be present and at most 32 characters, and BRGROUP must be set; each failed
+        /// rule adds its own message, so both can be reported together.
+        /// </summary>
+        public ValidationResult Validate()
+        {
+            ValidationResult oValRes = new ValidationResult();
+            // A null or empty name fails, as does one of 33 or more characters; exactly 32 is
+            // accepted.
+            if(string.IsNullOrEmpty(this.Name) || this.Name.Length > 32)
+            {
+                oValRes.IsValidated = false;
+                oValRes.ValidationMessages.Add(new ValidationError("MA002", "Name ist ungültig!"));
+            }
+            if(!this.BRGROUP.HasValue)
+            {
+                oValRes.IsValidated = false;
+                oValRes.ValidationMessages.Add(new ValidationError("MA003", "Unterbrechungsgruppe ist ungültig!"));
+            }
+            return oValRes;
+        }
+    }
+    
+    //============================================================
+    // Relationship: Mapping_DefOrderStep_Component_Out
+    //============================================================
+
+    [KnownType(typeof(Component))]
+    [KnownType(typeof(DefOrderStep))]
+    [DataContract(IsReference = true)]
+    public class Mapping_DefOrderStep_Component_Out : IObjectWithChangeTracker, INotifyPropertyChanged, IBDEEntity, IPrimaryKeyUpdated, IValidation
+    {
+        /// <summary>
+        /// The entity set name is fixed here; the key values themselves are not filled in by this
+        /// constructor.
+        /// </summary>
+        public Mapping_DefOrderStep_Component_Out()
+        {
+            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+            UniqueKey = new System.Data.Entity.Core.EntityKey();
+            UniqueKey.EntitySetName = "Mapping_DefOrderStep_Component_Out";
+        }
+
+        [DataMember]
+        public System.Data.Entity.Core.EntityKey UniqueKey { get; set; }
+    
+        [DataMember]
+        public string PartNum
+        {
+            get { return _partNum; }
+            set
+            {
+                if (_partNum != value)
+                {
+                    // The first edit fixes OriginalValue and later edits only move NewValue, so
+                    // the stored row can still be located by its key as it was when loaded.
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        if (PrimaryKeyChangeInfos == null)
+                        {
+                            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+                        }
+                        PrimaryKeyChangeInfo propModified = null;
+                        if (PrimaryKeyChangeInfos.ContainsKey("PartNum"))
+                        {
+                            propModified = PrimaryKeyChangeInfos["PartNum"];
+                        }
+                        else
+                        {
+                            propModified = new PrimaryKeyChangeInfo();
+                            propModified.PropertyName = "PartNum";
+                            propModified.OriginalValue = _partNum;
+                            PrimaryKeyChangeInfos.Add("PartNum", propModified);
+                        }
+                        propModified.NewValue = value;
+                    }
+                    // Changing a key part detaches a DefOrderStep whose key no longer matches, so
+                    // the navigation and the foreign key never disagree. During deserialization
+                    // this is skipped because the navigation may arrive before or after the scalar
+                    // keys.
+                    if (!IsDeserializing)
+                    {
+                        if (DefOrderStep != null && DefOrderStep.PARTNUM != value)
+                        {
+                            DefOrderStep = null;
+                        }
+                    }
+                    _partNum = value;
+                    OnPropertyChanged("PartNum");
+                }
+            }
+        }
+        private string _partNum;
+    
+        [DataMember]
+        public short OrderStep
+        {
+            get { return _orderStep; }
+            set
+            {
+                if (_orderStep != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        if (PrimaryKeyChangeInfos == null)
+                        {
+                            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+                        }
+                        PrimaryKeyChangeInfo propModified = null;
+                        if (PrimaryKeyChangeInfos.ContainsKey("OrderStep"))
+                        {
+                            propModified = PrimaryKeyChangeInfos["OrderStep"];
+                        }
+                        else
+                        {
+                            propModified = new PrimaryKeyChangeInfo();
+                            propModified.PropertyName = "OrderStep";
+                            propModified.OriginalValue = _orderStep;
+                            PrimaryKeyChangeInfos.Add("OrderStep", propModified);
+                        }
+                        propModified.NewValue = value;
+                    }
+                    // Same rule as for PartNum: an OrderStep change that no longer matches the
+                    // loaded DefOrderStep clears that reference, except while deserializing.
+                    if (!IsDeserializing)
+                    {
+                        if (DefOrderStep != null && DefOrderStep.OrderStep != value)
+                        {
+                            DefOrderStep = null;
+                        }
+                    }
+                    _orderStep = value;
+                    OnPropertyChanged("OrderStep");
+                }
+            }
+        }
+        private short _orderStep;
+    
+        [DataMember]
+        public short CallNum
+        {
+            get { return _callNum; }
+            set
+            {
+                if (_callNum != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        if (PrimaryKeyChangeInfos == null)
+                        {
+                            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+                        }
+                        PrimaryKeyChangeInfo propModified = null;
+                        if (PrimaryKeyChangeInfos.ContainsKey("CallNum"))
+                        {
+                            propModified = PrimaryKeyChangeInfos["CallNum"];
+                        }
+                        else
+                        {
+                            propModified = new PrimaryKeyChangeInfo();
+                            propModified.PropertyName = "CallNum";
+                            propModified.OriginalValue = _callNum;
+                            PrimaryKeyChangeInfos.Add("CallNum", propModified);
+                        }
+                        propModified.NewValue = value;
+                    }
+                    // Same rule as for PartNum: a CallNum change that no longer matches the loaded
+                    // DefOrderStep clears that reference, except while deserializing.
+                    if (!IsDeserializing)
+                    {
+                        if (DefOrderStep != null && DefOrderStep.CallNum != value)
+                        {
+                            DefOrderStep = null;
+                        }
+                    }
+                    _callNum = value;
+                    OnPropertyChanged("CallNum");
+                }
+            }
+        }
+        private short _callNum;
+    
+        [DataMember]
+        public int ID_Component
+        {
+            get { return _iD_Component; }
+            set
+            {
+                if (_iD_Component != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        if (PrimaryKeyChangeInfos == null)
+                        {
+                            PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
+                        }
+                        PrimaryKeyChangeInfo propModified = null;
+                        if (PrimaryKeyChangeInfos.ContainsKey("ID_Component"))
+                        {
+                            propModified = PrimaryKeyChangeInfos["ID_Component"];
+                        }
+                        else
+                        {
+                            propModified = new PrimaryKeyChangeInfo();
+                            propModified.PropertyName = "ID_Component";
+                            propModified.OriginalValue = _iD_Component;
+                            PrimaryKeyChangeInfos.Add("ID_Component", propModified);
+                        }
+                        propModified.NewValue = value;
+                    }
+                    // An ID_Component change that no longer matches the loaded Component clears
+                    // that reference, except while deserializing, when the order of members is not
+                    // fixed.
+                    if (!IsDeserializing)
+                    {
+                        if (Component != null && Component.ID != value)
+                        {
+                            Component = null;
+                        }
+                    }
+                    _iD_Component = value;
+                    OnPropertyChanged("ID_Component");
+                }
+            }
+        }
+        private int _iD_Component;
+    
+        [DataMember]
+        public decimal PieceFactor
+        {
+            get { return _pieceFactor; }
+            set
+            {
+                if (_pieceFactor != value)
+                {
+                    _pieceFactor = value;
+                    OnPropertyChanged("PieceFactor");
+                }
+            }
+        }
+        private decimal _pieceFactor;
+    
+        [DataMember]
+        public Component Component
+        {
+            get { return _component; }
+            set
+            {
+                if (!ReferenceEquals(_component, value))
+                {
+                    // Once the link is tracked and not Added, only a component whose ID equals
+                    // ID_Component may be assigned; assigning null is always allowed and is how
+                    // the link is detached.
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added && value != null)
+                    {
+                        // this is an FK relationship, so check that the principal is not changing if the state is Modified or Unchanged
+                        if (ID_Component != value.ID)
+                        {
+                            throw new InvalidOperationException("Das Prinzipalende einer identifizierenden Beziehung kann nur geändert werden, wenn das abhängige Ende den Status Hinzugefügt aufweist.");
+                        }
+                    }
+                    var previousValue = _component;
+                    _component = value;
+                    FixupComponent(previousValue);
+                    OnNavigationPropertyChanged("Component");
+                }
+            }
+        }
+        private Component _component;
+    
+        [DataMember]
+        public DefOrderStep DefOrderStep
+        {
+            get { return _defOrderStep; }
+            set
+            {
+                if (!ReferenceEquals(_defOrderStep, value))
+                {
+                    // The check is skipped while the link is Added, so a new link may be pointed
+                    // at any order step; once persisted, only an order step with the same PartNum,
+                    // OrderStep and CallNum may be assigned, otherwise this throws.
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added && value != null)
+                    {
+                        // this is an FK relationship, so check that the principal is not changing if the state is Modified or Unchanged
+                        if (PartNum != value.PARTNUM || OrderStep != value.OrderStep || CallNum != value.CallNum)
+                        {
+                            throw new InvalidOperationException("Das Prinzipalende einer identifizierenden Beziehung kann nur geändert werden, wenn das abhängige Ende den Status Hinzugefügt aufweist.");
+                        }
+                    }
+                    var previousValue = _defOrderStep;
+                    _defOrderStep = value;
+                    FixupDefOrderStep(previousValue);
+                    OnNavigationPropertyChanged("DefOrderStep");
+                }
+            }
+        }
+        private DefOrderStep _defOrderStep;
+
+        public bool IsPrimaryKeyUpdated()
+        {
+            return (PrimaryKeyChangeInfos != null && PrimaryKeyChangeInfos.Count > 0);
+        }
+
+        [DataMember]
+        public Dictionary<string, PrimaryKeyChangeInfo> PrimaryKeyChangeInfos { get; set; }
+    
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            // Added and Deleted entities keep their state; any other entity becomes Modified on a
+            // scalar change.
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            if (_propertyChanged != null)
+            {
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null)
+            {
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        {
+            add { _propertyChanged += value; }
+            remove { _propertyChanged -= value; }
+        }
+        private event PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                }
+                _changeTracker = value;
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+            }
+        }
+    
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                ClearNavigationProperties();
+            }
+        }
+    
+        /// <summary>
+        /// Subscribed to a principal's state changes so that deleting the principal also marks this
+        /// link as deleted.
+        /// </summary>
+        internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                this.MarkAsDeleted();
+            }
+        }
+    
+        bool _isDeserializing;
+        protected bool IsDeserializing
+        {
+            get { return _isDeserializing; }
+            private set { _isDeserializing = value; }
+        }
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            IsDeserializing = false;
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+    
+        /// <summary>
+        /// Setting both to null runs the fixup methods, which remove this link from the component's
+        /// and order step's collections.
+        /// </summary>
+        protected virtual void ClearNavigationProperties() {
+            Component = null;
+            DefOrderStep = null;
+        }
+
+        private void FixupComponent(Component previousValue)
+        {
+            // While deserializing, both ends arrive as stored and must not be re-linked or
+            // recorded as changes; the collections are rebuilt as the graph is read.
+            if (IsDeserializing)
+            {
+                return;
+            }
+    
+            // The link is removed from the old component's collection first so that it is never
+            // listed under two components at once.
+            if (previousValue != null && previousValue.Mapping_DefOrderStep_Component_Out.Contains(this))
+            {
+                previousValue.Mapping_DefOrderStep_Component_Out.Remove(this);
+            }
+    
+            if (Component != null)
+            {
+                if (!Component.Mapping_DefOrderStep_Component_Out.Contains(this))
+                {
+                    Component.Mapping_DefOrderStep_Component_Out.Add(this);
+                }
+                // Keeps the foreign key in step with the newly assigned component; the setter
+                // check passes because the navigation already equals the new value.
+                if (ID_Component != Component.ID)
+                {
+                    ID_Component = Component.ID;
+                }
+            }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                // If the reference is set back to the value recorded as original, the entry is
+                // dropped so the relationship no longer counts as changed; otherwise the previous
+                // value is recorded as original.
+                if (ChangeTracker.OriginalValues.ContainsKey("Component") 
+                    && ReferenceEquals(ChangeTracker.OriginalValues["Component"], Component))
+                {
+                    ChangeTracker.OriginalValues.Remove("Component");
+                }
+                else
+                {
+                    ChangeTracker.RecordOriginalValue("Component", previousValue);
+                }
+                // A component reached through a tracked link starts tracking as well, so changes
+                // made on it later are not lost.
+                if (Component != null && !Component.ChangeTracker.ChangeTrackingEnabled)
+                {
+                    Component.StartTracking();
+                }
+            }
+        }
+
+        private void FixupDefOrderStep(DefOrderStep previousValue)
+        {
+            if (IsDeserializing)
+            {
+                return;
+            }
+    
+            if (previousValue != null && previousValue.Mapping_DefOrderStep_Component_Out.Contains(this))
+            {
+                previousValue.Mapping_DefOrderStep_Component_Out.Remove(this);
+            }
+    
+            if (DefOrderStep != null)
+            {
+                if (!DefOrderStep.Mapping_DefOrderStep_Component_Out.Contains(this))
+                {
+                    DefOrderStep.Mapping_DefOrderStep_Component_Out.Add(this);
+                }
+                // Copying the order step's three key parts into this link goes through the public
+                // setters, so each copy is recorded as a primary-key change when the link is
+                // tracked and not Added.
+                if (PartNum != DefOrderStep.PARTNUM)
+                {
+                    PartNum = DefOrderStep.PARTNUM;
+                }
+                if (OrderStep != DefOrderStep.OrderStep)
+                {
+                    OrderStep = DefOrderStep.OrderStep;
+                }
+                if (CallNum != DefOrderStep.CallNum)
+                {
+                    CallNum = DefOrderStep.CallNum;
+                }
+            }
+            // As with Component, returning to the recorded original order step removes the entry
+            // rather than recording a new original.
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("DefOrderStep") 
+                    && ReferenceEquals(ChangeTracker.OriginalValues["DefOrderStep"], DefOrderStep))
+                {
+                    ChangeTracker.OriginalValues.Remove("DefOrderStep");
+                }
+                else
+                {
+                    ChangeTracker.RecordOriginalValue("DefOrderStep", previousValue);
+                }
+                if (DefOrderStep != null && !DefOrderStep.ChangeTracker.ChangeTrackingEnabled)
+                {
+                    DefOrderStep.StartTracking();
+                }
+            }
+        }
+        /// <summary>
+        /// This link has no validation rules, so the result carries no messages.
+        /// </summary>
+        public ValidationResult Validate()
+        {
+            ValidationResult oValRes = new ValidationResult();
+            return oValRes;
+        }
+    }
+}
