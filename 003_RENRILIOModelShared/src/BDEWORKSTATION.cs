@@ -20,6 +20,25 @@ namespace RENRILIO.Model.Shared
     [KnownType(typeof(AZModell_Schedule))]
     public class BDEWORKSTATION: IValidation , IObjectWithChangeTracker, INotifyPropertyChanged , IBDEEntity, IPrimaryKeyUpdated
     {
+        #region Enum
+        /// <summary>
+        /// Column positions of the workstation table that the service fills row by row.
+        /// </summary>
+        public enum BDEWORKSTATIONEnum
+        {
+            CNT,
+            ID,
+            StationNumber,
+            StationName,
+            VTTermNum,
+            StationDescription,
+            Divistion,
+            SubDivision,
+            StationGroup,
+            SortIndex
+        }
+        #endregion
+
         #region Validation Methode
         /// <summary>
         /// This collects every failed rule rather than stopping at the first one, and adds each

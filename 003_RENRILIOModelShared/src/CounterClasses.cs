@@ -10,6 +10,18 @@ namespace RENRILIO.Model.Shared
     [DataContract(IsReference=true)]
     public partial class CounterClasses: IObjectWithChangeTracker, INotifyPropertyChanged, IBDEEntity, IPrimaryKeyUpdated, IValidation
     {
+        #region Enum
+        /// <summary>
+        /// Column positions of the counter class table that the service fills row by row.
+        /// </summary>
+        public enum CounterClassesEnum
+        {
+            CNT,
+            ID,
+            Name
+        }
+        #endregion
+
         /// <summary>
         /// A new CounterClasses starts with an empty key change log and an entity key that carries
         /// only the entity set name.

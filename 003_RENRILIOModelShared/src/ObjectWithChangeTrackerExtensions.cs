@@ -62,6 +62,26 @@ namespace RENRILIO.Model.Shared
 
 			#endregion
 
+			#region MarkAsAdded
+
+			/// <summary>
+			/// Marks a new entity for insert.
+			/// </summary>
+			public static void MarkAsAdded<T>(this T entity)
+					where T : IObjectWithChangeTracker
+			{
+					if (entity == null)
+						return;
+
+					var changeTracker = entity.ChangeTracker;
+
+					// Change the State to Added. 
+					changeTracker.ChangeTrackingEnabled = true;
+					changeTracker.State = ObjectState.Added;
+			}
+
+			#endregion
+
 			#region MarkAsModified
 
 			/// <summary>
@@ -77,6 +97,7 @@ namespace RENRILIO.Model.Shared
 					var changeTracker = entity.ChangeTracker;
 
 					// Change the State to Modified. 
+					changeTracker.ChangeTrackingEnabled = true;
 					changeTracker.State = ObjectState.Modified;
 			}
 
@@ -97,6 +118,7 @@ namespace RENRILIO.Model.Shared
 					var changeTracker = entity.ChangeTracker;
 
 					// Change the State to Deleted. 
+					changeTracker.ChangeTrackingEnabled = true;
 					changeTracker.State = ObjectState.Deleted;
 			}
 
@@ -116,6 +138,7 @@ namespace RENRILIO.Model.Shared
 					var changeTracker = entity.ChangeTracker;
 
 					// Change the State to Unchanged. 
+					changeTracker.ChangeTrackingEnabled = true;
 					changeTracker.State = ObjectState.Unchanged;
 			}
 
