@@ -10,7 +10,6 @@ using RENRILIO.Model.Shared;
 using RENRILIO.Service.BAPI.Utilities;
 using Renrilio.Model;
 using ServiceLog;
-using SysUIModel.Model;
 
 namespace RENRILIO.Service.BAPI {
     public partial class BAPIService : IBAPIService, IBAPIServiceRM, IBAPIServiceBDE {
@@ -405,7 +404,7 @@ namespace RENRILIO.Service.BAPI {
         /// </summary>
         private string getPiecesForMaintenance(SqlDataReader reader) {
             string szValue = "";
-            if (Convert.ToInt32(reader["ID_InstandhaltungsauftragsTyp"]) == (int)MachineCareType.Maintainance) {
+            if (Convert.ToInt32(reader["ID_InstandhaltungsauftragsTyp"]) == MaintenanceTaskType.MACHINE_CARE) {
                 if (!DBNull.Value.Equals(reader["ID_Typ"])) {
                     int nType = Convert.ToInt32(reader["ID_Typ"]);
                     if (nType == (int)WearControlType.Cycle) {
@@ -428,7 +427,7 @@ namespace RENRILIO.Service.BAPI {
         /// </summary>
         private string getCyclesForMaintenance(SqlDataReader reader) {
             string szValue = "";
-            if (Convert.ToInt32(reader["ID_InstandhaltungsauftragsTyp"]) == (int)MachineCareType.Maintainance) {
+            if (Convert.ToInt32(reader["ID_InstandhaltungsauftragsTyp"]) == MaintenanceTaskType.MACHINE_CARE) {
                 if (!DBNull.Value.Equals(reader["ID_Typ"])) {
                     int nType = Convert.ToInt32(reader["ID_Typ"]);
                     if (nType == (int)WearControlType.Cycle) {

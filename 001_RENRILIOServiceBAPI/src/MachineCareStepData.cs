@@ -351,6 +351,44 @@ namespace RENRILIO.Service.BAPI
         }
 
         /// <summary>
+        /// Prüft, ob an einem anderen Wartungsschritt ein Dokument mit dem gleichen Pfad verknüpft ist.
+        /// </summary>
+        /// <param name="machineCareStepID"></param>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        public bool getDocumentUsedInOtherMachineCareSteps( int machineCareStepID, string path )
+        {
+            try
+            {
+                return _context.Wartungsdokument.Where( wd => wd.ID_Wartungsschritt != machineCareStepID && wd.Pfad == path ).Count() > 0;
+            }
+            catch (Exception ex)
+            {
+                Logging.Error( "Fehler beim Abrufen ob das Dokument bei einem anderen Wartungsschritt verwendet wird ", ex );
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Prüft, ob an einem anderen Wartungsschritt eine Abbildung mit dem gleichen Pfad verknüpft ist.
+        /// </summary>
+        /// <param name="machineCareStepID"></param>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        public bool getIllustrationUsedInOtherMachineCareSteps( int machineCareStepID, string path )
+        {
+            try
+            {
+                return _context.Wartungsabbildung.Where( wa => wa.ID_Wartungsschritt != machineCareStepID && wa.Pfad == path ).Count() > 0;
+            }
+            catch (Exception ex)
+            {
+                Logging.Error( "Fehler beim Abrufen ob die Abbildung bei einem anderen Wartungsschritt verwendet wird ", ex );
+                return true;
+            }
+        }
+
+        /// <summary>
         /// Required implementation for IDisposable.
         /// </summary>
         public void Dispose()

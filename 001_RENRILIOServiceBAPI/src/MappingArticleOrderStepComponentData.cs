@@ -1,8 +1,11 @@
 using System;
+using System.Data;
 using System.Data.Entity;
+using System.Data.SqlClient;
 using System.Linq;
 
 using RENRILIO.Model.Shared;
+using RENRILIO.Service.BAPI.Utilities;
 using ServiceLog;
 
 namespace RENRILIO.Service.BAPI
@@ -77,6 +80,48 @@ namespace RENRILIO.Service.BAPI
             // component Name, and material Name with component Number.
             if (material.Nummer == component.Name && material.Name == component.Number) return true;
             return false;
+        }
+
+
+        /// <summary>
+        /// Setzt die Materialkomponente des ersten Arbeitsganges des Artikels auf die Komponente, die zum Material des Artikels passt.
+        /// </summary>
+        /// <param name="articleID"></param>
+        public void updateMaterialComponent(string articleID)
+        {
+            try
+            {
+                DefOrderStep defOrderStep = _context.DefOrderStep.Where(dos => dos.PARTNUM == articleID).OrderBy(dos => dos.PosNum).FirstOrDefault();
+                if (defOrderStep == null) return;
+                Material material = (from m in _context.Material join a in _context.Artikel on m.Counter equals a.Counter where a.PARTNUM == articleID select m).FirstOrDefault();
+                if (material == null) return;
+                Component component = _context.Component.Where(c => c.MaterialComponent && c.Name == material.Nummer && c.Number == material.Name).FirstOrDefault();
+                if (component == null) return;
+
+                using (BAPIConnection connection = new BAPIConnection())
+                {
+                    SqlCommand command = connection.Connection.CreateCommand();
+                    command.CommandText = "UPDATE Mapping_DefOrderStep_Component SET ID_Component = @componentID " +
+                                          "WHERE PartNum = @articleID AND OrderStep = @orderStep AND CallNum = @callNumber " +
+                                          "AND ID_Component IN (SELECT ID FROM Component WHERE MaterialComponent = @materialComponent)";
+                    command.Parameters.Add(new SqlParameter("@componentID", SqlDbType.Int));
+                    command.Parameters[0].Value = component.ID;
+                    command.Parameters.Add(new SqlParameter("@articleID", SqlDbType.VarChar, 50));
+                    command.Parameters[1].Value = articleID;
+                    command.Parameters.Add(new SqlParameter("@orderStep", SqlDbType.SmallInt));
+                    command.Parameters[2].Value = defOrderStep.OrderStep;
+                    command.Parameters.Add(new SqlParameter("@callNumber", SqlDbType.SmallInt));
+                    command.Parameters[3].Value = defOrderStep.CallNum;
+                    command.Parameters.Add(new SqlParameter("@materialComponent", SqlDbType.Bit));
+                    command.Parameters[4].Value = true;
+                    connection.Connection.Open();
+                    command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.Error("Aktualisieren der Materialkomponente des Artikels " + articleID + " fehlgeschlagen. - ", ex);
+            }
         }
 
 

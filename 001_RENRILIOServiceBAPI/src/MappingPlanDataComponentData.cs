@@ -1,7 +1,10 @@
 using System;
+using System.Data;
 using System.Data.Entity;
+using System.Data.SqlClient;
 using System.Linq;
 using RENRILIO.Model.Shared;
+using RENRILIO.Service.BAPI.Utilities;
 
 namespace RENRILIO.Service.BAPI
 {
@@ -113,6 +116,66 @@ namespace RENRILIO.Service.BAPI
                 return false;
             }
         }
+        /// <summary>
+        /// Setzt die Materialkomponente des ersten Arbeitsganges des Auftrags auf die Komponente,
+        /// die zum Material des Auftrags passt.
+        /// </summary>
+        /// <param name="orderID">string - ORDERNUM</param>
+        public void updateMaterialComponent(string orderID)
+        {
+            try
+            {
+                BDEPLANDATA orderStep = (from p in _context.PLANDATA
+                                         where p.ORDERNUM == orderID
+                                         orderby p.PosNum
+                                         select p).FirstOrDefault();
+
+                if (orderStep == null)
+                {
+                    return;
+                }
+
+                RENRILIO.Model.Shared.Material material = (from m in _context.Material
+                                                      join c in _context.Commision on m.Counter equals c.Counter
+                                                      where c.ORDERNUM == orderID
+                                                      select m).FirstOrDefault();
+
+                if (material == null)
+                {
+                    return;
+                }
+
+                RENRILIO.Model.Shared.Component component = (from c in _context.Component
+                                                         where c.MaterialComponent && c.Name == material.Nummer && c.Number == material.Name
+                                                         select c).FirstOrDefault();
+
+                if (component == null)
+                {
+                    return;
+                }
+
+                using (BAPIConnection connection = new BAPIConnection())
+                {
+                    SqlCommand command = connection.Connection.CreateCommand();
+                    command.CommandText = "UPDATE Mapping_Plandata_Component SET ID_Component = @componentID " +
+                                          "WHERE CallIndex = @callIndex " +
+                                          "AND ID_Component IN (SELECT ID FROM Component WHERE MaterialComponent = @materialComponent)";
+                    command.Parameters.Add(new SqlParameter("@componentID", SqlDbType.Int));
+                    command.Parameters[0].Value = component.ID;
+                    command.Parameters.Add(new SqlParameter("@callIndex", SqlDbType.Int));
+                    command.Parameters[1].Value = orderStep.CALLINDEX;
+                    command.Parameters.Add(new SqlParameter("@materialComponent", SqlDbType.Bit));
+                    command.Parameters[2].Value = true;
+                    connection.Connection.Open();
+                    command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                ServiceLog.Logging.Error("Aktualisieren der Materialkomponente des Auftrags " + orderID + " fehlgeschlagen. - ", ex);
+            }
+        }
+
         #region IDispose
 
         public void Dispose()

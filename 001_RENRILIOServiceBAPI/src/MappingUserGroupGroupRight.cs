@@ -66,6 +66,30 @@ namespace RENRILIO.Service.BAPI
             }
         }
 
+        /// <summary>
+        /// Funktion zum Laden der Benutzerrechtezuordnung für einen Benutzer in einer bestimmten Kategorie
+        /// </summary>
+        /// <param name="userID">UserID des Benutzers</param>
+        /// <param name="categoryID">ID der Gruppenkategorie</param>
+        /// <returns>Benutzerrechtezuordnung</returns>
+        public List<Zuordnung_Benutzergruppe_Gruppenrecht> getUserRightsForUserAndCategory(int userID, int categoryID)
+        {
+            try
+            {
+                return _context.Zuordnung_Benutzergruppe_Gruppenrecht
+                    .Join(_context.Zuordnung_Benutzer_Benutzergruppe, zbg => zbg.ID_Benutzergruppe, zbb => zbb.ID_Benutzergruppe, (zbg, zbb) => new {zbg,zbb})
+                    .Join(_context.Gruppenrecht, joined => joined.zbg.ID_Gruppenrecht, gr => gr.ID, (joined, gr) => new {joined.zbg, joined.zbb, gr})
+                    .Where(joined => joined.zbb.ID_Benutzer == userID && joined.gr.ID_Gruppenkategorie == categoryID)
+                    .OrderByDescending(joined => joined.zbg.ID_Befugnis)
+                    .Select(joined => joined.zbg).ToList();
+            }
+            catch(Exception ex)
+            {
+                ServiceLog.Logging.Error("Laden der Gruppenrechte für Benutzer mit USERID = " + Convert.ToString(userID) + " und Kategorie mit ID = " + Convert.ToString(categoryID) + " fehlgeschlagen. - ", ex);
+                return new List<Zuordnung_Benutzergruppe_Gruppenrecht>();
+            }
+        }
+
         public void Dispose()
         {
            

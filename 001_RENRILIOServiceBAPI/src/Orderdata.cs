@@ -1,12 +1,10 @@
 using RENRILIO.Model.Shared;
-using RENRILIO.Service.Shared;
 using ServiceLog;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
-using RENRILIO.Service.BAPI.Factories;
 using RENRILIO.Service.BAPI.Utilities;
 using System.Data;
 

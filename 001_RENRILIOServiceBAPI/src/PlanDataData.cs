@@ -254,7 +254,7 @@ namespace RENRILIO.Service.BAPI
 
                         // Quantities and the end date are shown only once the step has left the
                         // Unmachined state. The status line itself is always added.
-                        if (orderStepState != (int)OrderStepState.Unmachined)
+                        if (orderStepState != (int)OrderStepState.UNMACHINED)
                         {
                             //Menge Gut
                             row = orderStepDetails.NewRow();
@@ -869,7 +869,7 @@ namespace RENRILIO.Service.BAPI
             {
                 // Unmachined is never written. Such a request changes nothing and still reports
                 // success, so a step cannot be reset to Unmachined here.
-                if (orderStepState != OrderStepState.Unmachined)
+                if (orderStepState != OrderStepState.UNMACHINED)
                 {
                     string sqlCommandText = "UPDATE PLANDATA SET STEPSTATUS = " + System.Convert.ToString(Convert.ToInt32(orderStepState)) + " WHERE CALLINDEX = " + System.Convert.ToString(callIndex);
                     using (BAPIConnection connection = new BAPIConnection())
@@ -899,7 +899,7 @@ namespace RENRILIO.Service.BAPI
             {
                 // As with a single step, Unmachined is skipped and reported as success. Any other
                 // state is written to every step of the order in one statement.
-                if (orderStepState != OrderStepState.Unmachined)
+                if (orderStepState != OrderStepState.UNMACHINED)
                 {
                     string sqlCommandText = "UPDATE PLANDATA SET STEPSTATUS = " + System.Convert.ToString(Convert.ToInt32(orderStepState)) + " WHERE ORDERNUM = '" + escapeSqlValue(orderID) + "'";
                     using (BAPIConnection connection = new BAPIConnection())

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Entity;
+using System.Data.SqlClient;
 using System.Linq;
 using RENRILIO.Model.Shared;
+using RENRILIO.Service.BAPI.Utilities;
 
 namespace RENRILIO.Service.BAPI
 {
@@ -170,6 +173,123 @@ namespace RENRILIO.Service.BAPI
                 DateTime? dt;
                 dt = default(DateTime?);
                 return dt;
+            }
+        }
+        #endregion
+
+        #region createMappingReservationSentencesProduction
+        /// <summary>
+        /// Diese Methode ordnet einen Buchungssatz Produktion den angegebenen Ressourcen zu.
+        /// </summary>
+        /// <param name="reservationSentencesID">Buchungssatz Produktion ID</param>
+        /// <param name="resourceIDs">Ressource-IDs</param>
+        /// <returns>true, wenn alle Zuordnungen angelegt wurden</returns>
+        public bool createMappingReservationSentencesProductionResource(int reservationSentencesID, List<int> resourceIDs)
+        {
+            try
+            {
+                using (BAPIConnection connection = new BAPIConnection())
+                {
+                    connection.Connection.Open();
+                    foreach (int resourceID in resourceIDs)
+                    {
+                        SqlCommand command = connection.Connection.CreateCommand();
+                        command.CommandText = "INSERT INTO [RM].Zuordnung_Buchungssatz_Ressource (ID_Buchungssatz_Prod, ID_Ressource) VALUES (@reservationSentencesID, @resourceID)";
+                        command.Parameters.Add(new SqlParameter("@reservationSentencesID", SqlDbType.Int));
+                        command.Parameters[0].Value = reservationSentencesID;
+                        command.Parameters.Add(new SqlParameter("@resourceID", SqlDbType.Int));
+                        command.Parameters[1].Value = resourceID;
+                        command.ExecuteNonQuery();
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(reservationSentencesID) + ": Zuordnen der Ressourcen fehlgeschlagen. - ", ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Diese Methode ordnet einen Buchungssatz Produktion den Arbeitsgängen mit den angegebenen CallIndizes zu.
+        /// </summary>
+        /// <param name="reservationSentencesID">Buchungssatz Produktion ID</param>
+        /// <param name="callIndexes">CallIndizes der Arbeitsgänge</param>
+        /// <returns>true, wenn alle Zuordnungen angelegt wurden</returns>
+        public bool createMappingReservationSentencesProductionPlanData(int reservationSentencesID, List<int> callIndexes)
+        {
+            try
+            {
+                using (BAPIConnection connection = new BAPIConnection())
+                {
+                    connection.Connection.Open();
+                    foreach (int callIndex in callIndexes)
+                    {
+                        SqlCommand command = connection.Connection.CreateCommand();
+                        command.CommandText = "INSERT INTO [RM].Zuordnung_Buchungssatz_Plandata (ID_Buchungssatz_Produktion, CallIndex) VALUES (@reservationSentencesID, @callIndex)";
+                        command.Parameters.Add(new SqlParameter("@reservationSentencesID", SqlDbType.Int));
+                        command.Parameters[0].Value = reservationSentencesID;
+                        command.Parameters.Add(new SqlParameter("@callIndex", SqlDbType.Int));
+                        command.Parameters[1].Value = callIndex;
+                        command.ExecuteNonQuery();
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(reservationSentencesID) + ": Zuordnen der Plandaten fehlgeschlagen. - ", ex);
+                return false;
+            }
+        }
+        #endregion
+
+        #region ReservationSentencesProductionPieces
+        /// <summary>
+        /// Diese Methode liefert die Menge eines Buchungssatzes Produktion mit dem gleichen Schlüssel wie die übergebene Menge.
+        /// </summary>
+        /// <param name="pieces">Menge mit Buchungssatz, ZyklusFaktor, Zählerklasse und Zählertyp</param>
+        /// <returns>Gespeicherte Menge oder null</returns>
+        public Buchungssatz_Produktion_Menge getReservationSentencesProductionPieces(Buchungssatz_Produktion_Menge pieces)
+        {
+            try
+            {
+                return _context.Buchungssatz_Produktion_Menge.Where(bspm => bspm.ID_Buchungssatz_Produktion == pieces.ID_Buchungssatz_Produktion && bspm.ZyklusFaktor == pieces.ZyklusFaktor && bspm.ID_CounterClass == pieces.ID_CounterClass && bspm.ID_CounterType == pieces.ID_CounterType).FirstOrDefault();
+            }
+            catch (Exception ex)
+            {
+                ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(pieces.ID_Buchungssatz_Produktion) + ": Laden der Menge fehlgeschlagen. - ", ex);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Diese Methode schreibt die Menge eines Buchungssatzes Produktion: eine vorhandene Menge wird überschrieben, sonst wird sie angelegt.
+        /// </summary>
+        /// <param name="pieces">Zu schreibende Menge</param>
+        /// <returns>Geschriebene Menge</returns>
+        public Buchungssatz_Produktion_Menge writeReservationSentencesProductionPieces(Buchungssatz_Produktion_Menge pieces)
+        {
+            try
+            {
+                Buchungssatz_Produktion_Menge storedPieces = getReservationSentencesProductionPieces(pieces);
+                if (storedPieces == null)
+                {
+                    _context.Buchungssatz_Produktion_Menge.AddObject(pieces);
+                    storedPieces = pieces;
+                }
+                else
+                {
+                    storedPieces.Menge = pieces.Menge;
+                }
+                _context.SaveChanges();
+                return storedPieces;
+            }
+            catch (Exception ex)
+            {
+                ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(pieces.ID_Buchungssatz_Produktion) + ": Schreiben der Menge fehlgeschlagen. - ", ex);
+                return null;
             }
         }
         #endregion

@@ -8,8 +8,6 @@ using System.IO;
 using ServiceLog;
 using RENRILIO.Model.Shared;
 using RENRILIO.Service.BAPI.Utilities;
-using RENRILIO.Service.BAPI.Interfaces;
-using RENRILIO.Service.BAPI.Structures;
 
 namespace RENRILIO.Service.BAPI
 {

@@ -91,6 +91,35 @@ namespace RENRILIO.Service.BAPI
 			}
 		}
 
+		// gets all resources as table
+		public DataTable getAllResourcesAsDataTable()
+		{
+			using (BAPIConnection bapiConnection = new BAPIConnection())
+			{
+				DataTable resources = bapiConnection.executeDataTable("SELECT * FROM [RM].Ressource");
+				resources.TableName = "Ressource";
+				return resources;
+			}
+		}
+
+		/// <summary>
+		/// Eine Ressource gilt als gesperrt, solange an ihr ein Instandhaltungsauftrag in Bearbeitung ist.
+		/// </summary>
+		/// <param name="resourceID"></param>
+		/// <returns></returns>
+		public bool isResourceLocked(int resourceID)
+		{
+			try
+			{
+				return _context.Instandhaltungsauftrag.Any(ia => ia.ID_Ressource == resourceID && ia.ID_InstandhaltungsauftragsStatus == BAPIService.MaintenanceTaskState.IN_USE);
+			}
+			catch (Exception ex)
+			{
+				Logging.Error(string.Format("Prüfen der Sperre der Ressource mit ID = {0} fehlgeschlagen. - ", Convert.ToString(resourceID)), ex);
+				return false;
+			}
+		}
+
 		#endregion
 
 		#region Fill taTable-DataTable

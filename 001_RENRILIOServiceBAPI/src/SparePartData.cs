@@ -100,6 +100,32 @@ namespace RENRILIO.Service.BAPI
             }
         }
 
+        /// <summary>
+        /// Gibt die Artikelnummer zurück, die an der Ressource zuletzt zum angegebenen Artikelnamen verbucht wurde.
+        /// </summary>
+        /// <param name="articleName"></param>
+        /// <param name="resourceId"></param>
+        /// <returns></returns>
+        public string getArticleNumberFromName(string articleName, int resourceId)
+        {
+            try
+            {
+                return (from zei in _context.Zuordnung_Ersatzteil_Instandhaltungsmaßnahme
+                        join im in _context.Instandhaltungsmaßnahme on zei.ID_Instandhaltungsmaßnahme equals im.ID
+                        join ia in _context.Instandhaltungsauftrag on im.ID_Instandhaltungsauftrag equals ia.ID
+                        where ia.ID_Ressource == resourceId && zei.Artikelname == articleName
+                        orderby zei.ID descending
+                        select zei.Artikelnummer).FirstOrDefault();
+            }
+            catch (Exception e)
+            {
+                Logging.Error("Ressource mit ID = "
+                                    + Convert.ToString(resourceId)
+                                    + ": Laden der Artikelnummer für Artikel " + articleName + " fehlgeschlagen. - ", e);
+                return null;
+            }
+        }
+
         #endregion
 
         public void Dispose()

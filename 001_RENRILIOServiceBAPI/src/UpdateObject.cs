@@ -108,7 +108,7 @@ namespace RENRILIO.Service.BAPI
         /// <summary>
         /// singleError is always added, even when it is null, so the list then holds a null entry.
         /// </summary>
-        public UpdateResponse(bool successful, UpdateObject updatedData, ValidationError singleError)
+        public UpdateResponse(bool successful, UpdateObject updatedData, ValidationError singleError = null)
         {
             this.Successful = successful;
             this.UpdatedData = updatedData;

@@ -156,6 +156,14 @@ namespace RENRILIO.Service.BAPI.Utilities
             }
         }
 
+        /// <summary>
+        /// Nullable-Variante als Erweiterungsmethode: null ergibt 0.
+        /// </summary>
+        public static int ifIsNullInteger(this int? integerValue)
+        {
+            return integerValue.HasValue ? integerValue.Value : 0;
+        }
+
         public static DateTime ifIsNullDateTime(object dateTimeValue)
         {
             // The default here is DateTime.MinValue, which callers have to treat as "no value".
@@ -200,6 +208,14 @@ namespace RENRILIO.Service.BAPI.Utilities
             {
                 return defaultValue;
             }
+        }
+
+        /// <summary>
+        /// Nullable-Variante als Erweiterungsmethode: null ergibt den Defaultwert.
+        /// </summary>
+        public static bool ifIsNullBoolean(this bool? boolValue, bool defaultValue)
+        {
+            return boolValue.HasValue ? boolValue.Value : defaultValue;
         }
 
         /// <summary>

@@ -2,26 +2,43 @@ using System;
 using System.Linq;
 using System.Data.Entity.Core.Objects;
 
-using RENRILIO.Model.Base;
-
 namespace RENRILIO.Model.Shared
 {
     public partial class BDEEntities
     {
         #region Properties
 
-        public ObjectSet<BREAKREASONS> BREAKREASONS { get { return (ObjectSet<BREAKREASONS>)getObjectsetWProp("BREAKREASONS"); } }
-        public ObjectSet<MASCHINE> MASCHINE { get { return (ObjectSet<MASCHINE>)getObjectsetWProp("MASCHINE"); } }
-        public ObjectSet<BDEWORKSTATION> WORKSTATION { get { return (ObjectSet<BDEWORKSTATION>)getObjectsetWProp("BDEWORKSTATION"); } }
-        public ObjectSet<Material> Material { get { return (ObjectSet<Material>)getObjectsetWProp("Material"); } }
-        public ObjectSet<MaterialDia> MaterialDia { get { return (ObjectSet<MaterialDia>)getObjectsetWProp("MaterialDia"); } }
-        public ObjectSet<Arbeitsgang> Arbeitsgang { get { return (ObjectSet<Arbeitsgang>)getObjectsetWProp("Arbeitsgang"); } }
-        public ObjectSet<PlanGroup> PlanGroup { get { return (ObjectSet<PlanGroup>)getObjectsetWProp("PlanGroup"); } }
-        public ObjectSet<Einheit> Einheit { get { return (ObjectSet<Einheit>)getObjectsetWProp("Einheit"); } }
-        public ObjectSet<BDEPLANDATA> PLANDATA { get { return (ObjectSet<BDEPLANDATA>)getObjectsetWProp("BDEPLANDATA"); } }
-        public ObjectSet<Parameter> Parameter { get { return (ObjectSet<Parameter>)getObjectsetWProp("Parameter"); } }
-        public ObjectSet<DefOrderStep> DefOrderStep { get { return (ObjectSet<DefOrderStep>)getObjectsetWProp("DefOrderStep"); } }
-        public ObjectSet<Artikel> Artikel { get { return (ObjectSet<Artikel>)getObjectsetWProp("Artikel"); } }
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<BREAKREASONS> BREAKREASONS
+        {
+            get { return _bREAKREASONS  ?? (_bREAKREASONS = CreateObjectSet<BREAKREASONS>("BREAKREASONS")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<MASCHINE> MASCHINE
+        {
+            get { return _mASCHINE  ?? (_mASCHINE = CreateObjectSet<MASCHINE>("MASCHINE")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<BDEWORKSTATION> WORKSTATION
+        {
+            get { return _wORKSTATION  ?? (_wORKSTATION = CreateObjectSet<BDEWORKSTATION>("BDEWORKSTATION")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Material> Material
+        {
+            get { return _material  ?? (_material = CreateObjectSet<Material>("Material")); }
+        }
 
         #endregion
 
@@ -99,6 +116,115 @@ namespace RENRILIO.Model.Shared
             // The component check runs for every article that has a material or dimensions, and
             // its messages are merged in; only its messages are taken, not its IsValidated flag.
             result.mergeMessages(validateArticleMaterialComponent(entity).ValidationMessages);
+            return result;
+        }
+
+        /// <summary>
+        /// The material of an article is booked as a component. The component belonging to the
+        /// material is found crosswise, as in isMaterialComponent: component Number = material
+        /// Name and component Name = material Nummer. An article without material is not checked.
+        /// </summary>
+        private ValidationResult validateArticleMaterialComponent(Artikel entity)
+        {
+            ValidationResult result = new ValidationResult();
+
+            if (!entity.Counter.HasValue || entity.Counter == 0)
+                return result;
+
+            Material material = Material.Where(m => m.Counter == entity.Counter).FirstOrDefault();
+            // Ein ungültiges Material meldet bereits A102.
+            if (material == null)
+                return result;
+
+            int count = Component.Where(c => c.Number == material.Name && c.Name == material.Nummer).Count();
+            if (count == 0)
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add(new ValidationError("A105", "Für das Material ist keine Komponente vorhanden."));
+            }
+
+            return result;
+        }
+
+        #endregion
+
+        #region ValidationMethods - Material
+
+        private ValidationResult validateForModifyMaterial(Material entity)
+        {
+            ValidationResult result = new ValidationResult();
+            int count = 0;
+
+            ObjectQuery<Material> query = getQueryWithoutEntity<Material>(Material, entity);
+            // Die Nummer ist optional und wird nur geprüft, wenn sie gesetzt ist.
+            if (!String.IsNullOrEmpty(entity.Nummer))
+            {
+                count = query.Where(m => m.Nummer == entity.Nummer).Count();
+                if (count > 0)
+                {
+                    result.IsValidated = false;
+                    result.ValidationMessages.Add(new ValidationError("M101", "Ein Material mit der gleichen Nummer ist bereits vorhanden."));
+                }
+            }
+
+            count = query.Where(m => m.Name == entity.Name).Count();
+            if (count > 0)
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add(new ValidationError("M102", "Ein Material mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return result;
+        }
+
+        #endregion
+
+        #region ValidationMethods - DefOrderStep
+
+        /// <summary>
+        /// Same checks as validateForModifyOrderOrderStep, for the order step of an article:
+        /// article, order step and inspection order must exist, and the key must be unique.
+        /// </summary>
+        private ValidationResult validateForModifyDefOrderStep(DefOrderStep entity)
+        {
+            ValidationResult result = new ValidationResult();
+            int count = 0;
+
+            // Prüfe ob Artikel vorhanden
+            count = Artikel.Where(a => a.PARTNUM == entity.PARTNUM).Count();
+            if (count == 0)
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add(new ValidationError("DOS101", "Für diesen Arbeitsgang ist kein Artikel vorhanden."));
+            }
+
+            // Prüfe auf Arbeitsgang
+            count = Arbeitsgang.Where(arg => arg.ORDERSTEP == entity.OrderStep).Count();
+            if (count == 0)
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add(new ValidationError("DOS102", "Kein Arbeitsgang angegeben!"));
+            }
+
+            // Prüfe auf einzigartigkeit
+            ObjectQuery<DefOrderStep> query = getQueryWithoutEntity<DefOrderStep>(DefOrderStep, entity);
+            count = query.Where(dos => dos.PARTNUM == entity.PARTNUM && dos.OrderStep == entity.OrderStep && dos.CallNum == entity.CallNum).Count();
+            if (count > 0)
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add(new ValidationError("DOS103", "Ein Arbeitsgang mit gleichem Arbeitsgangnamen und Abrufindex ist bereits vorhanden."));
+            }
+
+            if (!String.IsNullOrEmpty(entity.QSSachnummer))
+            {
+                count = QSHeader.Where(qh => qh.SachNr == entity.QSSachnummer).Count();
+                if (count == 0)
+                {
+                    result.IsValidated = false;
+                    result.ValidationMessages.Add(new ValidationError("DOS104", "Für diesen Arbeitsgang ist keine Sachnummer vorhanden."));
+                }
+            }
+
             return result;
         }
 

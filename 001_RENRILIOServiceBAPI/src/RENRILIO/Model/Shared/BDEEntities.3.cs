@@ -7,24 +7,6 @@ namespace RENRILIO.Model.Shared
 {
     public partial class BDEEntities : ITEContext, IEntityValidation
     {
-        #region Properties
-
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.Arbeitsgang> Arbeitsgang { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.PlanGroup> PlanGroup { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.QSHeader> QSHeader { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.Einheit> Einheit { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.MesswertBeschreibung> MesswertBeschreibung { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.MesswertDefinition> MesswertDefinition { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.BDEPLANDATA> PLANDATA { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.MesswertIst> MesswertIst { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.MesswertSoll> MesswertSoll { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.Parameter> Parameter { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.DefOrderStep> DefOrderStep { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.Artikel> Artikel { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.PLANDATA_GANT> PLANDATA_GANT { get; }
-        public System.Data.Entity.Core.Objects.ObjectSet<RENRILIO.Model.Shared.Commision> Commision { get; }
-        #endregion
-
         #region Validate specific Entites
         private ValidationResult validateForModifyQualityAssurance(QSHeader entity)
         {
@@ -253,6 +235,39 @@ namespace RENRILIO.Model.Shared
                         }
                     }
                 }
+            }
+
+            return result;
+        }
+
+        private ValidationResult validateForModifyMesswertGroup(MesswertGruppe entity)
+        {
+            ValidationResult result = new ValidationResult();
+            int count = 0;
+
+            var query = getQueryWithoutEntity<MesswertGruppe>(MesswertGruppe, entity);
+            count = query.Where(mg => mg.Name == entity.Name).Count();
+            if( count > 0 )
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add( new ValidationError("MG101", "Eine Messwertgruppe mit dem gleichen Namen ist bereits vorhanden.") );
+            }
+
+            return result;
+        }
+
+        private ValidationResult validateForModifyCommission(Commision entity)
+        {
+            ValidationResult result = new ValidationResult();
+            int count = 0;
+
+            // Prüfe auf einzigartigkeit der Auftragsnummer
+            var query = getQueryWithoutEntity<Commision>(Commision, entity);
+            count = query.Where(c => c.ORDERNUM == entity.ORDERNUM).Count();
+            if( count > 0 )
+            {
+                result.IsValidated = false;
+                result.ValidationMessages.Add( new ValidationError("CO101", "Ein Auftrag mit der gleichen Nummer ist bereits vorhanden.") );
             }
 
             return result;

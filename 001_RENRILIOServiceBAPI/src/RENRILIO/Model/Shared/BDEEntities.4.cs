@@ -9,10 +9,7 @@ namespace RENRILIO.Model.Shared
     using System.Data.Entity.Core.Metadata.Edm;
     using System.ServiceModel;
 
-    using RENRILIO.Service.BAPI.WCFServices.Utilities;
-    using RENRILIO.Service.BAPI.Logger;
     using RENRILIO.Service.BAPI.Utilities;
-    using RENRILIO.Service.BAPI.Cacher;
 
     public partial class BDEEntities : ITEContext, IEntityValidation
     {

@@ -19,6 +19,70 @@ namespace RENRILIO.Model.Shared
         public const string ConnectionString = "name=BDEEntities";
         public const string ContainerName = "BDEEntities";
 
+        #region Constructors
+    
+        /// <summary>
+        /// Initializes a new BDEEntities object using the connection string found in the 'BDEEntities' section of the application configuration file.
+        /// </summary>
+        public BDEEntities() : base(ConnectionString, ContainerName)
+        {
+            Initialize();
+        }
+    
+        /// <summary>
+        /// Initialize a new BDEEntities object.
+        /// </summary>
+        public BDEEntities(string connectionString) : base(connectionString, ContainerName)
+        {
+            Initialize();
+        }
+    
+        /// <summary>
+        /// Initialize a new BDEEntities object.
+        /// </summary>
+        public BDEEntities(System.Data.Entity.Core.EntityClient.EntityConnection connection) : base(connection, ContainerName)
+        {
+            Initialize();
+        }
+    
+        private void Initialize()
+        {
+            // Proxy creation is turned off so queries return the plain entity classes, which are
+            // the types the TypeSwitch cases and casts in this class test for.
+            this.ContextOptions.ProxyCreationEnabled = false;
+            this.ObjectMaterialized += HandleObjectMaterialized;
+        }
+    
+        private void HandleObjectMaterialized(object sender, ObjectMaterializedEventArgs e)
+        {
+            // Freshly loaded self-tracking entities are reset to Unchanged so loading alone never
+            // counts as an edit.
+            var objectWithChangeTracker = e.Entity as IObjectWithChangeTracker;
+            if (objectWithChangeTracker != null)
+            {
+                var matChangeTrackingValue = objectWithChangeTracker.ChangeTracker.ChangeTrackingEnabled;
+                try
+                {
+                    objectWithChangeTracker.MarkAsUnchanged();
+                }
+                finally
+                {
+                    objectWithChangeTracker.ChangeTracker.ChangeTrackingEnabled = matChangeTrackingValue;
+                }
+                this.StoreReferenceKeyValues(objectWithChangeTracker);
+            }
+    
+            // The UniqueKey is rebuilt with the set name of this container, so the duplicate checks
+            // (getQueryWithoutEntity) can leave the loaded row out.
+            var primaryKeyUpdated = e.Entity as IPrimaryKeyUpdated;
+            if (primaryKeyUpdated != null)
+            {
+                var esName = getEntitySetName(objectWithChangeTracker);
+                primaryKeyUpdated.UniqueKey = CreateEntityKey(esName, primaryKeyUpdated);
+            }
+        }
+    
+        #endregion
 
         #region Object Set Properties
     
@@ -288,6 +352,15 @@ namespace RENRILIO.Model.Shared
             return validationResult;
         }
 
+        /// <summary>
+        /// Delete-Variante von validateForDefault: die Entität wird nicht geprüft, das Ergebnis
+        /// ist dasselbe (gültig, mit VR101).
+        /// </summary>
+        private ValidationResult validateForDefault(object entity)
+        {
+            return validateForDefault();
+        }
+
      
 
         /// <summary>
@@ -384,5 +457,475 @@ namespace RENRILIO.Model.Shared
             return validationResult;
 
         }
+
+        #region validateForAdd - Stammdaten
+
+        private ValidationResult validateForAddDepartment(Abteilung entity)
+        {
+            // Eine neue Abteilung hat noch keinen Key, die Prüfung beim Ändern läuft daher über alle
+            // gespeicherten Abteilungen.
+            return validateForModifyDepartment(entity);
+        }
+
+        private ValidationResult validateForAddCustomer(CUSTOMER entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<CUSTOMER>(this.CUSTOMER, entity);
+            count = query.Where(c => c.CUSTUMERNUM == entity.CUSTUMERNUM).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("C101", "Ein Kunde mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(c => c.ShortCut == entity.ShortCut).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("C102", "Ein Kunde mit dem gleichen Kürzel ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        /// <summary>
+        /// ErrorTab holds the break reasons themselves (number and text), so its checks use the
+        /// BR codes of the break reasons.
+        /// </summary>
+        private ValidationResult validateForAddError(ErrorTab entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<ErrorTab>(this.ErrorTab, entity);
+            count = query.Where(err => err.Errornum == entity.Errornum).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("BR101", "Ein Unterbrechungsgrund mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(err => err.ErrorText == entity.ErrorText).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("BR102", "Ein Unterbrechungsgrund mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddBreakReasonGroup(BREAKREASONGROUPS entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<BREAKREASONGROUPS>(this.BREAKREASONGROUPS, entity);
+            count = query.Where(brg => brg.BRGROUP == entity.BRGROUP).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("BRG101", "Eine Unterbrechungsgrundgruppe mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(brg => brg.UGG_Namen == entity.UGG_Namen).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("BRG102", "Eine Unterbrechungsgrundgruppe mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddBreakReason(BREAKREASONS entity)
+        {
+            // Nummer und Unterbrechungsgrund müssen innerhalb der Gruppe eindeutig sein, wie beim Ändern.
+            return validateForModifyBreakReason(entity);
+        }
+
+        private ValidationResult validateForAddMaterial(Material entity)
+        {
+            return validateForModifyMaterial(entity);
+        }
+
+        /// <summary>
+        /// A dimension is identified by the material and all three values together.
+        /// </summary>
+        private ValidationResult validateForAddMaterialDia(MaterialDia entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = MaterialDia.Where(md => md.Counter == entity.Counter && md.Diameter == entity.Diameter && md.Length == entity.Length && md.Thickness == entity.Thickness).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MDI101", "Eine Abmessung mit den gleichen Werten ist für dieses Material bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddDefForeignPart(DefForeignPart entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = DefForeignPart.Where(dfp => dfp.PARTNUM == entity.PARTNUM && dfp.Foreignpartnum == entity.Foreignpartnum).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("DFP101", "Ein Fremdteil mit der gleichen Nummer ist diesem Artikel bereits zugeordnet."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddDefOrderStep(DefOrderStep entity)
+        {
+            return validateForModifyDefOrderStep(entity);
+        }
+
+        private ValidationResult validateForAddArtikel(Artikel entity)
+        {
+            // Gleiche Regeln wie beim Ändern: Nummer eindeutig, Material und Abmessungen gültig.
+            return validateForModifyArticle(entity);
+        }
+
+        /// <summary>
+        /// A measurement may be mapped to an article order step only once per measurement group.
+        /// </summary>
+        private ValidationResult validateForZuordnung(Zuordnung_MesswertDefinition_DefOrderStep entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Zuordnung_MesswertDefinition_DefOrderStep.Where(z => z.ID_MesswertDefinition == entity.ID_MesswertDefinition && z.PartNum == entity.PartNum && z.OrderStep == entity.OrderStep && z.CallNum == entity.CallNum && z.ID_MesswertGruppe == entity.ID_MesswertGruppe).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MDOS101", "Dieser Messwert ist dem Arbeitsgang bereits zugeordnet."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddMachine(MASCHINE entity)
+        {
+            // Ein neuer Datensatz hat keine Key-Änderung, es laufen also nur die Prüfungen auf Nummer und Name.
+            return validateforModifyMachine(entity);
+        }
+
+        /// <summary>
+        /// Only the number and name checks of validateForModifyOrderStep; a new order step has no
+        /// stored row to compare with.
+        /// </summary>
+        private ValidationResult validateForAddArbeitsgang(Arbeitsgang entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<Arbeitsgang>(this.Arbeitsgang, entity);
+            count = query.Where(a => a.ORDERSTEP == entity.ORDERSTEP).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("OS101", "Ein Arbeitsgang mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(a => a.STEPNAME == entity.STEPNAME).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("OS102", "Ein Arbeitsgang mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForAddZuordnungMesswertDefinitionWorkstation(Zuordnung_MesswertDefinition_Workstation entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Zuordnung_MesswertDefinition_Workstation.Where(z => z.ID_MesswertDefinition == entity.ID_MesswertDefinition && z.VTTermNum == entity.VTTermNum && z.ID_MesswertGruppe == entity.ID_MesswertGruppe).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MDWS101", "Dieser Messwert ist dem Arbeitsplatz bereits zugeordnet."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForBdeWorkstation(BDEWORKSTATION entity)
+        {
+            return validateForModifyWorkstation(entity);
+        }
+
+        #endregion
+
+        #region validateForAdd - Qualität und Messwerte
+
+        private ValidationResult validateForQSHeader(QSHeader entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = QSHeader.Where(qh => qh.SachNr == entity.SachNr).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("QAH101", "Ein Prüfauftrag mit der gleichen Sachnummer ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForQSInstruction(QSInstruction entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            // Prüfe ob der Prüfauftrag vorhanden ist
+            count = QSHeader.Where(qh => qh.SachNr == entity.SachNr).Count();
+            if (count == 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("QAI101", "Für diese Prüfanweisung ist keine Sachnummer vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForMesswertGruppe(MesswertGruppe entity)
+        {
+            return validateForModifyMesswertGroup(entity);
+        }
+
+        private ValidationResult validateForMesswertBeschreibung(MesswertBeschreibung entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<MesswertBeschreibung>(this.MesswertBeschreibung, entity);
+            count = query.Where(mb => mb.Name == entity.Name).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MB101", "Eine Messwertbeschreibung mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        /// <summary>
+        /// A measurement is the pair of description and measurement type, so the same pair may be
+        /// defined only once.
+        /// </summary>
+        private ValidationResult validateForMeasuringPointDefinition(MesswertDefinition entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<MesswertDefinition>(this.MesswertDefinition, entity);
+            count = query.Where(md => md.ID_MesswertBeschreibung == entity.ID_MesswertBeschreibung && md.ID_MesswertTyp == entity.ID_MesswertTyp).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MD101", "Ein Messwert mit der gleichen Messwertbeschreibung und dem gleichen Messwerttyp ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        #endregion
+
+        #region validateForAdd - Plandaten
+
+        private ValidationResult validateForCommission(Commision entity)
+        {
+            return validateForModifyCommission(entity);
+        }
+
+        private ValidationResult validateForPlandaten(BDEPLANDATA entity)
+        {
+            // Auftrag, Arbeitsgang, Eindeutigkeit und Sachnummer werden wie beim Ändern geprüft.
+            return validateForModifyOrderOrderStep(entity);
+        }
+
+        private ValidationResult validateForPlangroup(AllPlanGroups entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<AllPlanGroups>(this.AllPlanGroups, entity);
+            count = query.Where(pg => pg.PlanGroupID == entity.PlanGroupID).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("PG101", "Eine Plangruppe mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(pg => pg.Bezeichnung == entity.Bezeichnung).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("PG102", "Eine Plangruppe mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        /// <summary>
+        /// PlanGroup holds the plan workstations, so the plan workstation rules apply.
+        /// </summary>
+        private ValidationResult validateForPlanpause(PlanGroup entity)
+        {
+            return validateForModifyPlanWorkstation(entity);
+        }
+
+        /// <summary>
+        /// Adding a holiday changes the model, so the in-use rule of the delete checks applies here
+        /// too (WHM102).
+        /// </summary>
+        private ValidationResult validateForKalenderPublicHoliday(Kal_Feiertages_Eintraege entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Kal_Feiertages_Eintraege.Where(ket => ket.ID_Model == entity.ID_Model && ket.ID_Feiertage == entity.ID_Feiertage).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("HD101", "Dieser Feiertag ist dem Arbeitszeitmodell bereits zugeordnet."));
+            }
+
+            if (!canDeleteWorkingHourModel(entity.ID_Model))
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("WHM102", "Dieses Arbeitszeitmodell ist mind. einem Arbeitsplatz, einem Benutzer, einer Plangruppe oder einem Planarbeitsplatz zugeordnet und kann daher nicht geändert werden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForKalenderCustomDay(Kal_Standarttage entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+
+            if (!canDeleteWorkingHourModel(entity.ID_Model))
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("WHM102", "Dieses Arbeitszeitmodell ist mind. einem Arbeitsplatz, einem Benutzer, einer Plangruppe oder einem Planarbeitsplatz zugeordnet und kann daher nicht geändert werden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForKalenderSpecialDay(Kal_AusnahmetageAT entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Kal_AusnahmetageAT.Where(kat => kat.ID_Model == entity.ID_Model && kat.Datum == entity.Datum).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("EWD101", "Für dieses Datum ist bereits ein Ausnahmetag vorhanden."));
+            }
+
+            if (!canDeleteWorkingHourModel(entity.ID_Model))
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("WHM102", "Dieses Arbeitszeitmodell ist mind. einem Arbeitsplatz, einem Benutzer, einer Plangruppe oder einem Planarbeitsplatz zugeordnet und kann daher nicht geändert werden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForParameter(Parameter entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Parameter.Where(p => p.Sektor == entity.Sektor && p.Eintrag == entity.Eintrag).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("PAR101", "Ein Parameter mit gleichem Sektor und Eintrag ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        #endregion
+
+        #region validateForAdd - Komponenten und Container
+
+        private ValidationResult validateForComponent(Component entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            var query = this.getQueryWithoutEntity<Component>(this.Component, entity);
+            count = query.Where(c => c.Number == entity.Number).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("CP101", "Eine Komponente mit der gleichen Nummer ist bereits vorhanden."));
+            }
+
+            count = query.Where(c => c.Name == entity.Name).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("CP102", "Eine Komponente mit dem gleichen Namen ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        /// <summary>
+        /// A component is unique per article order step and position; the same component may
+        /// appear at other positions.
+        /// </summary>
+        private ValidationResult validateForMapping_DefOrderStep_Component(Mapping_DefOrderStep_Component entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+            int count = 0;
+            count = Mapping_DefOrderStep_Component.Where(mdc => mdc.PartNum == entity.PartNum && mdc.OrderStep == entity.OrderStep && mdc.CallNum == entity.CallNum && mdc.ID_Component == entity.ID_Component && mdc.Position == entity.Position).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MDC101", "Diese Komponente ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        /// <summary>
+        /// Same rules as validateForModifyPlandataComponent: no new component on an order step that
+        /// has already been worked on, and no duplicate per CallIndex and position.
+        /// </summary>
+        private ValidationResult validateForMapping_Plandata_Component(Mapping_Plandata_Component entity)
+        {
+            ValidationResult validationResult = new ValidationResult();
+
+            BDEPLANDATA plandata = this.PLANDATA.Where(p => p.CALLINDEX == entity.CallIndex).FirstOrDefault();
+            if (plandata != null && plandata.STEPSTATUS.HasValue && plandata.STEPSTATUS.Value != 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MPC101", "Diese Komponente kann nicht hinzugefügt werden, da ihr Arbeitsgang bereits bearbeitet wurde."));
+            }
+
+            int count = 0;
+            count = Mapping_Plandata_Component.Where(mpc => mpc.CallIndex == entity.CallIndex && mpc.ID_Component == entity.ID_Component && mpc.Position == entity.Position).Count();
+            if (count > 0)
+            {
+                validationResult.IsValidated = false;
+                validationResult.ValidationMessages.Add(new ValidationError("MPC103", "Diese Komponente ist bereits vorhanden."));
+            }
+
+            return validationResult;
+        }
+
+        private ValidationResult validateForContainer(Container entity)
+        {
+            return validateForModifyContainer(entity);
+        }
+
+        private ValidationResult validateForContainerCapacity(ContainerCapacity entity)
+        {
+            return validateForModifyContainerCapacity(entity);
+        }
+
+        #endregion
     }
 }

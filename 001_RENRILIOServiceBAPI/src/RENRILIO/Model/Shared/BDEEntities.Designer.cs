@@ -21,6 +21,118 @@ namespace RENRILIO.Model.Shared
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
+        public ObjectSet<MDEDATA> MDEDATA
+        {
+            get { return _mDEDATA  ?? (_mDEDATA = CreateObjectSet<MDEDATA>("MDEDATA")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<MDEDATA_Charge> MDEDATA_Charge
+        {
+            get { return _mDEDATA_Charge  ?? (_mDEDATA_Charge = CreateObjectSet<MDEDATA_Charge>("MDEDATA_Charge")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<MDEDATA_Pieces> MDEDATA_Pieces
+        {
+            get { return _mDEDATA_Pieces  ?? (_mDEDATA_Pieces = CreateObjectSet<MDEDATA_Pieces>("MDEDATA_Pieces")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<MDEDATA_USER> MDEDATA_USER
+        {
+            get { return _mDEDATA_USER  ?? (_mDEDATA_USER = CreateObjectSet<MDEDATA_USER>("MDEDATA_USER")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<ErrorTab> ErrorTab
+        {
+            get { return _errorTab  ?? (_errorTab = CreateObjectSet<ErrorTab>("ErrorTab")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Abteilung> Abteilung
+        {
+            get { return _abteilung  ?? (_abteilung = CreateObjectSet<Abteilung>("Abteilung")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<AZModell_Benutzer_Change> AZModell_Benutzer_Change
+        {
+            get { return _aZModell_Benutzer_Change  ?? (_aZModell_Benutzer_Change = CreateObjectSet<AZModell_Benutzer_Change>("AZModell_Benutzer_Change")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<BREAKREASONGROUPS> BREAKREASONGROUPS
+        {
+            get { return _bREAKREASONGROUPS  ?? (_bREAKREASONGROUPS = CreateObjectSet<BREAKREASONGROUPS>("BREAKREASONGROUPS")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Kal_Modelle> Kal_Modelle
+        {
+            get { return _kal_Modelle  ?? (_kal_Modelle = CreateObjectSet<Kal_Modelle>("Kal_Modelle")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Zuordnung_Benutzer_Benutzergruppe> Zuordnung_Benutzer_Benutzergruppe
+        {
+            get { return _zuordnung_Benutzer_Benutzergruppe  ?? (_zuordnung_Benutzer_Benutzergruppe = CreateObjectSet<Zuordnung_Benutzer_Benutzergruppe>("Zuordnung_Benutzer_Benutzergruppe")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Gruppenrecht> Gruppenrecht
+        {
+            get { return _gruppenrecht  ?? (_gruppenrecht = CreateObjectSet<Gruppenrecht>("Gruppenrecht")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Gruppenkategorie> Gruppenkategorie
+        {
+            get { return _gruppenkategorie  ?? (_gruppenkategorie = CreateObjectSet<Gruppenkategorie>("Gruppenkategorie")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Zuordnung_Benutzergruppe_Gruppenrecht> Zuordnung_Benutzergruppe_Gruppenrecht
+        {
+            get { return _zuordnung_Benutzergruppe_Gruppenrecht  ?? (_zuordnung_Benutzergruppe_Gruppenrecht = CreateObjectSet<Zuordnung_Benutzergruppe_Gruppenrecht>("Zuordnung_Benutzergruppe_Gruppenrecht")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        public ObjectSet<Benutzergruppe> Benutzergruppe
+        {
+            get { return _benutzergruppe  ?? (_benutzergruppe = CreateObjectSet<Benutzergruppe>("Benutzergruppe")); }
+        }
+
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
         public ObjectSet<MaterialDia> MaterialDia
         {
             get { return _materialDia  ?? (_materialDia = CreateObjectSet<MaterialDia>("MaterialDia")); }

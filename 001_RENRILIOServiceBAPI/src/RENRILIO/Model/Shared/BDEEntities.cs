@@ -180,7 +180,7 @@ namespace RENRILIO.Model.Shared
                 TypeSwitch.Case<BREAKREASONS>(e =>              ThrowInvalidEntityTypeException()),
                 TypeSwitch.Case<BREAKREASONGROUPS>(e =>         ThrowInvalidEntityTypeException()),
                 TypeSwitch.Case<MASCHINE>(e =>                  ThrowInvalidEntityTypeException()),
-                TypeSwitch.Case<Arbeitsgang>(e =>               validationResult = validateForModifyWorkstation(e)),
+                TypeSwitch.Case<Arbeitsgang>(e =>               validationResult = validateForModifyOrderStep(e)),
                 TypeSwitch.Case<Zuordnung_MesswertDefinition_Workstation>(e => ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<BDEWORKSTATION>(e =>            ThrowInvalidEntityTypeException()),
                 TypeSwitch.Case<QSHeader>(e =>                  ThrowInvalidEntityTypeException()),
@@ -193,7 +193,7 @@ namespace RENRILIO.Model.Shared
                  *  Plandata Tables
                  */
                 TypeSwitch.Case<Commision>(e =>                 validationResult = validateForModifyCommission(e)),
-                TypeSwitch.Case<BDEPLANDATA>(e =>               validationResult = validateForModifyOrderStep(e)),
+                TypeSwitch.Case<BDEPLANDATA>(e =>               validationResult = validateForModifyOrderOrderStep(e)),
                 TypeSwitch.Case<AllPlanGroups>(e =>             ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<PlanGroup>(e =>                 ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<Kal_Modelle>(e =>               ThrowInvalidEntityTypeException() ),
@@ -210,6 +210,14 @@ namespace RENRILIO.Model.Shared
             );
 
             return validationResult;
+        }
+
+        /// <summary>
+        /// Für Entitätstypen ohne Änderungsvalidierung: die Änderung wird abgelehnt.
+        /// </summary>
+        private void ThrowInvalidEntityTypeException()
+        {
+            throw new InvalidOperationException("Für diesen Entitätstyp ist keine Änderungsvalidierung vorhanden.");
         }
 
         private ValidationResult validateForModifyUser(Benutzer entity)

@@ -1,0 +1,11 @@
+-- Schemata der Datenbank (dbo besteht bereits).
+CREATE SCHEMA [RM]
+GO
+CREATE SCHEMA [RM.WARTUNG]
+GO
+CREATE SCHEMA [PDE]
+GO
+CREATE SCHEMA [BEN]
+GO
+CREATE SCHEMA [LAN]
+GO

@@ -1,0 +1,96 @@
+using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading;
+using RENRILIO.Service.BAPI;
+using Xunit;
+
+namespace RENRILIO.Tests
+{
+    /// <summary>
+    /// Starts the host (host/bin/.../RENRILIO.Service.BAPI.Host.exe) under Mono with its own App.config;
+    /// the SQL Server stand-in must be running (run-tests.sh starts it).
+    /// </summary>
+    public class HostFixture : IDisposable
+    {
+        public const string Address = "net.tcp://localhost:65535";
+        public const string ConnectionString = "data source=127.0.0.1;initial catalog=MData_Full;user id=renrilio;password=renrilio";
+        private readonly Process host;
+
+        public HostFixture()
+        {
+            string config = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name;
+            string dir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "host", "bin", config, "net48"));
+            var start = new ProcessStartInfo("mono", "RENRILIO.Service.BAPI.Host.exe")
+            {
+                WorkingDirectory = dir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            host = Process.Start(start);
+            host.OutputDataReceived += (s, e) => { };
+            host.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            host.BeginOutputReadLine();
+            host.BeginErrorReadLine();
+
+            DateTime until = DateTime.Now.AddSeconds(60);
+            while (true)
+            {
+                try
+                {
+                    using (var client = new TcpClient("127.0.0.1", 65535)) break;
+                }
+                catch (SocketException)
+                {
+                    if (host.HasExited || DateTime.Now > until)
+                        throw new InvalidOperationException("Host did not start in " + dir);
+                    Thread.Sleep(250);
+                }
+            }
+        }
+
+        public static NetTcpBinding Binding()
+        {
+            var binding = new NetTcpBinding(SecurityMode.None);
+            binding.MaxBufferPoolSize = 100000000;
+            binding.MaxBufferSize = 100000000;
+            binding.MaxReceivedMessageSize = 100000000;
+            binding.SendTimeout = TimeSpan.FromMinutes(2);
+            return binding;
+        }
+
+        public T Open<T>()
+        {
+            return new ChannelFactory<T>(Binding(), new EndpointAddress(Address)).CreateChannel();
+        }
+
+        /// <summary>Runs T-SQL through the stand-in; values as @p0, @p1 ...</summary>
+        public static object Sql(string sql, params object[] values)
+        {
+            // Mono's WCF client leaves an ambient transaction behind; the test's own SQL must not join it
+            using (var connection = new SqlConnection(ConnectionString + ";Enlist=false"))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!host.HasExited)
+                host.Kill();
+            host.WaitForExit(10000);
+        }
+    }
+
+    [CollectionDefinition("Host")]
+    public class HostCollection : ICollectionFixture<HostFixture> { }
+}
