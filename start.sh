@@ -6,5 +6,5 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build host/RENRILIO.Service.BAPI.Host.csproj -c Debug || exit 1
 stubs/SqlServer/db.sh start || exit 1
-trap 'stubs/SqlServer/db.sh stop' EXIT
+trap "$PWD/stubs/SqlServer/db.sh stop" EXIT INT TERM
 cd host/bin/Debug/net48 && mono RENRILIO.Service.BAPI.Host.exe
