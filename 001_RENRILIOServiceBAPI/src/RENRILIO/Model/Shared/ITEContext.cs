@@ -50,8 +50,9 @@ namespace RENRILIO.Model.Shared {
         public string getTableName(IObjectWithChangeTracker entity)
         {
             var entityName = getEntitySet(entity);
-            // For example, schema "dbo" and set name "Orders" give "[dbo].[Orders]".
-            return string.Format("[{0}].[{1}]", entityName.MetadataProperties["Schema"].Value, entityName.MetadataProperties["Name"].Value);
+            // For example, schema "dbo" and set name "Orders" give "[dbo].[Orders]"; a set mapped to a table of
+            // another name (Table in the SSDL) gives that table.
+            return string.Format("[{0}].[{1}]", entityName.MetadataProperties["Schema"].Value, entityName.MetadataProperties["Table"].Value ?? entityName.MetadataProperties["Name"].Value);
         }
         /// <summary>
         /// Finds the storage-side (SSpace) entity set that has the same name as the conceptual set
