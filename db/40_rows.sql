@@ -54,3 +54,30 @@ INSERT INTO [RM.WARTUNG].[Wartungstyp] ([ID], [Name]) VALUES (4, N'Stückzahl')
 INSERT INTO [RM.WARTUNG].[Wartungstyp] ([ID], [Name]) VALUES (8, N'Laufzeit')
 SET IDENTITY_INSERT [RM.WARTUNG].[Wartungstyp] OFF
 GO
+
+-- Feiertage (TimeData.isHoliday liefert diese IDs, Kal_Feiertages_Eintraege verweist darauf)
+SET IDENTITY_INSERT [dbo].[Kal_Feiertage] ON
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (1, N'Neujahr', 1)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (2, N'Dreikönigstag', 2)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (3, N'Faschingsdienstag', 3)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (4, N'Karfreitag', 4)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (5, N'Ostersonntag', 5)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (6, N'Ostermontag', 6)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (7, N'Tag der Arbeit', 7)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (8, N'Christi Himmelfahrt', 8)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (9, N'Pfingstsonntag', 9)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (10, N'Pfingstmontag', 10)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (11, N'Fronleichnam', 11)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (12, N'Maria Himmelfahrt', 12)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (13, N'Tag der Deutschen Einheit', 13)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (14, N'Allerheiligen', 14)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (15, N'Busstag', 15)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (16, N'Weihnachten 1. Tag', 16)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (17, N'Weihnachten 2. Tag', 17)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (19, N'Reformationstag', 19)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (20, N'Heiligabend', 20)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (21, N'Silvester', 21)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (22, N'Weiberfastnacht', 22)
+INSERT INTO [dbo].[Kal_Feiertage] ([ID_Feiertag], [Bezeichnung], [Sortierung]) VALUES (23, N'Rosenmontag', 23)
+SET IDENTITY_INSERT [dbo].[Kal_Feiertage] OFF
+GO

@@ -709,6 +709,8 @@ namespace RENRILIO.Service.BAPI
                this.contextBDE.SaveChanges();
 
                ((IPrimaryKeyUpdated)entity).UniqueKey = this.contextBDE.CreateEntityKey(setName, entity);
+               // The saved entity stays tracked in this session's context; unchanged, it is not inserted again when it is read and edited
+               entity.MarkAsUnchanged();
             }
             else
             {

@@ -39,6 +39,8 @@ namespace RENRILIO.Service.BAPI
 
                 contextRM.SaveChanges();
                 ((IPrimaryKeyUpdated)entity).UniqueKey = contextRM.CreateEntityKey(setName, entity);
+                // The saved entity stays tracked in this session's context; unchanged, it is not inserted again when it is read and edited
+                entity.MarkAsUnchanged();
                 #endregion
             }
             catch (Exception x)

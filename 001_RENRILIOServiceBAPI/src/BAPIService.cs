@@ -719,16 +719,11 @@ namespace RENRILIO.Service.BAPI
             {
                 //hole alle unterresourcen
                 List<int> lUnterressourcen = getSubResources(nResourceID);
-                // The recursive call already appends the booking info for the sub-resource.
-                // Calling CreateLifetimeCardAddBSInfo again here adds those entries a second time,
-                // unless that method removes duplicates. A cycle in the structure recurses without
-                // end.
+                // The recursive call already appends the booking info for the sub-resource. A cycle
+                // in the structure recurses without end.
                 foreach (int nID in lUnterressourcen)
                 {
                     oEvaluationTable = CreateLifeTimeCard(oEvaluationTable, nID, bLoadSubResources, false);
-
-                    // Append info's about production entries to lifetimecard data for the sub-resource
-                    oEvaluationTable = CreateLifetimeCardAddBSInfo(oEvaluationTable, nID, false);
                 }
             }
 

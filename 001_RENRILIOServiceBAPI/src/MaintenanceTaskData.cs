@@ -188,8 +188,8 @@ namespace RENRILIO.Service.BAPI
                 Instandhaltungsauftrag dbTask = _context.Instandhaltungsauftrag.Include(zwr => zwr.Zuordnung_Wartung_Ressource)
                                                                                 .Include(wart => wart.Zuordnung_Wartung_Ressource.Wartung)
                                                                                 .Include(art => art.Zuordnung_Wartung_Ressource.Wartung.Wartungsart)
-                                                                                .Include(takt => takt.Zuordnung_Wartung_Ressource.Wartung.Wartungsintervall.Wartungsintervall_Takt)
-                                                                                .Include(zeit => zeit.Zuordnung_Wartung_Ressource.Wartung.Wartungsintervall.Wartungsintervall_Zeit)
+                                                                                .Include(takt => takt.Zuordnung_Wartung_Ressource.Wartungsintervall.Wartungsintervall_Takt)
+                                                                                .Include(zeit => zeit.Zuordnung_Wartung_Ressource.Wartungsintervall.Wartungsintervall_Zeit)
                                                                                 .Include(his => his.Instandhaltung_Historie)
                                                                                 .Include(res => res.Ressource)
                                                                                 .Include(stat => stat.InstandhaltungsauftragsStatus)
@@ -269,6 +269,7 @@ namespace RENRILIO.Service.BAPI
 
                 var maintenanceTask = _context.Instandhaltungsauftrag.Include(ih => ih.Zuordnung_Wartung_Ressource)
                                                                      .Include(inv => inv.Zuordnung_Wartung_Ressource.Wartungsintervall)
+                                                                     .Include(invt => invt.Zuordnung_Wartung_Ressource.Wartungsintervall.Wartungsintervall_Takt)
                                                                      .Where(ia => ia.ID == maintenanceTaskID).First();
 
                 if (maintenanceTask != null && maintenanceTask.Zuordnung_Wartung_Ressource != null)

@@ -263,7 +263,7 @@ namespace RENRILIO.Service.BAPI
             try
             {
                 // A missing ID throws in First and is returned as null.
-                return _context.Ressourcenaufbau.Where(ra => ra.ID == resourceStructureID).First();
+                return _context.Ressourcenaufbau.Where(ra => ra.ID == resourceStructureID).Include(r => r.Ressource).First();
             }
             catch (Exception e)
             {

@@ -423,7 +423,7 @@ namespace RENRILIO.Service.BAPI
             d = d - 30 * (d / 30); //im Java: d%30
             // Corrects the date offset for the special cases of the Gauss Easter rule where d is
             // 29, or is 28 with b above 10.
-            d = d - d / 28 * ((1 - d / 28) * (29 / (d + 1)) * ((21 - b) / 11));
+            d = d - d / 28 * (1 - d / 28 * (29 / (d + 1)) * ((21 - b) / 11));
             Int32 e = year + year / 4 + d + 2 - a + a / 4;
             e = e - 7 * (e / 7); //im Java: e%7
             Int32 f = d - e;

@@ -81,6 +81,17 @@ namespace RENRILIO.Stubs.SqlServer
                         st.ReturnsIdentity = true;
                     }
                     break;
+                case UpdateStatement upd when upd.UpdateSpecification.FromClause == null
+                    && upd.UpdateSpecification.SetClauses.All(c => c is AssignmentSetClause a && a.Column == null && a.Variable != null):
+                    // UPDATE t SET @p = 0 WHERE ... (EF, to read back computed columns of an entity without changed
+                    // columns) writes no column: the rows are matched by a SELECT that sets the variables and @@ROWCOUNT
+                    st.Kind = StmtKind.Query;
+                    var sets = upd.UpdateSpecification.SetClauses.Cast<AssignmentSetClause>().ToList();
+                    foreach (var a in sets)
+                        st.AssignVariables.Add(a.Variable.Name.ToLowerInvariant());
+                    st.Sql = "SELECT " + string.Join(", ", sets.Select(a => e.Emit(a.NewValue))) + " FROM " + e.Emit(upd.UpdateSpecification.Target)
+                        + (upd.UpdateSpecification.WhereClause != null ? " " + e.Emit(upd.UpdateSpecification.WhereClause) : "");
+                    break;
                 case UpdateStatement _:
                     st.Kind = StmtKind.Update;
                     st.Sql = e.Emit(s);

@@ -184,7 +184,7 @@ namespace RENRILIO.Model.Shared
                 TypeSwitch.Case<Zuordnung_MesswertDefinition_Workstation>(e => ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<BDEWORKSTATION>(e =>            validationResult = validateForModifyWorkstation(e)),
                 TypeSwitch.Case<QSHeader>(e =>                  validationResult = validateForModifyQualityAssurance(e)),
-                TypeSwitch.Case<QSInstruction>(e =>             ThrowInvalidEntityTypeException()),
+                TypeSwitch.Case<QSInstruction>(e =>             validationResult = validateForQSInstruction(e)),
                 TypeSwitch.Case<MesswertGruppe>(e =>            validationResult = validateForModifyMesswertGroup(e)),
                 TypeSwitch.Case<MesswertBeschreibung>(e =>      validationResult = validateForModifyMeasurementDescription(e)),
                 TypeSwitch.Case<MesswertDefinition>(e =>        validationResult = validateForModifyMeasurement(e)),
@@ -199,13 +199,15 @@ namespace RENRILIO.Model.Shared
                 TypeSwitch.Case<Kal_Modelle>(e =>               validationResult = validateForModifyWorkingHourModel(e)),
                 TypeSwitch.Case<Kal_Standarttage>(e =>          ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<Kal_AusnahmetageAT>(e =>        ThrowInvalidEntityTypeException() ),
-                TypeSwitch.Case<Parameter>(e =>                 ThrowInvalidEntityTypeException() ), 
+                TypeSwitch.Case<Parameter>(e =>                 validationResult = validateForDefault(e)),
                 TypeSwitch.Case<Component>(e =>                 ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<Mapping_DefOrderStep_Component>(e => ThrowInvalidEntityTypeException() ),
                 TypeSwitch.Case<Mapping_Plandata_Component>(e =>                validationResult = validateForModifyPlandataComponent(e)),
                 TypeSwitch.Case<Container>(e =>                 validationResult = validateForModifyContainer(e)),
                 TypeSwitch.Case<ContainerCapacity>(e =>             validationResult = validateForModifyContainerCapacity(e)),
                 
+                TypeSwitch.Case<MDEDATA>(e =>                   validationResult = validateForDefault(e)),
+
                 TypeSwitch.Default(    () => ThrowInvalidEntityTypeException() )
             );
 

@@ -1,0 +1,54 @@
+using System.Data;
+using System.Linq;
+using System.ServiceModel;
+using RENRILIO.Service.BAPI;
+using Xunit;
+
+namespace RENRILIO.Tests
+{
+    /// <summary>
+    /// J15: customers as entity, as structure and as the order screen's pick list.
+    /// </summary>
+    [Collection("Host")]
+    public class J15_CustomerTests
+    {
+        private readonly HostFixture host;
+        public J15_CustomerTests(HostFixture host) { this.host = host; }
+
+        private static DataTable Tabelle(string name, params string[] columns)
+        {
+            var table = new DataTable(name);
+            foreach (string column in columns)
+                table.Columns.Add(column, typeof(string));
+            return table;
+        }
+
+        [Fact]
+        public void Customers_ReadAsEntityAndTables()
+        {
+            HostFixture.Sql("DELETE FROM [dbo].[CUSTOMER] WHERE [CUSTUMERNUM] = 31501");
+            HostFixture.Sql("INSERT INTO [dbo].[CUSTOMER] ([CUSTUMERNUM], [COMPANY], [CITY], [ShortCut], [CustomerBez]) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                31501, "G3 Federn GmbH", "Iserlohn", "G3FED", "Federn Iserlohn");
+
+            IBAPIServiceBDE bde = host.Open<IBAPIServiceBDE>();
+            try
+            {
+                Assert.Equal("Iserlohn", bde.getCustomer(31501).CITY);
+
+                var structure = new DataSet();
+                structure.Tables.Add(Tabelle("Customer", "ID", "Value", "Label", "Description", "ShortCut"));
+                DataRow row = bde.fillCustomerStructure(structure).Tables["Customer"].Rows.Cast<DataRow>().Single(r => (string)r["ID"] == "31501");
+                Assert.Equal("Federn Iserlohn", row["Description"]);
+                Assert.Equal("G3FED", row["ShortCut"]);
+
+                DataRow pick = bde.fillCustomerTableForOrder(Tabelle("Customer", "ID", "Value", "Label", "Description")).Rows.Cast<DataRow>().Single(r => (string)r["Value"] == "31501");
+                Assert.Equal("G3FED", pick["Label"]);
+                Assert.Equal("G3 Federn GmbH", pick["Description"]);
+            }
+            finally
+            {
+                ((IClientChannel)bde).Close();
+            }
+        }
+    }
+}

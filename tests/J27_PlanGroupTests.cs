@@ -1,0 +1,56 @@
+using System.Data;
+using System.Linq;
+using System.ServiceModel;
+using RENRILIO.Service.BAPI;
+using Xunit;
+
+namespace RENRILIO.Tests
+{
+    /// <summary>
+    /// J27: plan groups with their plan workstations (tree keys PG#/PW#), the search list and the
+    /// workstation list for a plan workstation.
+    /// </summary>
+    [Collection("Host")]
+    public class J27_PlanGroupTests
+    {
+        private readonly HostFixture host;
+        public J27_PlanGroupTests(HostFixture host) { this.host = host; }
+
+        private static DataTable Table(string name, params string[] columns)
+        {
+            var table = new DataTable(name);
+            foreach (string column in columns) table.Columns.Add(column);
+            return table;
+        }
+
+        [Fact]
+        public void PlanGroups_TreeSearchAndLookups_AreRead()
+        {
+            int group = J23_ComponentTests.Identity("INSERT INTO [dbo].[AllPlanGroups] ([Bezeichnung], [Reihenfolge]) VALUES ('Gruppe-G5-27', 1)");
+            HostFixture.Sql("INSERT INTO [dbo].[PlanGroup] ([Nummer], [PlanGroupID], [Arbeitsplatzname], [Reihenfolge], [VTTERMNUM]) VALUES (50027, @p0, 'Planplatz-G5-27', 1, 5027)", group);
+            HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (5027, 'Platz-G5-27')");
+
+            IBAPIServiceBDE bde = host.Open<IBAPIServiceBDE>();
+            try
+            {
+                bde.InitializeBDE();
+                Assert.Equal("Gruppe-G5-27", bde.getPlanGroup(group).Bezeichnung);
+                Assert.Equal(group, bde.getPlanWorkstation(50027).PlanGroupID);
+                Assert.Null(bde.getPlanGroup(-1));
+
+                DataRow[] tree = bde.fillPlanGroupTable(Table("PlanGroup", "Nr", "Image", "ID", "Key", "ParentID", "Name")).Rows.Cast<DataRow>().ToArray();
+                Assert.Equal(new object[] { "PG#" + group, "", "Gruppe-G5-27" }, new[] { "ID", "ParentID", "Name" }.Select(c => tree.Single(r => (string)r["ID"] == "PG#" + group)[c]).ToArray());
+                Assert.Equal(new object[] { "PW#50027", "PG#" + group, "Planplatz-G5-27" }, new[] { "ID", "ParentID", "Name" }.Select(c => tree.Single(r => (string)r["ID"] == "PW#50027")[c]).ToArray());
+
+                DataTable search = bde.fillPlanWorkstationTableForSearch(Table("PlanWorkstation", "Nr", "ID", "Name"));
+                Assert.Equal("Planplatz-G5-27", search.Rows.Cast<DataRow>().Single(r => (string)r["ID"] == "PW#50027")["Name"]);
+                DataTable workstations = bde.fillWorkstationTableForPlanWorkstation(Table("Workstation", "Pos", "VTTERMNUM", "STATIONNAME", "MACHINENUM", "Name", "ORDERSTEP", "STEPNAME"));
+                Assert.Equal("Platz-G5-27", workstations.Rows.Cast<DataRow>().Single(r => (string)r["VTTERMNUM"] == "5027")["STATIONNAME"]);
+            }
+            finally
+            {
+                ((IClientChannel)bde).Close();
+            }
+        }
+    }
+}
