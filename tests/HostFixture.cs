@@ -66,7 +66,11 @@ namespace RENRILIO.Tests
 
         public T Open<T>()
         {
-            return new ChannelFactory<T>(Binding(), new EndpointAddress(Address)).CreateChannel();
+            T channel = new ChannelFactory<T>(Binding(), new EndpointAddress(Address)).CreateChannel();
+            // Mono's net.tcp listener reads the connections' preambles one after another, and a channel
+            // connects when it is made: a channel made but not yet opened would hold up every later one
+            ((IClientChannel)channel).Open();
+            return channel;
         }
 
         /// <summary>Runs T-SQL through the stand-in; values as @p0, @p1 ...</summary>
