@@ -5,6 +5,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
+using System.Threading.Tasks;
 using RENRILIO.Service.BAPI;
 using Xunit;
 
@@ -33,8 +34,9 @@ namespace RENRILIO.Tests
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             host = Process.Start(start);
-            host.OutputDataReceived += (s, e) => { };
-            host.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            var output = new StreamWriter(Path.Combine(dir, "host.out"), false) { AutoFlush = true };
+            host.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.WriteLine(e.Data); };
+            host.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.WriteLine(e.Data); };
             host.BeginOutputReadLine();
             host.BeginErrorReadLine();
 
@@ -66,11 +68,20 @@ namespace RENRILIO.Tests
 
         public T Open<T>()
         {
-            T channel = new ChannelFactory<T>(Binding(), new EndpointAddress(Address)).CreateChannel();
             // Mono's net.tcp listener reads the connections' preambles one after another, and a channel
-            // connects when it is made: a channel made but not yet opened would hold up every later one
-            ((IClientChannel)channel).Open();
-            return channel;
+            // connects when it is made: a channel made but not yet opened would hold up every later one.
+            // Now and then Mono's listener also loses an accepted connection; a new one gets through.
+            for (int attempt = 1; ; attempt++)
+            {
+                T channel = new ChannelFactory<T>(Binding(), new EndpointAddress(Address)).CreateChannel();
+                // Mono's Open waits for the answer without a timeout
+                Task open = Task.Run(() => ((IClientChannel)channel).Open());
+                if (open.Wait(TimeSpan.FromSeconds(10)))
+                    return channel;
+                ((IClientChannel)channel).Abort();
+                if (attempt == 3)
+                    throw new TimeoutException("No session with the host at " + Address);
+            }
         }
 
         /// <summary>Runs T-SQL through the stand-in; values as @p0, @p1 ...</summary>
