@@ -1,7 +1,9 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
@@ -96,6 +98,39 @@ namespace RENRILIO.Tests
                 connection.Open();
                 return command.ExecuteScalar();
             }
+        }
+
+        /// <summary>Inserts through the stand-in and returns the new identity.</summary>
+        public static int Insert(string sql, params object[] values)
+        {
+            return (int)Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
+        }
+
+        /// <summary>Empty tables as the clients hand them in: the service fills them by column position.</summary>
+        public static DataTable Table(string name, int columns)
+        {
+            return Table(name, Enumerable.Range(0, columns).Select(i => "C" + i).ToArray());
+        }
+
+        public static DataTable Table(string name, params string[] columns)
+        {
+            var table = new DataTable(name);
+            foreach (string column in columns)
+                table.Columns.Add(column);
+            return table;
+        }
+
+        /// <summary>The one row whose column holds the key.</summary>
+        public static DataRow Row(DataTable table, int column, object key)
+        {
+            return table.Rows.Cast<DataRow>().Single(r => (string)r[column] == Convert.ToString(key));
+        }
+
+        public static DataSet Set(params DataTable[] tables)
+        {
+            var set = new DataSet("Structure");
+            set.Tables.AddRange(tables);
+            return set;
         }
 
         public void Dispose()

@@ -16,14 +16,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J08_BreakReasonTests(HostFixture host) { this.host = host; }
 
-        private static DataTable Tabelle(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns)
-                table.Columns.Add(column, typeof(string));
-            return table;
-        }
-
         [Fact]
         public void BreakReasonGroup_WithReasons_ReadAsEntitiesAndTables()
         {
@@ -41,27 +33,27 @@ namespace RENRILIO.Tests
             {
                 Assert.Equal("G3 Gruppe  ", bde.GetAllBreakReasonGroups().Single(g => g.BRGROUP == 30800).UGG_Namen);
                 Assert.Equal("G3 Gruppe  ", bde.GetBreakReasonGroup(30800).UGG_Namen);
-                DataRow group = bde.fillBreakReasonGroupTable(Tabelle("BreakReasonGroup", "ID", "BRGROUP", "Name")).Rows.Cast<DataRow>().Single(r => (string)r[1] == "30800");
+                DataRow group = bde.fillBreakReasonGroupTable(HostFixture.Table("BreakReasonGroup", "ID", "BRGROUP", "Name")).Rows.Cast<DataRow>().Single(r => (string)r[1] == "30800");
                 Assert.Equal("G3 Gruppe", group[2]);
                 var groupStructure = new DataSet();
-                groupStructure.Tables.Add(Tabelle("BreakReasonGroup", "ID", "BRGROUP", "Name"));
+                groupStructure.Tables.Add(HostFixture.Table("BreakReasonGroup", "ID", "BRGROUP", "Name"));
                 Assert.Contains(bde.fillBreakReasonGroupStructure(groupStructure).Tables["BreakReasonGroup"].Rows.Cast<DataRow>(), r => (string)r[1] == "30800");
 
                 Assert.Equal("G3 Werkzeugbruch", bde.GetAllBreakReasons().Single(e => e.Errornum == 30802).ErrorText);
                 Assert.Equal("G3 Materialmangel", bde.GetBreakReason(30801).ErrorText);
-                Assert.Contains(bde.fillBreakReasonTable(Tabelle("BreakReason", "Id", "KeyId", "Name")).Rows.Cast<DataRow>(), r => (string)r[0] == "30801" && (string)r[2] == "G3 Materialmangel");
+                Assert.Contains(bde.fillBreakReasonTable(HostFixture.Table("BreakReason", "Id", "KeyId", "Name")).Rows.Cast<DataRow>(), r => (string)r[0] == "30801" && (string)r[2] == "G3 Materialmangel");
                 var reasonStructure = new DataSet();
-                reasonStructure.Tables.Add(Tabelle("BreakReason", "Id", "KeyId", "Name"));
+                reasonStructure.Tables.Add(HostFixture.Table("BreakReason", "Id", "KeyId", "Name"));
                 Assert.Contains(bde.fillBreakReasonStructure(reasonStructure).Tables["BreakReason"].Rows.Cast<DataRow>(), r => (string)r[1] == "30802");
 
                 var groupReasons = new DataSet();
-                groupReasons.Tables.Add(Tabelle("BreakReason", "ID", "Value", "Label", "ErrorText", "SortIndex"));
+                groupReasons.Tables.Add(HostFixture.Table("BreakReason", "ID", "Value", "Label", "ErrorText", "SortIndex"));
                 DataRow[] rows = bde.fillBreakReasonStructureForBreakReasonGroup(groupReasons, 30800).Tables["BreakReason"].Rows.Cast<DataRow>().ToArray();
                 Assert.Equal(new[] { "3801", "3802" }, rows.Select(r => (string)r["Value"]));
                 Assert.Equal(new[] { "G3 Materialmangel", "G3 Werkzeugbruch" }, rows.Select(r => (string)r["ErrorText"]));
                 Assert.Equal("1", rows[1]["SortIndex"]);
 
-                DataTable previous = bde.fillPreviousBreakReasonTableForBreakReason(Tabelle("PreviousBreakReason", "ID", "Value", "ErrorText"), 30800, 3802);
+                DataTable previous = bde.fillPreviousBreakReasonTableForBreakReason(HostFixture.Table("PreviousBreakReason", "ID", "Value", "ErrorText"), 30800, 3802);
                 Assert.Equal("3801", (string)previous.Rows.Cast<DataRow>().Single()["Value"]);
 
                 BREAKREASONS reason = bde.getBreakReasonForBreakReasonGroup(30800, 3802);

@@ -15,14 +15,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J15_CustomerTests(HostFixture host) { this.host = host; }
 
-        private static DataTable Tabelle(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns)
-                table.Columns.Add(column, typeof(string));
-            return table;
-        }
-
         [Fact]
         public void Customers_ReadAsEntityAndTables()
         {
@@ -36,12 +28,12 @@ namespace RENRILIO.Tests
                 Assert.Equal("Iserlohn", bde.getCustomer(31501).CITY);
 
                 var structure = new DataSet();
-                structure.Tables.Add(Tabelle("Customer", "ID", "Value", "Label", "Description", "ShortCut"));
+                structure.Tables.Add(HostFixture.Table("Customer", "ID", "Value", "Label", "Description", "ShortCut"));
                 DataRow row = bde.fillCustomerStructure(structure).Tables["Customer"].Rows.Cast<DataRow>().Single(r => (string)r["ID"] == "31501");
                 Assert.Equal("Federn Iserlohn", row["Description"]);
                 Assert.Equal("G3FED", row["ShortCut"]);
 
-                DataRow pick = bde.fillCustomerTableForOrder(Tabelle("Customer", "ID", "Value", "Label", "Description")).Rows.Cast<DataRow>().Single(r => (string)r["Value"] == "31501");
+                DataRow pick = bde.fillCustomerTableForOrder(HostFixture.Table("Customer", "ID", "Value", "Label", "Description")).Rows.Cast<DataRow>().Single(r => (string)r["Value"] == "31501");
                 Assert.Equal("G3FED", pick["Label"]);
                 Assert.Equal("G3 Federn GmbH", pick["Description"]);
             }

@@ -22,9 +22,9 @@ namespace RENRILIO.Tests
             try
             {
                 bde.InitializeBDE();
-                var structure = bde.fillMachineStructure(StammdatenTabellen.Set(StammdatenTabellen.Table("Machine", 4)));
-                Assert.Equal(new object[] { "4001", "4001", "4001", "Presse4001" }, StammdatenTabellen.Row(structure.Tables["Machine"], 0, 4001).ItemArray);
-                Assert.Equal("Presse4001", StammdatenTabellen.Row(bde.fillMachineTable(StammdatenTabellen.Table("Machine", 3)), 1, 4001)[2]);
+                var structure = bde.fillMachineStructure(HostFixture.Set(HostFixture.Table("Machine", 4)));
+                Assert.Equal(new object[] { "4001", "4001", "4001", "Presse4001" }, HostFixture.Row(structure.Tables["Machine"], 0, 4001).ItemArray);
+                Assert.Equal("Presse4001", HostFixture.Row(bde.fillMachineTable(HostFixture.Table("Machine", 3)), 1, 4001)[2]);
                 Assert.Equal("Presse4001", bde.getMachine(4001).Name);
             }
             finally { ((IClientChannel)bde).Close(); }

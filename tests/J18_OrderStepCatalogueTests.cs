@@ -24,23 +24,23 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME], [GERMAN]) VALUES (@p0, @p1, @p2)", 40001, "Stk", "Stück4");
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [STEPNAME], [DefReihenfolge], [IDNR_EINHEIT], [ERP_AG]) VALUES (@p0, @p1, @p2, @p3, @p4)", (short)4001, "Drehen4001", (short)1, 40001, false);
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [STEPNAME], [DefReihenfolge], [IDNR_EINHEIT], [ERP_AG]) VALUES (@p0, @p1, @p2, @p3, @p4)", (short)4002, "ERP4002", (short)2, 40001, true);
-            int takt = StammdatenTabellen.Identity("INSERT INTO [dbo].[TAKT_EINHEIT] ([GERMAN], [Faktor], [ZeitProTakt]) VALUES (@p0, @p1, @p2)", "Minute4", 60m, 1m);
+            int takt = HostFixture.Insert("INSERT INTO [dbo].[TAKT_EINHEIT] ([GERMAN], [Faktor], [ZeitProTakt]) VALUES (@p0, @p1, @p2)", "Minute4", 60m, 1m);
             try
             {
                 bde.InitializeBDE();
-                DataTable all = bde.fillOrderStepStructure(StammdatenTabellen.Set(StammdatenTabellen.Table("OrderStep", 5))).Tables["OrderStep"];
-                Assert.Equal(new object[] { "4001", "4001", "4001", "Drehen4001", "1" }, StammdatenTabellen.Row(all, 0, 4001).ItemArray);
-                Assert.Equal("ERP4002", StammdatenTabellen.Row(all, 0, 4002)[3]);
-                DataTable bdeSteps = bde.fillBdeOrderStepTable(StammdatenTabellen.Table("OrderStep", 4));
-                Assert.Equal("Drehen4001", StammdatenTabellen.Row(bdeSteps, 1, 4001)[2]);
+                DataTable all = bde.fillOrderStepStructure(HostFixture.Set(HostFixture.Table("OrderStep", 5))).Tables["OrderStep"];
+                Assert.Equal(new object[] { "4001", "4001", "4001", "Drehen4001", "1" }, HostFixture.Row(all, 0, 4001).ItemArray);
+                Assert.Equal("ERP4002", HostFixture.Row(all, 0, 4002)[3]);
+                DataTable bdeSteps = bde.fillBdeOrderStepTable(HostFixture.Table("OrderStep", 4));
+                Assert.Equal("Drehen4001", HostFixture.Row(bdeSteps, 1, 4001)[2]);
                 Assert.DoesNotContain(bdeSteps.Rows.Cast<DataRow>(), r => (string)r[1] == "4002");
-                DataTable selection = bde.fillOrderStepTable(StammdatenTabellen.Table("OrderStep", 4));
-                Assert.Equal("Drehen4001", StammdatenTabellen.Row(selection, 1, 4001)[2]);
+                DataTable selection = bde.fillOrderStepTable(HostFixture.Table("OrderStep", 4));
+                Assert.Equal("Drehen4001", HostFixture.Row(selection, 1, 4001)[2]);
                 Assert.DoesNotContain(selection.Rows.Cast<DataRow>(), r => (string)r[1] == "4002");
                 Assert.Equal("Drehen4001", bde.getOrderStep(4001).STEPNAME);
 
-                Assert.Equal("Stück4", StammdatenTabellen.Row(bde.fillUnitTable(StammdatenTabellen.Table("Unit", 3), "GERMAN"), 1, 40001)[2]);
-                Assert.Equal("Minute4", StammdatenTabellen.Row(bde.fillCycleUnitTable(StammdatenTabellen.Table("CycleUnit", 5), "GERMAN"), 0, takt)[2]);
+                Assert.Equal("Stück4", HostFixture.Row(bde.fillUnitTable(HostFixture.Table("Unit", 3), "GERMAN"), 1, 40001)[2]);
+                Assert.Equal("Minute4", HostFixture.Row(bde.fillCycleUnitTable(HostFixture.Table("CycleUnit", 5), "GERMAN"), 0, takt)[2]);
                 Assert.Equal(60m, bde.getCycleUnits().Single(u => u.ID == takt).Faktor);
             }
             finally { ((IClientChannel)bde).Close(); }

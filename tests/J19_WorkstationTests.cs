@@ -28,7 +28,7 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME]) VALUES (@p0, @p1)", 41001, "Stk");
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [STEPNAME], [IDNR_EINHEIT]) VALUES (@p0, @p1, @p2)", (short)4101, "Fräsen4101", 41001);
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [STEPNAME], [IDNR_EINHEIT]) VALUES (@p0, @p1, @p2)", (short)4102, "Bohren4102", 41001);
-            int abteilung = StammdatenTabellen.Identity("INSERT INTO [dbo].[Abteilung] ([Bezeichner]) VALUES (@p0)", "Dreherei4");
+            int abteilung = HostFixture.Insert("INSERT INTO [dbo].[Abteilung] ([Bezeichner]) VALUES (@p0)", "Dreherei4");
             HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNUM], [STATIONNAME], [ORDERSTEP], [Devision_ID], [StationGroup], [SortIndex]) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
                 (short)4101, "AP4101", "Platz4101", (short)4101, abteilung, (short)3, (short)7);
             HostFixture.Sql("INSERT INTO [dbo].[Zuordnung_Workstation_Arbeitsgang] ([VTTermNum], [OrderStep]) VALUES (@p0, @p1)", (short)4101, (short)4101);
@@ -36,16 +36,16 @@ namespace RENRILIO.Tests
             {
                 bde.InitializeBDE();
                 rm.InitializeRM();
-                DataTable workstations = bde.fillWorkstationStructure(StammdatenTabellen.Set(StammdatenTabellen.Table("Workstation", 10))).Tables["Workstation"];
-                Assert.Equal(new object[] { "4101", "4101", "AP4101", "Platz4101", "4101", "", "Dreherei4", "", "3", "7" }, StammdatenTabellen.Row(workstations, 0, 4101).ItemArray);
+                DataTable workstations = bde.fillWorkstationStructure(HostFixture.Set(HostFixture.Table("Workstation", 10))).Tables["Workstation"];
+                Assert.Equal(new object[] { "4101", "4101", "AP4101", "Platz4101", "4101", "", "Dreherei4", "", "3", "7" }, HostFixture.Row(workstations, 0, 4101).ItemArray);
                 Assert.Equal("Platz4101", bde.getWorkstation(4101).STATIONNAME);
                 Assert.Equal("Platz4101", bde.getAllWorkstations().Single(w => w.VTTERMNUM == 4101).STATIONNAME);
                 Assert.Equal("Platz4101", rm.GetWorkstationName(4101));
 
-                DataTable allowed = bde.fillOrderStepStructureForWorkstation(StammdatenTabellen.Set(StammdatenTabellen.Table("OrderStep", 5)), 4101).Tables["OrderStep"];
+                DataTable allowed = bde.fillOrderStepStructureForWorkstation(HostFixture.Set(HostFixture.Table("OrderStep", 5)), 4101).Tables["OrderStep"];
                 Assert.Equal(new object[] { "4101", "4101", "Fräsen4101", "True", "0" }, allowed.Rows.Cast<DataRow>().Single().ItemArray);
-                DataTable others = bde.fillExceptOrderStepStructureForWorkstation(StammdatenTabellen.Set(StammdatenTabellen.Table("OrderStep", 3)), 4101).Tables["OrderStep"];
-                Assert.Equal("Bohren4102", StammdatenTabellen.Row(others, 0, 4102)[2]);
+                DataTable others = bde.fillExceptOrderStepStructureForWorkstation(HostFixture.Set(HostFixture.Table("OrderStep", 3)), 4101).Tables["OrderStep"];
+                Assert.Equal("Bohren4102", HostFixture.Row(others, 0, 4102)[2]);
                 Assert.DoesNotContain(others.Rows.Cast<DataRow>(), r => (string)r[0] == "4101");
 
                 UpdateResponse added = bde.updateMappingWorkStationOrderStep(4101, 4102, MappingState.ADD);

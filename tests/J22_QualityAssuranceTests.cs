@@ -19,7 +19,7 @@ namespace RENRILIO.Tests
 
         private static int Instruction(int pruefNr, string kurz)
         {
-            return StammdatenTabellen.Identity("INSERT INTO [dbo].[QSInstruction] ([SachNr], [PruefNr], [KurzBesch]) VALUES (@p0, @p1, @p2)", "QS40401", pruefNr, kurz);
+            return HostFixture.Insert("INSERT INTO [dbo].[QSInstruction] ([SachNr], [PruefNr], [KurzBesch]) VALUES (@p0, @p1, @p2)", "QS40401", pruefNr, kurz);
         }
 
         [Fact]
@@ -35,11 +35,11 @@ namespace RENRILIO.Tests
             try
             {
                 bde.InitializeBDE();
-                DataRow header = bde.fillQualityAssuranceStructure(StammdatenTabellen.Set(StammdatenTabellen.Table("QualityAssurance", 3))).Tables[0].Rows.Cast<DataRow>().Single(r => (string)r[0] == "QS40401");
+                DataRow header = bde.fillQualityAssuranceStructure(HostFixture.Set(HostFixture.Table("QualityAssurance", 3))).Tables[0].Rows.Cast<DataRow>().Single(r => (string)r[0] == "QS40401");
                 Assert.Equal(new object[] { "QS40401", "QS40401", "QS40401" }, header.ItemArray);
                 Assert.Equal("Sichtprüfung", bde.getQualityAssurance("QS40401").Benennung);
                 Assert.Equal(new[] { "Maß", "Oberfläche", "Härte" },
-                    bde.fillQAInstructionStructureForQualityAssurance(StammdatenTabellen.Set(StammdatenTabellen.Table("QAInstruction", 4)), "QS40401").Tables[0].Rows.Cast<DataRow>().Select(r => (string)r[3]));
+                    bde.fillQAInstructionStructureForQualityAssurance(HostFixture.Set(HostFixture.Table("QAInstruction", 4)), "QS40401").Tables[0].Rows.Cast<DataRow>().Select(r => (string)r[3]));
                 QSInstruction moved = bde.getQAInstruction(third);
                 Assert.Equal("Härte", moved.KurzBesch);
 
@@ -49,7 +49,7 @@ namespace RENRILIO.Tests
                 Assert.True(bde.UpdateEntityBDE(new UpdateObject(moved), true).Successful);
                 bde.updateQAInstructionControlNumbers(third);
                 Assert.Equal(new[] { third, first, second },
-                    bde.fillQAInstructionStructureForQualityAssurance(StammdatenTabellen.Set(StammdatenTabellen.Table("QAInstruction", 4)), "QS40401").Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[1])));
+                    bde.fillQAInstructionStructureForQualityAssurance(HostFixture.Set(HostFixture.Table("QAInstruction", 4)), "QS40401").Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[1])));
                 Assert.Equal(3, Convert.ToInt32(HostFixture.Sql("SELECT [PruefNr] FROM [dbo].[QSInstruction] WHERE [ID] = @p0", second)));
             }
             finally { ((IClientChannel)bde).Close(); }

@@ -16,13 +16,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J24_ContainerTests(HostFixture host) { this.host = host; }
 
-        private static DataTable Table(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns) table.Columns.Add(column);
-            return table;
-        }
-
         [Fact]
         public void Containers_TypesLocationsContentsAndCapacity_AreRead()
         {
@@ -52,19 +45,19 @@ namespace RENRILIO.Tests
                 Assert.Equal(25m, bde.getContainerCapacity(capacity).Capacity);
 
                 var types = new DataSet("Structure");
-                types.Tables.Add(Table("ContainerType", "Key", "ID", "Name"));
+                types.Tables.Add(HostFixture.Table("ContainerType", "Key", "ID", "Name"));
                 Assert.Contains(bde.fillContainerTypeStructure(types).Tables["ContainerType"].Rows.Cast<DataRow>(), r => (string)r["ID"] == type.ToString() && (string)r["Name"] == "Typ-G5-24");
-                Assert.Contains(bde.fillContainerTypeStructureForComboBox(Table("ContainerType", "Nr", "ID", "Name")).Rows.Cast<DataRow>(), r => (string)r["ID"] == type.ToString() && (string)r["Name"] == "Typ-G5-24");
-                Assert.Contains(bde.fillContainerLocationStructureForComboBox(Table("ContainerLocation", "ID", "Value", "Label", "Description")).Rows.Cast<DataRow>(), r => (string)r["Value"] == location.ToString() && (string)r["Label"] == "Lager-G5-24" && (string)r["Description"] == "L-G5-24");
+                Assert.Contains(bde.fillContainerTypeStructureForComboBox(HostFixture.Table("ContainerType", "Nr", "ID", "Name")).Rows.Cast<DataRow>(), r => (string)r["ID"] == type.ToString() && (string)r["Name"] == "Typ-G5-24");
+                Assert.Contains(bde.fillContainerLocationStructureForComboBox(HostFixture.Table("ContainerLocation", "ID", "Value", "Label", "Description")).Rows.Cast<DataRow>(), r => (string)r["Value"] == location.ToString() && (string)r["Label"] == "Lager-G5-24" && (string)r["Description"] == "L-G5-24");
 
                 var containers = new DataSet("Structure");
-                containers.Tables.Add(Table("Container", "Key", "ID", "Location", "Code", "Type"));
+                containers.Tables.Add(HostFixture.Table("Container", "Key", "ID", "Location", "Code", "Type"));
                 DataRow[] rows = bde.fillContainerStructure(containers).Tables["Container"].Rows.Cast<DataRow>().ToArray();
                 Assert.Equal(new object[] { container.ToString(), container.ToString(), "Lager-G5-24", "B-G5-24", "Typ-G5-24" }, rows.Single(r => (string)r["ID"] == container.ToString()).ItemArray);
                 Assert.Equal("", rows.Single(r => (string)r["ID"] == empty.ToString())["Location"]);
 
                 var contents = new DataSet("Structure");
-                DataTable contentTable = Table("ContainerContent", "CID", "CCID", "Type", "Code", "Location", "Component", "Step", "ApprovalState");
+                DataTable contentTable = HostFixture.Table("ContainerContent", "CID", "CCID", "Type", "Code", "Location", "Component", "Step", "ApprovalState");
                 contents.Tables.Add(contentTable);
                 contentTable.Columns.Add("Pieces", typeof(decimal));
                 contentTable.Columns.Add("Capacity", typeof(decimal));

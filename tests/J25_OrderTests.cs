@@ -41,13 +41,6 @@ namespace RENRILIO.Tests
                 order, Terminal, callNum, Step, posNum, state);
         }
 
-        private static DataTable Table(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns) table.Columns.Add(column);
-            return table;
-        }
-
         private static string[] Column(DataTable table, string column, Func<DataRow, bool> where)
         {
             return table.Rows.Cast<DataRow>().Where(where).Select(r => Convert.ToString(r[column])).OrderBy(s => s, StringComparer.Ordinal).ToArray();
@@ -82,21 +75,21 @@ namespace RENRILIO.Tests
                 Assert.Equal("Stueck", bde.getOrderStepUnits()[Step].NAME);
 
                 var orders = new DataSet("Structure");
-                orders.Tables.Add(Table("Order", "Key", "ID", "ORDERNUM", "PARTNUM", "Geo", "State", "KW", "Year", "Deliver", "Planstart", "Material", "Sheet", "Customer"));
+                orders.Tables.Add(HostFixture.Table("Order", "Key", "ID", "ORDERNUM", "PARTNUM", "Geo", "State", "KW", "Year", "Deliver", "Planstart", "Material", "Sheet", "Customer"));
                 DataTable orderTable = bde.fillOrderStructure(orders).Tables["Order"];
                 Assert.Equal(new[] { "Ready", "ReadyWithPart", "Unmachined" }, new[] { "OG5-25a", "OG5-25b", "OG5-25c" }.SelectMany(o => Column(orderTable, "State", r => (string)r["ID"] == o)));
                 Assert.Equal(new[] { "Geo-OG5-25a" }, Column(orderTable, "Geo", r => (string)r["ID"] == "OG5-25a"));
 
-                Assert.Equal(new[] { "Welle-G5" }, Column(bde.fillArticleTableForOrder(Table("Article", "Nr", "ID", "PARTNUM", "PARTNAME")), "PARTNAME", r => (string)r["ID"] == "AG5-25a"));
-                Assert.Equal(new[] { "Drehen-G5" }, Column(bde.fillWorkstationTableForOrderStep(Table("Workstation", "Pos", "VTTERMNUM", "STATIONNAME", "MACHINENUM", "Name", "ORDERSTEP", "STEPNAME")), "STEPNAME", r => (string)r["VTTERMNUM"] == Terminal.ToString()));
+                Assert.Equal(new[] { "Welle-G5" }, Column(bde.fillArticleTableForOrder(HostFixture.Table("Article", "Nr", "ID", "PARTNUM", "PARTNAME")), "PARTNAME", r => (string)r["ID"] == "AG5-25a"));
+                Assert.Equal(new[] { "Drehen-G5" }, Column(bde.fillWorkstationTableForOrderStep(HostFixture.Table("Workstation", "Pos", "VTTERMNUM", "STATIONNAME", "MACHINENUM", "Name", "ORDERSTEP", "STEPNAME")), "STEPNAME", r => (string)r["VTTERMNUM"] == Terminal.ToString()));
 
                 var tree = new DataSet("Structure");
-                tree.Tables.Add(Table("OrderStep", "ParentID", "ID", "Image", "StepName", "CallNum", "PosNum", "Station", "State", "Order"));
-                tree.Tables.Add(Table("Detail", "ParentID", "ID", "Name"));
-                tree.Tables.Add(Table("Information", "ParentID", "ID", "Code", "Text"));
-                tree.Tables.Add(Table("Component", "ParentID", "ID", "Number", "Name", "Position", "Changed"));
-                tree.Tables.Add(Table("ContainerIn", "ParentID", "ID", "Code", "Name", "State", "Pieces", "Date"));
-                tree.Tables.Add(Table("ContainerOut", "ParentID", "ID", "Code", "Name", "State", "Pieces", "Date"));
+                tree.Tables.Add(HostFixture.Table("OrderStep", "ParentID", "ID", "Image", "StepName", "CallNum", "PosNum", "Station", "State", "Order"));
+                tree.Tables.Add(HostFixture.Table("Detail", "ParentID", "ID", "Name"));
+                tree.Tables.Add(HostFixture.Table("Information", "ParentID", "ID", "Code", "Text"));
+                tree.Tables.Add(HostFixture.Table("Component", "ParentID", "ID", "Number", "Name", "Position", "Changed"));
+                tree.Tables.Add(HostFixture.Table("ContainerIn", "ParentID", "ID", "Code", "Name", "State", "Pieces", "Date"));
+                tree.Tables.Add(HostFixture.Table("ContainerOut", "ParentID", "ID", "Code", "Name", "State", "Pieces", "Date"));
                 tree = bde.fillOrderStepStructureForOrder(tree, "OG5-25a", "GERMAN");
                 Assert.Equal(new object[] { "OG5-25a", ready.ToString(), DBNull.Value, "Drehen-G5", "1", "10", "Platz-G5", "1", "3" }, tree.Tables["OrderStep"].Rows.Cast<DataRow>().Single().ItemArray);
                 // the container-in branch stays empty: its containers hang under their component
@@ -107,7 +100,7 @@ namespace RENRILIO.Tests
                     tree.Tables["ContainerIn"].Rows.Cast<DataRow>().Single().ItemArray.Take(6).ToArray());
 
                 var parts = new DataSet("Structure");
-                parts.Tables.Add(Table("ForeignPart", "ParentID", "ID", "Name", "Amount"));
+                parts.Tables.Add(HostFixture.Table("ForeignPart", "ParentID", "ID", "Name", "Amount"));
                 Assert.Equal(new object[] { "0", "0", "Schraube-G5", "4" }, bde.fillForeignPartStructureForOrder(parts, "OG5-25a").Tables["ForeignPart"].Rows.Cast<DataRow>().Single().ItemArray);
             }
             finally
@@ -181,7 +174,7 @@ namespace RENRILIO.Tests
                 Assert.True(bde.checkOrderForCopyArticleData("OG5-25e"));
                 Assert.True(bde.updateStateForOrderStep(Convert.ToInt32(HostFixture.Sql("SELECT [CALLINDEX] FROM [dbo].[PLANDATA] WHERE [ORDERNUM] = 'OG5-25e' AND [CallNum] = 1")), OrderStepState.FINISHED).Successful);
                 var orders = new DataSet("Structure");
-                orders.Tables.Add(Table("Order", "Key", "ID", "ORDERNUM", "PARTNUM", "Geo", "State", "KW", "Year", "Deliver", "Planstart", "Material", "Sheet", "Customer"));
+                orders.Tables.Add(HostFixture.Table("Order", "Key", "ID", "ORDERNUM", "PARTNUM", "Geo", "State", "KW", "Year", "Deliver", "Planstart", "Material", "Sheet", "Customer"));
                 Assert.Equal(new[] { "ReadyWithPart" }, Column(bde.fillOrderStructure(orders).Tables["Order"], "State", r => (string)r["ID"] == "OG5-25e"));
                 Assert.Equal("FG5-25e", HostFixture.Sql("SELECT [ForeignPartnum] FROM [dbo].[ForeignPart] WHERE [ORDERNUM] = 'OG5-25e'"));
                 Assert.Equal(21.0, Convert.ToDouble(HostFixture.Sql("SELECT [AmountPerOrder] FROM [dbo].[ForeignPart] WHERE [ORDERNUM] = 'OG5-25e'")), 3);

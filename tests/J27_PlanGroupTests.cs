@@ -16,13 +16,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J27_PlanGroupTests(HostFixture host) { this.host = host; }
 
-        private static DataTable Table(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns) table.Columns.Add(column);
-            return table;
-        }
-
         [Fact]
         public void PlanGroups_TreeSearchAndLookups_AreRead()
         {
@@ -38,13 +31,13 @@ namespace RENRILIO.Tests
                 Assert.Equal(group, bde.getPlanWorkstation(50027).PlanGroupID);
                 Assert.Null(bde.getPlanGroup(-1));
 
-                DataRow[] tree = bde.fillPlanGroupTable(Table("PlanGroup", "Nr", "Image", "ID", "Key", "ParentID", "Name")).Rows.Cast<DataRow>().ToArray();
+                DataRow[] tree = bde.fillPlanGroupTable(HostFixture.Table("PlanGroup", "Nr", "Image", "ID", "Key", "ParentID", "Name")).Rows.Cast<DataRow>().ToArray();
                 Assert.Equal(new object[] { "PG#" + group, "", "Gruppe-G5-27" }, new[] { "ID", "ParentID", "Name" }.Select(c => tree.Single(r => (string)r["ID"] == "PG#" + group)[c]).ToArray());
                 Assert.Equal(new object[] { "PW#50027", "PG#" + group, "Planplatz-G5-27" }, new[] { "ID", "ParentID", "Name" }.Select(c => tree.Single(r => (string)r["ID"] == "PW#50027")[c]).ToArray());
 
-                DataTable search = bde.fillPlanWorkstationTableForSearch(Table("PlanWorkstation", "Nr", "ID", "Name"));
+                DataTable search = bde.fillPlanWorkstationTableForSearch(HostFixture.Table("PlanWorkstation", "Nr", "ID", "Name"));
                 Assert.Equal("Planplatz-G5-27", search.Rows.Cast<DataRow>().Single(r => (string)r["ID"] == "PW#50027")["Name"]);
-                DataTable workstations = bde.fillWorkstationTableForPlanWorkstation(Table("Workstation", "Pos", "VTTERMNUM", "STATIONNAME", "MACHINENUM", "Name", "ORDERSTEP", "STEPNAME"));
+                DataTable workstations = bde.fillWorkstationTableForPlanWorkstation(HostFixture.Table("Workstation", "Pos", "VTTERMNUM", "STATIONNAME", "MACHINENUM", "Name", "ORDERSTEP", "STEPNAME"));
                 Assert.Equal("Platz-G5-27", workstations.Rows.Cast<DataRow>().Single(r => (string)r["VTTERMNUM"] == "5027")["STATIONNAME"]);
             }
             finally

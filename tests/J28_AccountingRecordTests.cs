@@ -25,13 +25,6 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (5028, 'Platz-G5-28')");
         }
 
-        private static DataTable Table(string name, params string[] columns)
-        {
-            var table = new DataTable(name);
-            foreach (string column in columns) table.Columns.Add(column);
-            return table;
-        }
-
         /// <summary>Order with one step (5028 / 1) on terminal 5028, booked by user 5028; gives the BS counter.</summary>
         private static int Seed(string order, short user, string userName, int counter)
         {
@@ -56,22 +49,22 @@ namespace RENRILIO.Tests
             {
                 bde.InitializeBDE();
                 var orders = new DataSet("Structure");
-                orders.Tables.Add(Table("Order", "Nr", "ID", "ORDERNUM"));
+                orders.Tables.Add(HostFixture.Table("Order", "Nr", "ID", "ORDERNUM"));
                 Assert.Contains(bde.fillOrderStructureForAccountingRecords(orders).Tables["Order"].Rows.Cast<DataRow>(), r => (string)r["ID"] == "OG5-28");
                 orders = new DataSet("Structure");
-                orders.Tables.Add(Table("Order", "Nr", "ID", "ORDERNUM"));
+                orders.Tables.Add(HostFixture.Table("Order", "Nr", "ID", "ORDERNUM"));
                 Assert.Contains(bde.fillOrderStructureForAccountingRecordsTimeAndErrors(orders, true, new DateTime(2024, 3, 4), new DateTime(2024, 3, 6), true).Tables["Order"].Rows.Cast<DataRow>(), r => (string)r["ID"] == "OG5-28");
                 orders = new DataSet("Structure");
-                orders.Tables.Add(Table("Order", "Nr", "ID", "ORDERNUM"));
+                orders.Tables.Add(HostFixture.Table("Order", "Nr", "ID", "ORDERNUM"));
                 Assert.DoesNotContain(bde.fillOrderStructureForAccountingRecordsTimeAndErrors(orders, true, new DateTime(2024, 3, 6), new DateTime(2024, 3, 7), false).Tables["Order"].Rows.Cast<DataRow>(), r => (string)r["ID"] == "OG5-28");
                 var users = new DataSet("Structure");
-                users.Tables.Add(Table("User", "Nr", "ID", "USERNAME", "USERFIRSTNAME"));
+                users.Tables.Add(HostFixture.Table("User", "Nr", "ID", "USERNAME", "USERFIRSTNAME"));
                 Assert.Contains(bde.fillUserStructureForAccountingRecords(users).Tables["User"].Rows.Cast<DataRow>(), r => (string)r["ID"] == "5028" && (string)r["USERNAME"] == "Meier");
 
                 string[] columns = { "ID", "StructureID", "ParentStructureID", "IDPara", "StructureText", "OrderNum", "OrderStep", "CallNum", "VTTermNum", "UserID" };
                 string[] expected = { "O#OG5-28|OG5-28", "OS#5028#1#OG5-28|Buchen-G5 / 1", "WS#5028#5028#1#OG5-28|Platz-G5-28", "C#5028#5028#1#OG5-28|ChargeConsumption", "U#5028#5028#5028#1#OG5-28|Meier, Hans" };
-                foreach (DataTable tree in new[] { bde.fillAccountingRecordTableForOrder(Table("Tree", columns), "OG5-28"), bde.fillAccountingRecordChoiceTreeForOrder(Table("Tree", columns), "OG5-28"),
-                                                    bde.fillAccountingRecordTableForUser(Table("Tree", columns), 5028), bde.fillAccountingRecordChoiceTreeForUser(Table("Tree", columns), 5028) })
+                foreach (DataTable tree in new[] { bde.fillAccountingRecordTableForOrder(HostFixture.Table("Tree", columns), "OG5-28"), bde.fillAccountingRecordChoiceTreeForOrder(HostFixture.Table("Tree", columns), "OG5-28"),
+                                                    bde.fillAccountingRecordTableForUser(HostFixture.Table("Tree", columns), 5028), bde.fillAccountingRecordChoiceTreeForUser(HostFixture.Table("Tree", columns), 5028) })
                     Assert.Equal(expected, tree.Rows.Cast<DataRow>().Select(r => r["StructureID"] + "|" + r["StructureText"]).ToArray());
 
                 Assert.Contains(bde.getWorkstations(), w => w.VTTERMNUM == 5028 && w.STATIONNAME == "Platz-G5-28");

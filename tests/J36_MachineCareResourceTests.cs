@@ -16,20 +16,15 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J36_MachineCareResourceTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         [Fact]
         public void CreateMapping_CopiesIntervalAndIsReadBackForTheResource()
         {
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J36-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J36-Presse");
-            int art = Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J36-Art");
-            int interval = Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 500, 1)");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J36-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J36-Presse");
+            int art = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J36-Art");
+            int interval = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 500, 1)");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsintervall_Takt] ([ID_Wartungsintervall], [NurTaktSignal]) VALUES (@p0, 1)", interval);
-            int care = Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art], [ID_Wartungsintervall]) VALUES (@p0, @p1, @p2)", "J36-Schmieren", art, interval);
+            int care = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art], [ID_Wartungsintervall]) VALUES (@p0, @p1, @p2)", "J36-Schmieren", art, interval);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsschritt] ([ID_Wartung], [Position], [Name]) VALUES (@p0, 1, @p1)", care, "Fett nachfüllen ");
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
@@ -67,14 +62,14 @@ namespace RENRILIO.Tests
             [Fact]
         public void MappingsForRM_ShowTheOpenTaskInsteadOfTheLastClosedOne()
         {
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J36-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J36-Stanze");
-            int art = Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J36-Art");
-            int care = Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J36-Prüfen", art);
-            int mapping = Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name]) VALUES (@p0, @p1, 1, @p2)", care, resource, "J36-Prüfen");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J36-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J36-Stanze");
+            int art = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J36-Art");
+            int care = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J36-Prüfen", art);
+            int mapping = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name]) VALUES (@p0, @p1, 1, @p2)", care, resource, "J36-Prüfen");
             string task = "INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource]) VALUES (@p0, @p1, @p2, 2, @p3, @p4)";
-            int closed = Insert(task, care, resource, 4, "J36-erledigt", mapping);
-            int open = Insert(task, care, resource, 10, "J36-offen", mapping);
+            int closed = HostFixture.Insert(task, care, resource, 4, "J36-erledigt", mapping);
+            int open = HostFixture.Insert(task, care, resource, 10, "J36-offen", mapping);
             HostFixture.Sql("UPDATE [RM.WARTUNG].[Zuordnung_Wartung_Ressource] SET [ID_LetzteInstandhaltung] = @p0 WHERE [ID] = @p1", closed, mapping);
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();

@@ -16,24 +16,19 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J37_MaintenanceTaskTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         [Fact]
         public void OpenTask_ListInfoAndCounterIntervalProgress()
         {
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J37-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J37-Presse");
-            int art = Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name], [Farbe]) VALUES (@p0, 255)", "J37-Art");
-            int interval = Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 1000, 1)");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J37-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J37-Presse");
+            int art = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name], [Farbe]) VALUES (@p0, 255)", "J37-Art");
+            int interval = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 1000, 1)");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsintervall_Takt] ([ID_Wartungsintervall], [NurTaktSignal], [AlleZaehlerklassen]) VALUES (@p0, 0, 1)", interval);
-            int care = Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J37-Schmieren", art);
-            int mapping = Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name], [ID_Wartungsintervall]) VALUES (@p0, @p1, 1, @p2, @p3)", care, resource, "J37-Schmieren", interval);
+            int care = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J37-Schmieren", art);
+            int mapping = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name], [ID_Wartungsintervall]) VALUES (@p0, @p1, 1, @p2, @p3)", care, resource, "J37-Schmieren", interval);
             string task = "INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource], [Wert_Soll]) VALUES (@p0, @p1, @p2, 2, @p3, @p4, 1000)";
-            int closed = Insert(task, care, resource, 4, "J37-erledigt", mapping);
-            int open = Insert(task, care, resource, 10, "J37-offen", mapping);
+            int closed = HostFixture.Insert(task, care, resource, 4, "J37-erledigt", mapping);
+            int open = HostFixture.Insert(task, care, resource, 10, "J37-offen", mapping);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ID_User]) VALUES (@p0, 4, 7001)", closed);
             string counter = "INSERT INTO [RM].[Ressource_Menge] ([ID_Ressource], [ZyklusFaktor], [ID_CounterClass], [ID_CounterType], [Menge]) VALUES (@p0, 1, @p1, 1, @p2)";
             HostFixture.Sql(counter, resource, 1, 300m);

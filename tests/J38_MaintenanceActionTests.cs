@@ -15,31 +15,26 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J38_MaintenanceActionTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         [Fact]
         public void ActionDetails_HistoryUsersAndSpareParts()
         {
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J38-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J38-Presse");
-            int art = Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J38-Art");
-            int care = Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J38-Wechsel", art);
-            int step = Insert("INSERT INTO [RM.WARTUNG].[Wartungsschritt] ([ID_Wartung], [Position], [Name], [Material]) VALUES (@p0, 3, @p1, @p2)", care, "Filter", "Filter F1");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J38-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J38-Presse");
+            int art = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J38-Art");
+            int care = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J38-Wechsel", art);
+            int step = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsschritt] ([ID_Wartung], [Position], [Name], [Material]) VALUES (@p0, 3, @p1, @p2)", care, "Filter", "Filter F1");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsabbildung] ([ID_Wartungsschritt], [Pfad]) VALUES (@p0, @p1)", step, "bild/j38.png");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsdokument] ([ID_Wartungsschritt], [Pfad]) VALUES (@p0, @p1)", step, "doku/j38.pdf");
-            int mapping = Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name]) VALUES (@p0, @p1, 1, @p2)", care, resource, "J38-Wechsel");
-            int task = Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource]) VALUES (@p0, @p1, 5, 2, @p2, @p3)", care, resource, "J38-Auftrag", mapping);
+            int mapping = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name]) VALUES (@p0, @p1, 1, @p2)", care, resource, "J38-Wechsel");
+            int task = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource]) VALUES (@p0, @p1, 5, 2, @p2, @p3)", care, resource, "J38-Auftrag", mapping);
             HostFixture.Sql("UPDATE [RM.WARTUNG].[Zuordnung_Wartung_Ressource] SET [ID_LetzteInstandhaltung] = @p0 WHERE [ID] = @p1", task, mapping);
-            int action = Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsmaßnahme] ([ID_Instandhaltungsauftrag], [ID_User], [ID_Wartungsschritt], [Dauer], [Abgeschlossen], [Name]) VALUES (@p0, 7002, @p1, 15, 1, @p2)", task, step, "Filter wechseln  ");
+            int action = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsmaßnahme] ([ID_Instandhaltungsauftrag], [ID_User], [ID_Wartungsschritt], [Dauer], [Abgeschlossen], [Name]) VALUES (@p0, 7002, @p1, 15, 1, @p2)", task, step, "Filter wechseln  ");
             string history = "INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ID_User], [ID_Instandhaltungsmaßnahme]) VALUES (@p0, @p1, @p2, @p3)";
-            int created = Insert("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ID_User]) VALUES (@p0, 7, 7002)", task);
-            Insert(history, task, 5, 7003, action);
-            Insert(history, task, 5, 7002, action);
-            int text = Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES");
-            int done = Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", text);
+            int created = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ID_User]) VALUES (@p0, 7, 7002)", task);
+            HostFixture.Insert(history, task, 5, 7003, action);
+            HostFixture.Insert(history, task, 5, 7002, action);
+            int text = HostFixture.Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES");
+            int done = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", text);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Zuordnung_Ersatzteil_Instandhaltungsmaßnahme] ([Artikelnummer], [ID_Instandhaltungsmaßnahme], [Anzahl], [ID_ErgriffeneMaßnahme], [ID_Benutzer], [Artikelname]) VALUES (@p0, @p1, 2, @p2, 7002, @p3)", "A-7001", action, done, "Filterpatrone");
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();

@@ -17,11 +17,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J39_ProductionBookingTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         [Fact]
         public void Booking_AssignedToResourceAndOrderStep_IsFoundAgain()
         {
@@ -31,12 +26,12 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (@p0, @p1)", vtterm, "J39-Presse");
             HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME]) VALUES (70039, @p0)", "J39-Stück");
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [IDNR_EINHEIT]) VALUES (@p0, 70039)", vtterm);
-            int callIndex = Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [Tool]) VALUES (@p0, @p1, 1, @p1, @p2)", "J39-A1", vtterm, "WKZ-39");
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J39-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J39-Werkzeug");
+            int callIndex = HostFixture.Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [Tool]) VALUES (@p0, @p1, 1, @p1, @p2)", "J39-A1", vtterm, "WKZ-39");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J39-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J39-Werkzeug");
             HostFixture.Sql("INSERT INTO [RM].[Ressource_Laufzeit] ([ID_Ressource], [ZeitInRuesten], [ZeitInProduktion], [ZeitInUnterbrechung]) VALUES (@p0, 60, 7200, 0)", resource);
             HostFixture.Sql("INSERT INTO [RM].[Ressource_Menge] ([ID_Ressource], [ZyklusFaktor], [ID_CounterClass], [ID_CounterType], [Menge]) VALUES (@p0, 1, 1, 1, 42)", resource);
-            int booking = Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum]) VALUES (@p0, @p1, @p2, @p1)", start, end, vtterm);
+            int booking = HostFixture.Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum]) VALUES (@p0, @p1, @p2, @p1)", start, end, vtterm);
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
             try

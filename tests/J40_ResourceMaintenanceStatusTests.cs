@@ -17,26 +17,13 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J40_ResourceMaintenanceStatusTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
-        private static DataTable Table(string name, int columns)
-        {
-            var table = new DataTable(name);
-            for (int i = 0; i < columns; i++)
-                table.Columns.Add("C" + i);
-            return table;
-        }
-
         [Fact]
         public void Overview_ShowsTotalsRemainingLifeAndOpenTask()
         {
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J40-Typ");
-            int tool = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J40-Werkzeug");
-            int insert = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J40-Einsatz");
-            int baseNode = Insert("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, 0, 1)", tool);
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J40-Typ");
+            int tool = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J40-Werkzeug");
+            int insert = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J40-Einsatz");
+            int baseNode = HostFixture.Insert("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, 0, 1)", tool);
             HostFixture.Sql("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Base], [ID_Ressource], [ID_Kategorie]) VALUES (@p0, @p1, 0)", baseNode, insert);
             HostFixture.Sql("INSERT INTO [RM].[Stamm_Lagerort] ([ID_Ressource], [AktuellerOrt]) VALUES (@p0, @p1)", tool, "Halle 7");
             HostFixture.Sql("INSERT INTO [RM].[Stamm_Laufzeit] ([ID_Ressource], [LebensdauerMenge], [LebensdauerStunden]) VALUES (@p0, 1000, 10)", tool);
@@ -44,11 +31,11 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [RM].[Ressource_Menge] ([ID_Ressource], [ZyklusFaktor], [ID_CounterClass], [ID_CounterType], [Menge]) VALUES (@p0, 1, 1, 5, 40)", tool);
             HostFixture.Sql("INSERT INTO [RM].[Ressource_Laufzeit] ([ID_Ressource], [ZeitInRuesten], [ZeitInProduktion], [ZeitInUnterbrechung]) VALUES (@p0, 0, 7200, 0)", tool);
             HostFixture.Sql("INSERT INTO [RM].[Status_Historie] ([ID_Ressource], [ID_Status], [Start], [Ende]) VALUES (@p0, 2, '2024-01-01', '2024-01-02')", tool);
-            int art = Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J40-Art");
-            int care = Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J40-Schärfen", art);
-            int interval = Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 1000, 1)");
+            int art = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "J40-Art");
+            int care = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "J40-Schärfen", art);
+            int interval = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 1000, 1)");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsintervall_Takt] ([ID_Wartungsintervall], [NurTaktSignal], [AlleZaehlerklassen]) VALUES (@p0, 0, 1)", interval);
-            int mapping = Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name], [ID_Wartungsintervall]) VALUES (@p0, @p1, 1, @p2, @p3)", care, tool, "J40-Schärfen", interval);
+            int mapping = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name], [ID_Wartungsintervall]) VALUES (@p0, @p1, 1, @p2, @p3)", care, tool, "J40-Schärfen", interval);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource], [Wert_Soll]) VALUES (@p0, @p1, 5, 2, @p2, @p3, 1000)", care, tool, "J40-Auftrag", mapping);
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
@@ -71,15 +58,15 @@ namespace RENRILIO.Tests
                 Assert.Equal(1000d, task.Pieces);
                 Assert.False(infos[1].MaintenanceApplied);
 
-                UpdateResponse response = rm.GetActualStateEvaluation(Table("Resource", 13), tool, 0);
+                UpdateResponse response = rm.GetActualStateEvaluation(HostFixture.Table("Resource", 13), tool, 0);
                 Assert.True(response.Successful);
                 DataTable evaluation = (DataTable)response.UpdatedData.Data;
                 Assert.Equal(new object[] { "1", "2" }, evaluation.Rows.Cast<DataRow>().Select(r => r[0]));
                 Assert.Equal("Ja", evaluation.Rows[0][12]);
 
                 var structure = new DataSet();
-                structure.Tables.Add(Table("Resource", 13));
-                structure.Tables.Add(Table("MaintenanceTask", 9));
+                structure.Tables.Add(HostFixture.Table("Resource", 13));
+                structure.Tables.Add(HostFixture.Table("MaintenanceTask", 9));
                 structure = rm.fillActualResourceEvaluationStructure(structure, tool);
                 Assert.Equal(new object[] { "J40-Werkzeug", "J40-Einsatz" }, structure.Tables["Resource"].Rows.Cast<DataRow>().Select(r => r[3]));
                 DataRow taskRow = structure.Tables["MaintenanceTask"].Rows.Cast<DataRow>().Single();

@@ -18,11 +18,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J41_ResourceLifetimeCardTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         private static DataTable Table(int columns)
         {
             var table = new DataTable("Evaluation");
@@ -44,25 +39,25 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (@p0, @p1)", vtterm, "J41-Presse");
             HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME]) VALUES (70041, @p0)", "J41-Stück");
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [IDNR_EINHEIT]) VALUES (@p0, 70041)", vtterm);
-            int callIndex = Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [PIECESTEP]) VALUES (@p0, @p1, 1, @p1, 100)", "J41-A1", vtterm);
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J41-Typ");
-            int resource = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Werkzeug");
-            int state = Insert("INSERT INTO [RM].[Status_Historie] ([ID_Ressource], [ID_Status], [Start], [Ende]) VALUES (@p0, 2, '2024-05-02 08:00', '2024-05-02 14:00')", resource);
-            int booking = Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum], [ZeitInProduktion], [ZeitInUnterbrechungWKZBedingt]) VALUES ('2024-05-02 06:00', '2024-05-02 14:00', @p0, '2024-05-02 14:00', 3600, 0)", vtterm);
+            int callIndex = HostFixture.Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [PIECESTEP]) VALUES (@p0, @p1, 1, @p1, 100)", "J41-A1", vtterm);
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J41-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Werkzeug");
+            int state = HostFixture.Insert("INSERT INTO [RM].[Status_Historie] ([ID_Ressource], [ID_Status], [Start], [Ende]) VALUES (@p0, 2, '2024-05-02 08:00', '2024-05-02 14:00')", resource);
+            int booking = HostFixture.Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum], [ZeitInProduktion], [ZeitInUnterbrechungWKZBedingt]) VALUES ('2024-05-02 06:00', '2024-05-02 14:00', @p0, '2024-05-02 14:00', 3600, 0)", vtterm);
             HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Ressource] ([ID_Buchungssatz_Prod], [ID_Ressource]) VALUES (@p0, @p1)", booking, resource);
             HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Plandata] ([ID_Buchungssatz_Produktion], [CallIndex]) VALUES (@p0, @p1)", booking, callIndex);
             HostFixture.Sql("INSERT INTO [RM].[Buchungssatz_Produktion_Menge] ([ID_Buchungssatz_Produktion], [ZyklusFaktor], [ID_CounterClass], [ID_CounterType], [Menge]) VALUES (@p0, 1, 1, 1, 80)", booking);
-            int task = Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name]) VALUES (@p0, 4, 2, @p1)", resource, "J41-Wartung");
-            int action = Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsmaßnahme] ([ID_Instandhaltungsauftrag], [Name], [VerbrauchtesMaterial]) VALUES (@p0, @p1, @p2)", task, "J41-Maßnahme", "Fett");
+            int task = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name]) VALUES (@p0, 4, 2, @p1)", resource, "J41-Wartung");
+            int action = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsmaßnahme] ([ID_Instandhaltungsauftrag], [Name], [VerbrauchtesMaterial]) VALUES (@p0, @p1, @p2)", task, "J41-Maßnahme", "Fett");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ErstelltAm]) VALUES (@p0, 7, '2024-05-03 09:00')", task);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ErstelltAm]) VALUES (@p0, 4, '2024-05-03 10:00')", task);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ErstelltAm], [ID_Instandhaltungsmaßnahme]) VALUES (@p0, 4, '2024-05-03 10:00', @p1)", task, action);
-            int text = Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES");
+            int text = HostFixture.Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES");
             HostFixture.Sql("INSERT INTO [LAN].[Zuordnung_Sprachen_Texte] ([TextID], [SprachID], [Sprachtext]) VALUES (@p0, 1, @p1)", text, "ersetzt");
-            int done = Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", text);
+            int done = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", text);
             string spare = "INSERT INTO [RM.WARTUNG].[Zuordnung_Ersatzteil_Instandhaltungsmaßnahme] ([Artikelnummer], [ID_Instandhaltungsmaßnahme], [Anzahl], [ID_ErgriffeneMaßnahme], [ID_Benutzer], [Uhrzeit], [Artikelname]) VALUES (@p0, @p1, @p2, @p3, 7041, @p4, @p5)";
-            int spare1 = Insert(spare, "D-41", action, 2, done, new DateTime(2024, 5, 3, 9, 30, 0), "Dichtung");
-            int spare2 = Insert(spare, "D-41", action, 3, done, new DateTime(2024, 5, 3, 9, 45, 0), "Dichtung");
+            int spare1 = HostFixture.Insert(spare, "D-41", action, 2, done, new DateTime(2024, 5, 3, 9, 30, 0), "Dichtung");
+            int spare2 = HostFixture.Insert(spare, "D-41", action, 3, done, new DateTime(2024, 5, 3, 9, 45, 0), "Dichtung");
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
             try
@@ -99,14 +94,14 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (@p0, @p1)", vtterm, "J41-Presse 2");
             HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME]) VALUES (70042, @p0)", "J41-Stück");
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [IDNR_EINHEIT]) VALUES (@p0, 70042)", vtterm);
-            int callIndex = Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [PIECESTEP]) VALUES (@p0, @p1, 1, @p1, 50)", "J41-A2", vtterm);
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J41-Typ");
-            int tool = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Werkzeug 2");
-            int insert = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Einsatz");
-            int baseNode = Insert("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, 0, 1)", tool);
+            int callIndex = HostFixture.Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep], [PIECESTEP]) VALUES (@p0, @p1, 1, @p1, 50)", "J41-A2", vtterm);
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J41-Typ");
+            int tool = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Werkzeug 2");
+            int insert = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Einsatz");
+            int baseNode = HostFixture.Insert("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, 0, 1)", tool);
             HostFixture.Sql("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Base], [ID_Ressource], [ID_Kategorie]) VALUES (@p0, @p1, 0)", baseNode, insert);
             HostFixture.Sql("INSERT INTO [RM].[Status_Historie] ([ID_Ressource], [ID_Status], [Start], [Ende]) VALUES (@p0, 2, '2024-06-03 08:00', '2024-06-03 14:00')", tool);
-            int booking = Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum]) VALUES ('2024-06-03 06:00', '2024-06-03 14:00', @p0, '2024-06-03 14:00')", vtterm);
+            int booking = HostFixture.Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum]) VALUES ('2024-06-03 06:00', '2024-06-03 14:00', @p0, '2024-06-03 14:00')", vtterm);
             HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Ressource] ([ID_Buchungssatz_Prod], [ID_Ressource]) VALUES (@p0, @p1)", booking, insert);
             HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Plandata] ([ID_Buchungssatz_Produktion], [CallIndex]) VALUES (@p0, @p1)", booking, callIndex);
 

@@ -16,11 +16,6 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J42_ArticleStepResourceMappingTests(HostFixture host) { this.host = host; }
 
-        private static int Insert(string sql, params object[] values)
-        {
-            return (int)HostFixture.Sql(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", values);
-        }
-
         [Fact]
         public void StepResourceMapping_IsSavedFoundForTheStepAndDeleted()
         {
@@ -30,10 +25,10 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [IDNR_EINHEIT]) VALUES (@p0, 70142)", step);
             HostFixture.Sql("INSERT INTO [dbo].[Artikel] ([PARTNUM]) VALUES (@p0)", article);
             HostFixture.Sql("INSERT INTO [dbo].[DefOrderStep] ([PARTNUM], [OrderStep], [CallNum], [UseResourceMapping]) VALUES (@p0, @p1, 1, 1)", article, step);
-            int typ = Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J42-Typ");
-            int root = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Maschine");
-            int upper = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Oberteil");
-            int lower = Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Unterteil");
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J42-Typ");
+            int root = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Maschine");
+            int upper = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Oberteil");
+            int lower = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J42-Unterteil");
             HostFixture.Sql("INSERT INTO [RM].[ChosenResourceSetup] ([ID_Ressource], [ID_RootRessource], [ResourceGroupID]) VALUES (@p0, @p1, 70042)", upper, root);
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
