@@ -4,12 +4,8 @@ set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build RENRILIO.slnx -c Debug || exit 1
-started=0
-if [ -x stubs/SqlServer/db.sh ]; then
-    stubs/SqlServer/db.sh start || exit 1
-    started=1
-fi
+stubs/SqlServer/db.sh start || exit 1
 dotnet test RENRILIO.slnx --no-build -c Debug
 rc=$?
-[ $started = 1 ] && stubs/SqlServer/db.sh stop
+stubs/SqlServer/db.sh stop
 exit $rc

@@ -36,10 +36,7 @@ namespace RENRILIO.Service.BAPI
 
         public Wartungsabbildung GetMachineCareIllustration(int machineCareStepID)
         {
-            using (MachineCareStepData machineCareStepData = new MachineCareStepData(this.contextRM))
-            {
-                return machineCareStepData.getMachineCareIllustrationForMachineCareStep(machineCareStepID);
-            }
+            return this.getMachineCareIllustrationForMachineCareStep(machineCareStepID);
         }
 
         public Wartungsabbildung getMachineCareIllustrationForMachineCareStep(int machineCareStepID)
@@ -242,10 +239,7 @@ namespace RENRILIO.Service.BAPI
 
         public Stamm_Ersatzteil GetSpareFileInformation(int resourceId)
         {
-            using (SparePartData sparePartData = new SparePartData(this.contextRM))
-            {
-                return sparePartData.getSparePart(resourceId);
-            }
+            return this.GetSparePart(resourceId);
         }
 
         public List<Zuordnung_Ersatzteil_Instandhaltungsmaßnahme> GetUsedSpare(int actionId)
@@ -397,10 +391,7 @@ namespace RENRILIO.Service.BAPI
 
         public MDEDATA GetMDEData(int mdeCounter)
         {
-            using (MdeDataData data = new MdeDataData(contextBDE, this))
-            {
-                return data.getMdeDataForMdeCounter(mdeCounter);
-            }
+            return this.GetMdeDataForMdeCounter(mdeCounter);
         }
 
         public UpdateResponse UpdateMDEData(UpdateObject entityValue)

@@ -188,20 +188,7 @@ namespace RENRILIO.Service.BAPI
         {
             try
             {
-                using (BAPIConnection connection = new BAPIConnection())
-                {
-                    connection.Connection.Open();
-                    foreach (int resourceID in resourceIDs)
-                    {
-                        SqlCommand command = connection.Connection.CreateCommand();
-                        command.CommandText = "INSERT INTO [RM].Zuordnung_Buchungssatz_Ressource (ID_Buchungssatz_Prod, ID_Ressource) VALUES (@reservationSentencesID, @resourceID)";
-                        command.Parameters.Add(new SqlParameter("@reservationSentencesID", SqlDbType.Int));
-                        command.Parameters[0].Value = reservationSentencesID;
-                        command.Parameters.Add(new SqlParameter("@resourceID", SqlDbType.Int));
-                        command.Parameters[1].Value = resourceID;
-                        command.ExecuteNonQuery();
-                    }
-                }
+                insertMappings("INSERT INTO [RM].Zuordnung_Buchungssatz_Ressource (ID_Buchungssatz_Prod, ID_Ressource) VALUES (@reservationSentencesID, @mappedID)", reservationSentencesID, resourceIDs);
                 return true;
             }
             catch (Exception ex)
@@ -221,26 +208,34 @@ namespace RENRILIO.Service.BAPI
         {
             try
             {
-                using (BAPIConnection connection = new BAPIConnection())
-                {
-                    connection.Connection.Open();
-                    foreach (int callIndex in callIndexes)
-                    {
-                        SqlCommand command = connection.Connection.CreateCommand();
-                        command.CommandText = "INSERT INTO [RM].Zuordnung_Buchungssatz_Plandata (ID_Buchungssatz_Produktion, CallIndex) VALUES (@reservationSentencesID, @callIndex)";
-                        command.Parameters.Add(new SqlParameter("@reservationSentencesID", SqlDbType.Int));
-                        command.Parameters[0].Value = reservationSentencesID;
-                        command.Parameters.Add(new SqlParameter("@callIndex", SqlDbType.Int));
-                        command.Parameters[1].Value = callIndex;
-                        command.ExecuteNonQuery();
-                    }
-                }
+                insertMappings("INSERT INTO [RM].Zuordnung_Buchungssatz_Plandata (ID_Buchungssatz_Produktion, CallIndex) VALUES (@reservationSentencesID, @mappedID)", reservationSentencesID, callIndexes);
                 return true;
             }
             catch (Exception ex)
             {
                 ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(reservationSentencesID) + ": Zuordnen der Plandaten fehlgeschlagen. - ", ex);
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Legt für den Buchungssatz Produktion je ID eine Zuordnungszeile an (@reservationSentencesID, @mappedID).
+        /// </summary>
+        private void insertMappings(string commandText, int reservationSentencesID, List<int> mappedIDs)
+        {
+            using (BAPIConnection connection = new BAPIConnection())
+            {
+                connection.Connection.Open();
+                foreach (int mappedID in mappedIDs)
+                {
+                    SqlCommand command = connection.Connection.CreateCommand();
+                    command.CommandText = commandText;
+                    command.Parameters.Add(new SqlParameter("@reservationSentencesID", SqlDbType.Int));
+                    command.Parameters[0].Value = reservationSentencesID;
+                    command.Parameters.Add(new SqlParameter("@mappedID", SqlDbType.Int));
+                    command.Parameters[1].Value = mappedID;
+                    command.ExecuteNonQuery();
+                }
             }
         }
         #endregion

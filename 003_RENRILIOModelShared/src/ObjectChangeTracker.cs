@@ -134,7 +134,7 @@ namespace RENRILIO.Model.Shared
         /// Keeps the first value only: a property changed twice still reports the value from
         /// before the first change. Nothing is recorded for an Added entity.
         /// </summary>
-        internal void RecordOriginalValue(string propertyName, object value)
+        public void RecordOriginalValue(string propertyName, object value)
         {
             if (_changeTrackingEnabled && _objectState != ObjectState.Added)
             {

@@ -13,19 +13,13 @@ namespace RENRILIO.Model.Shared
     {
         /// <summary>
         /// Stores the key values of every single reference of a loaded entity in its change tracker
-        /// as original values, named "Navigation.KeyMember". Like the tracker's own recording, a
-        /// value is only kept while tracking is enabled, not for an Added entity, and only the
-        /// first value counts.
+        /// as original values, named "Navigation.KeyMember", through the tracker's own recording.
         /// </summary>
         public static void StoreReferenceKeyValues(this ObjectContext context, IObjectWithChangeTracker entity)
         {
             ObjectStateEntry entry;
             // Entities that are not attached have no references to read.
             if (!context.ObjectStateManager.TryGetObjectStateEntry(entity, out entry))
-                return;
-
-            var changeTracker = entity.ChangeTracker;
-            if (!changeTracker.ChangeTrackingEnabled || changeTracker.State == ObjectState.Added)
                 return;
 
             EntityType entityType = (EntityType)entry.EntitySet.ElementType;
@@ -37,13 +31,7 @@ namespace RENRILIO.Model.Shared
                     continue;
 
                 foreach (EntityKeyMember keyMember in reference.EntityKey.EntityKeyValues)
-                {
-                    string name = navigationProperty.Name + "." + keyMember.Key;
-                    if (!changeTracker.OriginalValues.ContainsKey(name))
-                    {
-                        changeTracker.OriginalValues[name] = keyMember.Value;
-                    }
-                }
+                    entity.ChangeTracker.RecordOriginalValue(navigationProperty.Name + "." + keyMember.Key, keyMember.Value);
             }
         }
     }
