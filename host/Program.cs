@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -15,6 +16,8 @@ namespace RENRILIO.Service.BAPI.Host
     {
         public static void Main(string[] args)
         {
+            // The service is written for a German installation (dates as dd.MM.yyyy text), whatever the machine's culture
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             ServiceHost host = new ServiceHost(typeof(BAPIService));
             foreach (ServiceEndpoint endpoint in host.Description.Endpoints)
             {

@@ -166,6 +166,18 @@ namespace RENRILIO.Tests
 
                 bde.SaveChangesBDE();
                 Assert.Equal("J02 Später gespeichert", Scalar("SELECT [Name] FROM [dbo].[CounterClasses] WHERE [ID] = @p0", 10021));
+
+                // a user is one of the types whose save rebuilds the context: the unsaved change stays until SaveChangesBDE
+                HostFixture.Sql("DELETE FROM [dbo].[Benutzer] WHERE [USERID] = 2021");
+                object abteilung = HostFixture.Sql("INSERT INTO [dbo].[Abteilung] ([Bezeichner]) VALUES (@p0); SELECT CAST(SCOPE_IDENTITY() AS smallint)", "J02 Später");
+                HostFixture.Sql("INSERT INTO [dbo].[Benutzer] ([USERID], [USERNAME], [USERFIRSTNAME], [Mail], [Abteilung]) VALUES (2021, @p0, @p1, @p2, @p3)", "Später", "Sven", "alt@j02.example", abteilung);
+                Benutzer benutzer = bde.GetUserComplete(2021);
+                benutzer.Mail = "neu@j02.example";
+                response = bde.UpdateEntityBDE(new UpdateObject(benutzer), false);
+                Assert.True(response.Successful, Fehler(response));
+                Assert.Equal("alt@j02.example", Scalar("SELECT [Mail] FROM [dbo].[Benutzer] WHERE [USERID] = 2021"));
+                bde.SaveChangesBDE();
+                Assert.Equal("neu@j02.example", Scalar("SELECT [Mail] FROM [dbo].[Benutzer] WHERE [USERID] = 2021"));
             }
             finally
             {

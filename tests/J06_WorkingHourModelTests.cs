@@ -80,6 +80,7 @@ namespace RENRILIO.Tests
             HostFixture.Sql("INSERT INTO [dbo].[Kal_Feiertages_Eintraege] ([ID_Model], [ID_Feiertage]) VALUES (@p0, 16)", modellId);
             HostFixture.Sql("INSERT INTO [dbo].[Kal_AusnahmetageAT] ([ID_Model], [Datum], [ID_Datum]) VALUES (@p0, '24.12.2030', 1)", modellId);
             HostFixture.Sql("INSERT INTO [dbo].[Kal_Ausnahmetage] ([ID_Model], [Schicht], [Pos], [Anfang], [Ende], [Datum], [Dauer]) VALUES (@p0, 1, 1, '08:00', '10:00', '05.11.2030', 7200)", modellId);
+            HostFixture.Sql("INSERT INTO [dbo].[Kal_Ausnahmetage] ([ID_Model], [Schicht], [Pos], [Anfang], [Ende], [Datum], [Dauer]) VALUES (@p0, 1, 1, '08:00', '09:00', '30.04.2031', 3600)", modellId);
             int bonus = neu("INSERT INTO [dbo].[BONUS_FACTOR] DEFAULT VALUES");
             IBAPIServiceBDE bde = host.Open<IBAPIServiceBDE>();
             try
@@ -106,7 +107,9 @@ namespace RENRILIO.Tests
                 ausnahmeTage.Columns.Add("Id", typeof(string));
                 ausnahmeTage.Columns.Add("ExternalKeyId", typeof(string));
                 ausnahmeTage.Columns.Add("Date", typeof(DateTime));
-                Assert.Equal(new[] { "05.11.2030" }, bde.fillExceptionDayStructure(ausnahmen, modellId).Tables["ExceptionDay"].Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                DataRow[] tage = bde.fillExceptionDayStructure(ausnahmen, modellId).Tables["ExceptionDay"].Rows.Cast<DataRow>().OrderBy(r => (DateTime)r[2]).ToArray();
+                Assert.Equal(new[] { "05.11.2030", "30.04.2031" }, tage.Select(r => (string)r[0]));
+                Assert.Equal(new[] { new DateTime(2030, 11, 5), new DateTime(2031, 4, 30) }, tage.Select(r => (DateTime)r[2]));
                 Assert.Equal(new int?[] { 7200 }, bde.getExceptionDayShiftsForWorkingHourModel(modellId, "05.11.2030").Select(s => s.Dauer));
             }
             finally

@@ -26,9 +26,11 @@ namespace RENRILIO.Tests
         public void UncheckedTimeSlices_ReadAndMarkedChecked()
         {
             HostFixture.Sql("DELETE FROM [dbo].[MDEDATA] WHERE [VTTERMNUM] = 3201");
+            HostFixture.Sql("UPDATE [dbo].[MDEDATA] SET [BS_RM_erstellt] = 1 WHERE [BS_RM_erstellt] IS NULL");
             int second = Zeitscheibe("G3-A1201", new DateTime(2033, 3, 2, 8, 0, 0), false);
             int first = Zeitscheibe("G3-A1201", new DateTime(2033, 3, 1, 8, 0, 0), false);
             int done = Zeitscheibe("G3-A1202", new DateTime(2033, 3, 3, 8, 0, 0), true);
+            Zeitscheibe("G3-A1201", new DateTime(2033, 3, 4, 8, 0, 0), true);
             HostFixture.Sql("INSERT INTO [dbo].[MDEDATA_Pieces] ([MDECounter], [Pieces], [ZyklusPiece], [CounterClass], [CounterType], [UserID], [Reason]) VALUES (@p0, 12, 1, 31201, 0, N'3201', N'G3')", first);
 
             IBAPIServiceBDE bde = host.Open<IBAPIServiceBDE>();
@@ -47,6 +49,12 @@ namespace RENRILIO.Tests
                 Assert.True(bde.UncheckedItemsCount() >= 2);
                 Assert.Equal(first, bde.LastUncheckedOpenItem(bde.GetMdeDataForMdeCounter(second)).MDECounter);
 
+                // the cursor over the unchecked slices, with the client's copies of them
+                Assert.Equal(first, bde.UncheckedItemFirst().MDECounter);
+                Assert.Equal(second, bde.UncheckedItemLast().MDECounter);
+                Assert.Equal(second, bde.UncheckedItemNext(bde.UncheckedItemFirst()).MDECounter);
+                Assert.Null(bde.UncheckedItemNext(bde.UncheckedItemLast()));
+
                 // a slice already marked counts as checked; an unchecked one is marked and saved
                 Assert.True(bde.CheckMdeData(done, true));
                 Assert.True(bde.CheckMdeData(second, true));
@@ -57,6 +65,11 @@ namespace RENRILIO.Tests
                 Assert.True(rm.UpdateMDEData(new UpdateObject(slice)).Successful);
                 Assert.Empty(bde.GetUncheckedDataForOrderOnMachine("G3-A1201", 1, 3201, 10));
                 Assert.Equal(true, HostFixture.Sql("SELECT [BS_RM_erstellt] FROM [dbo].[MDEDATA] WHERE [MDECounter] = @p0", first));
+
+                // nothing unchecked is left: the cursor has no item
+                Assert.Null(bde.UncheckedItemFirst());
+                Assert.Null(bde.UncheckedItemLast());
+                Assert.Null(bde.UncheckedItemNext(null));
             }
             finally
             {

@@ -16,6 +16,9 @@ namespace RENRILIO.Tests
         private readonly HostFixture host;
         public J16_MaterialTests(HostFixture host) { this.host = host; }
 
+        // the service runs under de-DE and writes the dimensions as its text
+        private static readonly System.Globalization.CultureInfo Deutsch = new System.Globalization.CultureInfo("de-DE");
+
         [Fact]
         public void Materials_AndTheirDimensions_AreListedAndLookedUp()
         {
@@ -37,9 +40,9 @@ namespace RENRILIO.Tests
                 DataSet diameters = bde.fillDiameterStructureForMaterial(HostFixture.Set(HostFixture.Table("Diameter", 5)), counter);
                 Assert.Equal(2, diameters.Tables["Diameter"].Rows.Count);
                 Assert.Equal(100m, bde.getDiameter(counter, 25, 100, 2).Length);
-                Assert.Equal(new[] { 25.0, 30.0 }, bde.fillDiameterTableForArticleMaterial(HostFixture.Table("Diameter", 3), counter).Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r[1])).OrderBy(d => d));
+                Assert.Equal(new[] { 25.0, 30.0 }, bde.fillDiameterTableForArticleMaterial(HostFixture.Table("Diameter", 3), counter).Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r[1], Deutsch)).OrderBy(d => d));
                 Assert.Equal(2, bde.fillSizeTableForArticleMaterial(HostFixture.Table("Size", 5), counter).Rows.Count);
-                Assert.Equal(100.0, Convert.ToDouble(bde.fillHeightTableForArticleMaterial(HostFixture.Table("Height", 3), counter, 25).Rows.Cast<DataRow>().Single()[1]));
+                Assert.Equal(100.0, Convert.ToDouble(bde.fillHeightTableForArticleMaterial(HostFixture.Table("Height", 3), counter, 25).Rows.Cast<DataRow>().Single()[1], Deutsch));
                 Assert.True(bde.isMaterialRectangular(counter));
                 Assert.False(bde.isMaterialRectangular(null));
             }

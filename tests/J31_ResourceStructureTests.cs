@@ -41,6 +41,8 @@ namespace RENRILIO.Tests
             int unterAufbau = Neu("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Base], [ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, @p1, @p2, 0)", hauptAufbau, unter, kategorie);
             Neu("INSERT INTO [RM].[Stamm_MaschinenKompatibilitaet] ([ID_Ressource], [VtTerm]) VALUES (@p0, 60031)", haupt);
             Neu("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp]) VALUES (@p0, 5, 1)", unter);
+            int wartung = Neu("INSERT INTO [RM.WARTUNG].[Wartung] ([Name], [ID_Art]) VALUES (@p0, @p1)", "g6 Wartung", Neu("INSERT INTO [RM.WARTUNG].[Wartungsart] ([Name]) VALUES (@p0)", "g6 Art"));
+            Neu("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name]) VALUES (@p0, @p1, 1, @p2)", wartung, haupt, "g6 Wartung");
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
             try
             {
@@ -66,6 +68,9 @@ namespace RENRILIO.Tests
                 DataTable ressourcen = rm.fillResourceTable(Tabelle("Nr", "Key", "ID", "StructureID", "StructureBaseID", "Name", "Typ", "Kategorie", "KategorieAufbau", "Typenaufbau", "Bild"));
                 Assert.Equal("ST:  g6 Werkzeug", ressourcen.Select("ID = 'R#" + unter + "'").Single()["Name"]);
                 Assert.Equal("R#" + hauptAufbau, ressourcen.Select("ID = 'R#" + unter + "'").Single()["StructureBaseID"]);
+                DataTable wartungen = rm.fillResourceTableForMachineCareMessages(Tabelle("Nr", "Key", "ID", "StructureID", "StructureBaseID", "Name", "Typ", "Kategorie", "KategorieAufbau", "Typenaufbau", "Bild"));
+                Assert.Single(wartungen.Select("ID = 'R#" + haupt + "'"));
+                Assert.Empty(wartungen.Select("ID = 'R#" + unter + "'"));
                 Assert.Single(rm.fillResourceTableForSearch(Tabelle("Nr", "ID", "Name")).Select("ID = 'R#" + unter + "'"));
                 Assert.Single(rm.fillMainResourceTableForSearch(Tabelle("Nr", "ID", "Name")).Select("ID = 'R#" + haupt + "'"));
                 Assert.Empty(rm.fillMainResourceTableForSearch(Tabelle("Nr", "ID", "Name")).Select("ID = 'R#" + unter + "'"));

@@ -33,6 +33,7 @@ namespace RENRILIO.Tests
             int created = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltung_Historie] ([ID_Instandhaltungsauftrag], [ID_InstandhaltungsauftragsStatus], [ID_User]) VALUES (@p0, 7, 7002)", task);
             HostFixture.Insert(history, task, 5, 7003, action);
             HostFixture.Insert(history, task, 5, 7002, action);
+            HostFixture.Sql("UPDATE [RM.WARTUNG].[Instandhaltung_Historie] SET [Von] = @p0, [Bis] = @p1, [Dauer] = 1.5 WHERE [ID_Instandhaltungsmaßnahme] = @p2", new System.DateTime(2034, 2, 1, 8, 0, 0), new System.DateTime(2034, 2, 1, 9, 30, 0), action);
             int text = HostFixture.Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES");
             int done = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", text);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Zuordnung_Ersatzteil_Instandhaltungsmaßnahme] ([Artikelnummer], [ID_Instandhaltungsmaßnahme], [Anzahl], [ID_ErgriffeneMaßnahme], [ID_Benutzer], [Artikelname]) VALUES (@p0, @p1, 2, @p2, 7002, @p3)", "A-7001", action, done, "Filterpatrone");
@@ -50,6 +51,9 @@ namespace RENRILIO.Tests
                 Assert.Equal("doku/j38.pdf", details.documents.Single());
                 Assert.Equal("Filterpatrone", details.sparesUsed.Single());
                 Assert.True(details.completed);
+                Assert.Equal(new System.DateTime(2034, 2, 1, 8, 0, 0), details.workStart);
+                Assert.Equal(new System.DateTime(2034, 2, 1, 9, 30, 0), details.workEnd);
+                Assert.Equal(1.5, details.workDuration);
 
                 Assert.Equal("Filter wechseln", rm.GetMaintenanceActionsForResource(resource).Single().Name);
                 Assert.Equal(new short?[] { 7002, 7003 }, rm.GetUsersInMaintenanceHistoryForMaintenanceTask(task).OrderBy(u => u).ToArray());

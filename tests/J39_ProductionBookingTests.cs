@@ -52,6 +52,8 @@ namespace RENRILIO.Tests
                 Assert.Equal(7200, rm.GetResourceLaufzeit(resource).ZeitInProduktion);
                 Assert.Equal(42m, rm.GetResourceMenge(resource).Single().Menge);
 
+                // an unknown booking is not written, and does not hold up the writes after it
+                Assert.Null(rm.WriteBuchungssatz_Produktion_MengeItem(new Buchungssatz_Produktion_Menge { ID_Buchungssatz_Produktion = -1, ZyklusFaktor = 1, ID_CounterClass = 1, ID_CounterType = 1, Menge = 5 }));
                 var pieces = new Buchungssatz_Produktion_Menge { ID_Buchungssatz_Produktion = booking, ZyklusFaktor = 1, ID_CounterClass = 1, ID_CounterType = 1, Menge = 10 };
                 Assert.Equal(10m, rm.WriteBuchungssatz_Produktion_MengeItem(pieces).Menge);
                 pieces.Menge = 25;

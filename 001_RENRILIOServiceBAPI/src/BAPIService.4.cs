@@ -443,7 +443,8 @@ namespace RENRILIO.Service.BAPI
 
                 string entitySetName = contextBDE.getEntitySetName(entity);
 
-                switch (entity.ChangeTracker.State)
+                ObjectState state = entity.ChangeTracker.State;
+                switch (state)
                 {
                     case ObjectState.Added:
                         AddEntityBDE(entitySetName, entity);
@@ -467,7 +468,9 @@ namespace RENRILIO.Service.BAPI
                         return new UpdateResponse(true, entityValue, new ValidationError("", "Nothing to do!"));
                 }
 
-                if (entity != null)
+                // An add is always saved, a modification only with a_bSaveImmediately; an unsaved
+                // change must stay in the context until SaveChangesBDE.
+                if (entity != null && (a_bSaveImmediately || state == ObjectState.Added))
                 {
                     // For certain types refreshContext rebuilds the context. The entity is
                     // therefore fetched again afterwards, so the response comes from the current

@@ -686,8 +686,12 @@ namespace RENRILIO.Service.BAPI
             {
                 resourceIds = mappingMachineCareResourceData.getAllResourceIdsWithMachineCare();
             }
-            var rows = resourceTable.AsEnumerable().Where(row => resourceIds.Contains(Convert.ToInt32(row["ID"]))).ToList();
-            return rows.Any() ? rows.CopyToDataTable() : resourceTable.Clone();
+            // Resources stand in the ID column as "R#<ID>", categories as "RC#<ID>"
+            var rows = resourceTable.AsEnumerable().Where(row => Convert.ToString(row["ID"]).StartsWith("R#") && resourceIds.Contains(Convert.ToInt32(Convert.ToString(row["ID"]).Substring(2)))).ToList();
+            // The rows go into a clone, which keeps the table name that the serialisation needs
+            DataTable machineCareTable = resourceTable.Clone();
+            rows.ForEach(row => machineCareTable.ImportRow(row));
+            return machineCareTable;
             
         }
 

@@ -117,14 +117,13 @@ namespace RENRILIO.Service.BAPI
             List<Instandhaltungsmaßnahme> maintenanceActions;
             try
             {
-                // The Include calls load the order, spare assignments, step, documents and
-                // illustrations in one query, because MaintenanceActionDetails reads all of them.
-                // Instandhaltung_Historie is not included, so the actual times depend on what the
-                // context loads for it on access.
+                // The Include calls load the order, spare assignments, step, documents,
+                // illustrations and history in one query, because MaintenanceActionDetails reads
+                // all of them.
                 maintenanceActions = _context.Instandhaltungsmaßnahme.Where(im => im.ID_Instandhaltungsauftrag == maintenanceTaskId).
                     Include(ia => ia.Instandhaltungsauftrag).Include(sp => sp.Zuordnung_Ersatzteil_Instandhaltungsmaßnahme).
                     Include(step => step.Wartungsschritt).Include(doc => doc.Wartungsschritt.Wartungsdokument).
-                    Include(ill => ill.Wartungsschritt.Wartungsabbildung).ToList();
+                    Include(ill => ill.Wartungsschritt.Wartungsabbildung).Include(h => h.Instandhaltung_Historie).ToList();
                 // The list is materialized first so the detail mapping runs in memory rather than
                 // inside the query.
                 return maintenanceActions.Select(action => new MaintenanceActionDetails { dbAction = action }).ToList();

@@ -246,10 +246,9 @@ namespace RENRILIO.Service.BAPI
 
             try
             {
-                // Unlike its name, this query does not filter on BS_RM_erstellt; it returns the
-                // row with the highest MDECounter for the same order, machine, call number and
-                // call index, whether marked or not.
-                last = _context.MDEDATA.Where(mde => mde.ORDERNUM == currentItem.ORDERNUM && mde.VTTERMNUM == currentItem.VTTERMNUM && mde.callnum == currentItem.callnum && mde.CALLINDEX == currentItem.CALLINDEX).OrderByDescending(mde => mde.MDECounter).First();
+                // The unchecked row with the highest MDECounter for the same order, machine, call
+                // number and call index.
+                last = _context.MDEDATA.Where(mde => mde.ORDERNUM == currentItem.ORDERNUM && mde.VTTERMNUM == currentItem.VTTERMNUM && mde.callnum == currentItem.callnum && mde.CALLINDEX == currentItem.CALLINDEX && !mde.BS_RM_erstellt.HasValue).OrderByDescending(mde => mde.MDECounter).First();
             }
             catch (Exception ex)
             {
@@ -274,14 +273,14 @@ namespace RENRILIO.Service.BAPI
         public MDEDATA uncheckedItemFirst()
         {           
             List<MDEDATA> lst = getMdeDataUnchecked();
-            // First and Last throw on an empty list; a null result only covers a failed query.
-            return (lst != null) ? lst.First() : null;           
+            // An empty list or a failed query gives null.
+            return (lst != null) ? lst.FirstOrDefault() : null;           
         }
 
         public MDEDATA uncheckedItemLast()
         {
             List<MDEDATA> lst = getMdeDataUnchecked();
-            return (lst != null) ? lst.Last() : null;  
+            return (lst != null) ? lst.LastOrDefault() : null;  
         }
 
         public MDEDATA uncheckedItemNext(MDEDATA item)
@@ -298,9 +297,9 @@ namespace RENRILIO.Service.BAPI
 
             if (lst != null)
             {
-                // IndexOf compares by the list's element equality, so the item must be one from
-                // this cached list; an unknown item or the last item gives null.
-                int idx = lst.IndexOf(item);
+                // The client's item is a copy, so it is found by its key; an unknown item or the
+                // last item gives null.
+                int idx = lst.FindIndex(mde => mde.MDECounter == item.MDECounter);
                 if (idx > -1)
                 {
 

@@ -284,6 +284,10 @@ namespace RENRILIO.Service.BAPI
             catch (Exception ex)
             {
                 ServiceLog.Logging.Error("Buchungssatz Produktion mit ID = " + Convert.ToString(pieces.ID_Buchungssatz_Produktion) + ": Schreiben der Menge fehlgeschlagen. - ", ex);
+                // An unsaved new entry leaves the context, or every later save of this session
+                // fails with it.
+                if (_context.ObjectStateManager.TryGetObjectStateEntry(pieces, out _))
+                    _context.Detach(pieces);
                 return null;
             }
         }

@@ -30,8 +30,9 @@ start() {
     mkdir -p "$RUN"
     [ -z "$AS_PG" ] || chown postgres "$RUN"
     $AS_PG "$PGBIN/initdb" -D "$RUN/data" -U postgres --auth=trust -E UTF8 --locale=C.UTF-8 >"$RUN/initdb.log" 2>&1
+    # date literals are read day-first, as by a German SQL Server login
     $AS_PG "$PGBIN/pg_ctl" -D "$RUN/data" -l "$RUN/postgres.log" -w \
-        -o "-c listen_addresses=127.0.0.1 -p $PGPORT -k $RUN -c fsync=off" start >/dev/null
+        -o "-c listen_addresses=127.0.0.1 -p $PGPORT -k $RUN -c fsync=off -c datestyle=iso,dmy" start >/dev/null
     $AS_PG "$PGBIN/createdb" -h 127.0.0.1 -p "$PGPORT" -U postgres renrilio
 
     dotnet build "$HERE/SqlServerStandIn.csproj" -c Release -nologo -v q -o "$RUN/bin" >"$RUN/build.log" 2>&1 \
