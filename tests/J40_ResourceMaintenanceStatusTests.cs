@@ -36,6 +36,7 @@ namespace RENRILIO.Tests
             int interval = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Wartungsintervall] ([Zyklisch], [Intervall], [ID_Typ]) VALUES (1, 1000, 1)");
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Wartungsintervall_Takt] ([ID_Wartungsintervall], [NurTaktSignal], [AlleZaehlerklassen]) VALUES (@p0, 0, 1)", interval);
             int mapping = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Wartung_Ressource] ([ID_Wartung], [ID_Ressource], [Aktiv], [Name], [ID_Wartungsintervall]) VALUES (@p0, @p1, 1, @p2, @p3)", care, tool, "J40-Schärfen", interval);
+            HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource], [Wert_Soll]) VALUES (@p0, @p1, 10, 2, @p2, @p3, 500)", care, tool, "J40-Alt", mapping);
             HostFixture.Sql("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Wartung], [ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name], [ID_Zuordnung_Wartung_Ressource], [Wert_Soll]) VALUES (@p0, @p1, 5, 2, @p2, @p3, 1000)", care, tool, "J40-Auftrag", mapping);
 
             IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();

@@ -172,11 +172,11 @@ namespace RENRILIO.Service.BAPI
 				statement += " FROM [RM.WARTUNG].Zuordnung_Wartung_Ressource AS zwr  ";
 				statement += "  JOIN [RM.WARTUNG].Wartungsintervall AS wi ON zwr.ID_Wartungsintervall = wi.ID  ";
 				statement += "  JOIN [RM.WARTUNG].Wartungstyp AS wt ON wi.ID_Typ = wt.ID  ";
-				// The lowest ID among orders not in status 4 is taken as the current open order
+				// The lowest ID among orders not in status 4, 7 or 10 is taken as the current open order
 				// per assignment, and supplies Status, WartungAm and Wert_Soll.
 				statement += " LEFT JOIN (select min(id) as ID, ID_Ressource, ID_Zuordnung_Wartung_Ressource  ";
 				statement += " FROM [RM.WARTUNG].Instandhaltungsauftrag  ";
-				statement += " WHERE ID_InstandhaltungsauftragsStatus <> 4  ";
+				statement += " WHERE ID_InstandhaltungsauftragsStatus <> 4 AND ID_InstandhaltungsauftragsStatus <> 7 AND ID_InstandhaltungsauftragsStatus <> 10  ";
 				statement += " GROUP BY ID_Ressource, ID_Zuordnung_Wartung_Ressource) as liax ";
 				statement += " on liax.ID_Ressource = zwr.ID_Ressource and liax.ID_Zuordnung_Wartung_Ressource = zwr.ID ";
 				statement += " left JOIN [RM.WARTUNG].Instandhaltungsauftrag AS ia ON liax.ID = ia.ID ";
