@@ -118,5 +118,38 @@ namespace RENRILIO.Tests
                 ((IClientChannel)rm).Close();
             }
         }
+
+        [Fact]
+        public void LifetimeCard_WithoutPlannedPiecesOrOrderHistory_IsStillFilled()
+        {
+            const short vtterm = 7043;
+            HostFixture.Sql("INSERT INTO [dbo].[WORKSTATION] ([VTTERMNUM], [STATIONNAME]) VALUES (@p0, @p1)", vtterm, "J41-Presse 3");
+            HostFixture.Sql("INSERT INTO [dbo].[EINHEIT] ([IDNR], [NAME]) VALUES (70043, @p0)", "J41-Stück");
+            HostFixture.Sql("INSERT INTO [dbo].[Arbeitsgang] ([ORDERSTEP], [IDNR_EINHEIT]) VALUES (@p0, 70043)", vtterm);
+            int callIndex = HostFixture.Insert("INSERT INTO [dbo].[PLANDATA] ([ORDERNUM], [VTTERMNUM], [CallNum], [OrderStep]) VALUES (@p0, @p1, 1, @p1)", "J41-A3", vtterm);
+            int typ = HostFixture.Insert("INSERT INTO [RM].[Typ] ([Name]) VALUES (@p0)", "J41-Typ");
+            int resource = HostFixture.Insert("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name]) VALUES (@p0, @p1)", typ, "J41-Werkzeug 3");
+            HostFixture.Sql("INSERT INTO [RM].[Status_Historie] ([ID_Ressource], [ID_Status], [Start], [Ende]) VALUES (@p0, 2, '2024-07-01 08:00', '2024-07-01 14:00')", resource);
+            int booking = HostFixture.Insert("INSERT INTO [RM].[Buchungssatz_Produktion] ([Start], [Ende], [VTTERMNUM], [Evaluierungsdatum]) VALUES ('2024-07-01 06:00', '2024-07-01 14:00', @p0, '2024-07-01 14:00')", vtterm);
+            HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Ressource] ([ID_Buchungssatz_Prod], [ID_Ressource]) VALUES (@p0, @p1)", booking, resource);
+            HostFixture.Sql("INSERT INTO [RM].[Zuordnung_Buchungssatz_Plandata] ([ID_Buchungssatz_Produktion], [CallIndex]) VALUES (@p0, @p1)", booking, callIndex);
+            int task = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsauftrag] ([ID_Ressource], [ID_InstandhaltungsauftragsStatus], [ID_InstandhaltungsauftragsTyp], [Name]) VALUES (@p0, 5, 2, @p1)", resource, "J41-Wartung 3");
+            int action = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Instandhaltungsmaßnahme] ([ID_Instandhaltungsauftrag], [Name]) VALUES (@p0, @p1)", task, "J41-Maßnahme 3");
+            int done = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[ErgriffeneMaßnahme] ([ID_Sprachtext]) VALUES (@p0)", HostFixture.Insert("INSERT INTO [LAN].[Sprachtexte] DEFAULT VALUES"));
+            int spare = HostFixture.Insert("INSERT INTO [RM.WARTUNG].[Zuordnung_Ersatzteil_Instandhaltungsmaßnahme] ([Artikelnummer], [ID_Instandhaltungsmaßnahme], [Anzahl], [ID_ErgriffeneMaßnahme], [ID_Benutzer], [Artikelname]) VALUES (@p0, @p1, 1, @p2, 7043, @p3)", "D-43", action, done, "Dichtung");
+
+            IBAPIServiceRM rm = host.Open<IBAPIServiceRM>();
+            try
+            {
+                rm.InitializeRM();
+                Dictionary<string, DataRow> card = RowsById(rm.GetLifetimeCardEvaluation(Table(25), resource, false), 3);
+                Assert.Equal("J41-A3", card["O#" + resource + "-1"][8]);
+                Assert.Contains("E#" + spare, card.Keys);
+            }
+            finally
+            {
+                ((IClientChannel)rm).Close();
+            }
+        }
     }
 }

@@ -52,12 +52,10 @@ namespace RENRILIO.Service.BAPI
 
                         // Type 1 orders that carry a production booking are dated by their first
                         // history entry instead of their last, so they land on the same SORT value
-                        // as the production row they came from.
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value)
+                        // as the production row they came from. Without history the date above
+                        // stays.
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
-                            // Unlike the maxErstelltAm read above, this read is not guarded; a
-                            // NULL minErstelltAm throws here and ends the whole fill through the
-                            // rethrow below.
                             sortDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                             // RKBDE then get the actual row from table, where dates are the same
                             var rows = from myRow in oEvaluationTable.Rows.Cast<DataRow>()
@@ -216,8 +214,8 @@ namespace RENRILIO.Service.BAPI
                         catch { }
 
                         // The dating rule matches the order rows, so an action sorts next to its
-                        // parent order. This minErstelltAm read is also unguarded.
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value)
+                        // parent order.
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
                             actualDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                         }
@@ -288,11 +286,10 @@ namespace RENRILIO.Service.BAPI
                     {
                         // add rows to table
                         DataRow newrow = oEvaluationTable.NewRow();
-                        // This read has no guard, so an order with no order-level history (NULL
-                        // maxErstelltAm) throws and aborts the whole spare-part pass, unlike the
-                        // other two methods.
-                        DateTime actualDate = oReader.GetDateTime(oReader.GetOrdinal("maxErstelltAm"));
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value)
+                        // An order with no order-level history (NULL maxErstelltAm) falls back to
+                        // the current time, as in the other two methods.
+                        DateTime actualDate = oReader["maxErstelltAm"] != DBNull.Value ? oReader.GetDateTime(oReader.GetOrdinal("maxErstelltAm")) : DateTime.Now;
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
                             actualDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                         }
