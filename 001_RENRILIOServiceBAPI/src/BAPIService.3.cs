@@ -162,7 +162,7 @@ namespace RENRILIO.Service.BAPI {
                 if (lastOrderRow != null)
                 {
                     szOrdernum = lastOrderRow[LTCColumnNames.RESOURCE_ORDERNUM].ToString();
-                    nPlanPieces = Convert.ToDouble(lastOrderRow[LTCColumnNames.RESOURCE_PLANNING_PIECES]);
+                    nPlanPieces = string.IsNullOrEmpty(lastOrderRow[LTCColumnNames.RESOURCE_PLANNING_PIECES].ToString()) ? 0 : Convert.ToDouble(lastOrderRow[LTCColumnNames.RESOURCE_PLANNING_PIECES]);
                 }
 
                 //summary
