@@ -146,8 +146,8 @@ namespace RENRILIO.Service.BAPI
                     List<RENRILIO.Model.Shared.DefForeignPart> articleForeignParts = _context.DefForeignPart.Where(dfp => dfp.PARTNUM == articleID).ToList();
                     foreach (var articleForeignPart in articleForeignParts)
                     {
-                        // The result of each insert is ignored; only an exception ends the loop
-                        // and turns the whole call into a failure.
+                        // An insert that is not saved throws, which ends the loop and turns the
+                        // whole call into a failure.
                         createForeignPart(order, orderPieces, articleForeignPart);
                     }
                 }
@@ -187,7 +187,11 @@ namespace RENRILIO.Service.BAPI
                 foreignPart.Export = export;
                 foreignPart.AmountPerOrder = amountPerOrder;
 
-                _bapiService.UpdateEntityBDE(new UpdateObject(foreignPart), true);
+                UpdateResponse updateResult = _bapiService.UpdateEntityBDE(new UpdateObject(foreignPart), true);
+                if (!updateResult.Successful)
+                {
+                    throw new Exception("Speichern des Kaufteils fehlgeschlagen.");
+                }
             }
             catch (Exception e)
             {
