@@ -565,9 +565,9 @@ namespace RENRILIO.Service.BAPI
                     
                     if (useTime)
                     {
-                        // Both bounds are inclusive and are written as date text in the current
-                        // culture's short date format.
-                        strSQL += "mde.Evaldate >= '" + startDate.ToShortDateString() + "' AND mde.Evaldate <= '" + endDate.ToShortDateString() + "' ";
+                        // Both bounds are inclusive and are written as date text in the
+                        // culture-independent yyyyMMdd format.
+                        strSQL += "mde.Evaldate >= '" + startDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "' AND mde.Evaldate <= '" + endDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "' ";
 
                         // AND is only added when the error filter follows, so the clause stays
                         // valid for each flag combination.
