@@ -53,6 +53,15 @@ namespace RENRILIO.Tests
                 bde.updateParameterSortIndices("G3Sektor", "Leer");
                 Assert.Equal(2, HostFixture.Sql("SELECT [Sort_Sektor] FROM [dbo].[Parameter] WHERE [Sektor] = N'G3Sektor' AND [Eintrag] = N'Leer'"));
                 Assert.Equal(3, HostFixture.Sql("SELECT [Sort_Sektor] FROM [dbo].[Parameter] WHERE [Sektor] = N'G3Sektor' AND [Eintrag] = N'Aktiv'"));
+
+                // moved to a later position, held in the context until the renumbering saves it
+                Parameter pfad = bde.getParameter("G3Sektor", "Pfad");
+                pfad.Sort_Sektor = 3;
+                pfad.MarkAsModified();
+                Assert.True(bde.UpdateEntityBDE(new UpdateObject(pfad), false).Successful);
+                bde.updateParameterSortIndices("G3Sektor", "Pfad");
+                Assert.Equal(3, HostFixture.Sql("SELECT [Sort_Sektor] FROM [dbo].[Parameter] WHERE [Sektor] = N'G3Sektor' AND [Eintrag] = N'Pfad'"));
+                Assert.Equal(2, HostFixture.Sql("SELECT [Sort_Sektor] FROM [dbo].[Parameter] WHERE [Sektor] = N'G3Sektor' AND [Eintrag] = N'Aktiv'"));
             }
             finally
             {

@@ -258,13 +258,19 @@ namespace RENRILIO.Service.BAPI
                 if (parameter != null)
                 {
                     // Parameter entfernen
+                    int originalIndex = parameters.IndexOf(parameter);
                     parameters.Remove(parameter);
 
-                    // The parameter goes directly after the entry whose Sort_Sektor is one less
-                    // than its own. Example: A=1, B=2, C=3 and C now holds 2. The predecessor is
+                    // Moving earlier, the parameter goes directly after the entry whose Sort_Sektor
+                    // is one less than its own; moving later, after the entry holding its own value.
+                    // Example: A=1, B=2, C=3 and C now holds 2. The predecessor is
                     // A, the list becomes A, C, B and is saved as 1, 2, 3. If two entries share
                     // the predecessor value, the first in sort order wins.
                     Parameter predecessorParameter = parameters.Where(p => p.Sort_Sektor == (parameter.Sort_Sektor - 1)).FirstOrDefault();                                                                
+                    if (parameter.Sort_Sektor > originalIndex + 1)
+                    {
+                        predecessorParameter = parameters.Where(p => p.Sort_Sektor == parameter.Sort_Sektor).FirstOrDefault();
+                    }
                     // If there is no predecessor (target position 1, or a gap in the numbering),
                     // the parameter becomes the first entry.
                     if (predecessorParameter == null)
