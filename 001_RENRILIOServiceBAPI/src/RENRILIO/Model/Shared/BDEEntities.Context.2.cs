@@ -171,7 +171,7 @@ namespace RENRILIO.Model.Shared
 
         /// <summary>
         /// Raw SQL run through BAPIConnection instead of the context. A row comes back only for a
-        /// plan workstation of this group that has a non-null count above zero in both PLANDATA and
+        /// plan workstation of this group that has a non-null count above zero in PLANDATA or in
         /// PLANDATA_GANT. Gantt rows count when either PlanAP or PlanAPOld matches. The group ID is
         /// concatenated into the text.
         /// </summary>
@@ -191,7 +191,7 @@ namespace RENRILIO.Model.Shared
                     "JOIN PlanGroup AS pg ON pdg.PlanAP = pg.Arbeitsplatznummer OR pdg.PlanAPOld = pg.Arbeitsplatznummer " +
                     "GROUP BY pg.Arbeitsplatznummer " +
                 ") AS pdg ON pg.Arbeitsplatznummer = pdg.Arbeitsplatznummer WHERE pg.PlanGroupID = " + entity.PlanGroupID.ToString() +
-                "AND pd.Anzahl > 0 AND pd.Anzahl is not null AND pdg.Anzahl > 0 AND pdg.Anzahl is not null";
+                " AND ((pd.Anzahl > 0 AND pd.Anzahl is not null) OR (pdg.Anzahl > 0 AND pdg.Anzahl is not null))";
 
             // The using block disposes the connection even if the query throws.
             using (RENRILIO.Service.BAPI.Utilities.BAPIConnection bapi = new RENRILIO.Service.BAPI.Utilities.BAPIConnection())
