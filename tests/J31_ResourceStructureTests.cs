@@ -35,6 +35,7 @@ namespace RENRILIO.Tests
             int typ = Neu("INSERT INTO [RM].[Typ] ([Name], [Praefix]) VALUES (@p0, @p1)", "g6 Strukturtyp", "ST");
             int kategorie = Neu("INSERT INTO [RM].[Kategorie] ([Name]) VALUES (@p0)", "g6 Strukturkategorie");
             Neu("INSERT INTO [RM].[Kategorienaufbau] ([ID_Kategorie], [Position]) VALUES (@p0, 1)", kategorie);
+            Neu("INSERT INTO [RM].[Kategorienaufbau] ([ID_Kategorie], [Position]) VALUES (@p0, 2)", kategorie);
             int haupt = Neu("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name], [Erfassungsrelevant]) VALUES (@p0, @p1, 1)", typ, "g6 Presse");
             int unter = Neu("INSERT INTO [RM].[Ressource] ([ID_Typ], [Name], [Erfassungsrelevant]) VALUES (@p0, @p1, 0)", typ, "g6 Werkzeug");
             int hauptAufbau = Neu("INSERT INTO [RM].[Ressourcenaufbau] ([ID_Ressource], [ID_Kategorie], [Hauptressource]) VALUES (@p0, @p1, 1)", haupt, kategorie);

@@ -197,9 +197,9 @@ namespace RENRILIO.Service.BAPI
 			try
 			{
 
-				// The join on Kategorienaufbau yields one row per category structure entry, so a
-				// category placed more than once duplicates its resources.
-				string dataCommand = @"SELECT ra.ID_Ressource AS ID, ra.ID AS StructureID, ra.ID_Kategorie, ra.ID_Base AS StructureBaseID, r.Name, r.ID_Typ, rt.ID_Typenaufbau, rt.Praefix, rk.ID AS CategoryStructureID FROM [RM].Ressourcenaufbau AS ra JOIN [RM].Ressource AS r ON ra.ID_Ressource = r.ID JOIN [RM].Typ AS rt ON r.ID_Typ = rt.ID JOIN [RM].Kategorienaufbau AS rk ON ra.ID_Kategorie = rk.ID_Kategorie";
+				// The join takes only the first structure entry of each category, so a category
+				// placed more than once lists its resources once.
+				string dataCommand = @"SELECT ra.ID_Ressource AS ID, ra.ID AS StructureID, ra.ID_Kategorie, ra.ID_Base AS StructureBaseID, r.Name, r.ID_Typ, rt.ID_Typenaufbau, rt.Praefix, rk.ID AS CategoryStructureID FROM [RM].Ressourcenaufbau AS ra JOIN [RM].Ressource AS r ON ra.ID_Ressource = r.ID JOIN [RM].Typ AS rt ON r.ID_Typ = rt.ID JOIN (SELECT ID_Kategorie, MIN(ID) AS ID FROM [RM].Kategorienaufbau GROUP BY ID_Kategorie) AS rk ON ra.ID_Kategorie = rk.ID_Kategorie";
 
 				using (BAPIConnection connection = new BAPIConnection())
 				{
@@ -395,8 +395,8 @@ namespace RENRILIO.Service.BAPI
 			{
 
 				// Only root entries are read, so every resource row here has a category structure
-				// entry as parent.
-				string dataCommand = @"SELECT ra.ID_Ressource AS ID, ra.ID AS StructureID, ra.ID_Kategorie, ra.ID_Base AS StructureBaseID, r.Name, r.ID_Typ, rt.ID_Typenaufbau, rt.Praefix, rk.ID AS CategoryStructureID FROM [RM].Ressourcenaufbau AS ra JOIN [RM].Ressource AS r ON ra.ID_Ressource = r.ID JOIN [RM].Typ AS rt ON r.ID_Typ = rt.ID JOIN [RM].Kategorienaufbau AS rk ON ra.ID_Kategorie = rk.ID_Kategorie WHERE ra.ID_Base IS NULL";
+				// entry as parent, the first one of its category.
+				string dataCommand = @"SELECT ra.ID_Ressource AS ID, ra.ID AS StructureID, ra.ID_Kategorie, ra.ID_Base AS StructureBaseID, r.Name, r.ID_Typ, rt.ID_Typenaufbau, rt.Praefix, rk.ID AS CategoryStructureID FROM [RM].Ressourcenaufbau AS ra JOIN [RM].Ressource AS r ON ra.ID_Ressource = r.ID JOIN [RM].Typ AS rt ON r.ID_Typ = rt.ID JOIN (SELECT ID_Kategorie, MIN(ID) AS ID FROM [RM].Kategorienaufbau GROUP BY ID_Kategorie) AS rk ON ra.ID_Kategorie = rk.ID_Kategorie WHERE ra.ID_Base IS NULL";
 
 				using (BAPIConnection connection = new BAPIConnection())
 				{
