@@ -100,10 +100,9 @@ namespace ServiceLog
 
 
                 Assembly someAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly();
+                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly() ?? someAssembly;
                 // GetEntryAssembly is null when no managed entry point exists, for example when
-                // called from unmanaged code, and this line would then throw inside the type
-                // initializer.
+                // called from unmanaged code; the executing assembly is then used instead.
                 string asmName = rootAssembly.GetName().Name; // this is a friendly name
 
                 // Set before configuring so appenders can read the entry assembly name from the
@@ -119,7 +118,7 @@ namespace ServiceLog
                 Stream res = current.GetManifestResourceStream("ServiceLog.Default.xml");
   
 
-                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly();
+                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly() ?? current;
                 string asmName = rootAssembly.GetName().Name; // this is a friendly name
                 // The embedded default gets the same "EventSource" property as a file
                 // configuration.
