@@ -17,6 +17,8 @@ namespace ReportingServices
         private static BAPICommunicator inst = null;
         private Timer connectionTimer;
         private NetTcpBinding myBinding;
+        private ChannelFactory<IBAPIServiceRM> rmFactory = null;
+        private ChannelFactory<IBAPIServiceBDE> bdeFactory = null;
 
         /// <summary>
         /// Lazy singleton without locking; building it reads the configuration and starts the
@@ -87,7 +89,9 @@ namespace ReportingServices
                     EndpointAddress myAddress = new EndpointAddress(ConfigReader.instance().BAPIPath);
                     myHost.AddServiceEndpoint(typeof(IBAPIServiceBDE), myBinding, myAddress.Uri);
 
+                    ReleaseChannel(bapiService, rmFactory);
                     ChannelFactory<IBAPIServiceRM> myFactory = new ChannelFactory<IBAPIServiceRM>(myBinding, myAddress);
+                    rmFactory = myFactory;
                     bapiService = myFactory.CreateChannel();
 
                     IClientChannel channel1 = bapiService as IClientChannel;
@@ -115,7 +119,9 @@ namespace ReportingServices
                     EndpointAddress myAddress = new EndpointAddress(ConfigReader.instance().BAPIPath);
                     myHost.AddServiceEndpoint(typeof(IBAPIServiceBDE), myBinding, myAddress.Uri);
                     
+                    ReleaseChannel(bdeService, bdeFactory);
                     ChannelFactory<IBAPIServiceBDE> myFactory = new ChannelFactory<IBAPIServiceBDE>(myBinding, myAddress);
+                    bdeFactory = myFactory;
                     bdeService = myFactory.CreateChannel();
 
                     IClientChannel channel2 = bdeService as IClientChannel;
@@ -133,6 +139,21 @@ namespace ReportingServices
         private void bapiConnectionClosed(object sender, EventArgs e)
         {
             InitializeChannels();
+        }
+
+        private void ReleaseChannel(object proxy, ICommunicationObject factory)
+        {
+            IClientChannel old = proxy as IClientChannel;
+            if (old != null)
+            {
+                old.Closed -= new EventHandler(bapiConnectionClosed);
+                old.Faulted -= new EventHandler(bapiConnectionClosed);
+                old.Abort();
+            }
+            if (factory != null)
+            {
+                factory.Abort();
+            }
         }
 
         /// <summary>
