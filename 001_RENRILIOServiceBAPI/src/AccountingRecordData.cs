@@ -597,15 +597,14 @@ namespace RENRILIO.Service.BAPI
                 dynamic ITE_BAPIAllg = Activator.CreateInstance(Type.GetTypeFromProgID("ITE_BAPI.ITE_BAPI_Allgemein"));
                 ITE_BAPIAllg.Init_DB_Connection(CONNECTION_STRING);
 
-                // Each ID is added with its 1-based position as item and the ID as key. A
-                // duplicate ID makes the collection's Add throw, so nothing is exported and the
-                // error is logged with all IDs.
+                // Each ID is added as item with its 1-based position as key.
                 VBCollection vbCollection = new VBCollection();
                 foreach (string accountingRecordID in accountingRecordIDs)
                 {
-                    object vbItem = vbCollection.Count() + 1;
-                    object vbKey = accountingRecordID;
-                    vbCollection.Add(ref vbKey, ref vbItem, ref vbKey, ref vbKey);
+                    object vbKey = vbCollection.Count() + 1;
+                    object vbItem = accountingRecordID;
+                    vbCollection.Add(ref vbItem, ref vbKey, ref vbItem, ref vbItem);
+
                 }
 
                 dynamic dummyBS = Activator.CreateInstance(Type.GetTypeFromProgID("ITE_BAPI.Buchungssaetze"));

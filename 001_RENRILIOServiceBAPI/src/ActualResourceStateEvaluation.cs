@@ -240,7 +240,7 @@ namespace RENRILIO.Service.BAPI
 			switch (maintenanceTaskInfo.MaschineCareType)
 			{
 				//counter
-				case 1:
+				case BAPIService.MachineCareType.COUNT_INTERVAL:
 					// OnlyClockSignals comes from a LEFT JOIN and is false when no
 					// Wartungsintervall_Takt row exists, so such counter tasks count pieces.
 					if (maintenanceTaskInfo.OnlyClockSignals)
@@ -256,12 +256,12 @@ namespace RENRILIO.Service.BAPI
 					maintenanceTaskInfo.FinishedInterval = (DBNull.Value.Equals(reader["finishedWert_Ist"]) ? 0 : Convert.ToInt32(reader["finishedWert_Ist"]));
 					break;
 				//date
-				case 3:
+				case BAPIService.MachineCareType.TIME_INTERVAL:
 					maintenanceTaskInfo.FinishedDateTarget = (DBNull.Value.Equals(reader["finishedWartungAm"]) ? default(DateTime) : Convert.ToDateTime(reader["finishedWartungAm"]));
 					maintenanceTaskInfo.FinishedInterval = (DBNull.Value.Equals(reader["finishedWert_Ist"]) ? 0 : Convert.ToInt32(reader["finishedWert_Ist"]));
 					break;
 				//operating hours
-				case 8:
+				case BAPIService.MachineCareType.RUNTIME:
 					maintenanceTaskInfo.FinishedOperatingHours = (DBNull.Value.Equals(reader["finishedWert_Soll"]) ? 0 : Convert.ToDouble(reader["finishedWert_Soll"]));
 					maintenanceTaskInfo.FinishedInterval = (DBNull.Value.Equals(reader["finishedWert_Ist"]) ? 0 : Convert.ToInt32(reader["finishedWert_Ist"]));
 					break;
@@ -280,7 +280,7 @@ namespace RENRILIO.Service.BAPI
             switch (maintenanceTaskInfo.MaschineCareType)
 			{
 				//counter
-				case 1:
+				case BAPIService.MachineCareType.COUNT_INTERVAL:
 					if (maintenanceTaskInfo.OnlyClockSignals)
 					{
 						maintenanceTaskInfo.Cycles = (DBNull.Value.Equals(reader["Wert_Soll"]) ? 0 : Convert.ToDouble(reader["Wert_Soll"]));
@@ -291,11 +291,11 @@ namespace RENRILIO.Service.BAPI
 					}
 					break;
 				//date
-				case 3:
+				case BAPIService.MachineCareType.TIME_INTERVAL:
 					maintenanceTaskInfo.Date = (DBNull.Value.Equals(reader["WartungAm"]) ? default(DateTime) : Convert.ToDateTime(reader["WartungAm"]));
 					break;
 				//operating hours
-				case 8:
+				case BAPIService.MachineCareType.RUNTIME:
 					maintenanceTaskInfo.OperatingHours = (DBNull.Value.Equals(reader["Wert_Soll"]) ? 0 : Convert.ToDouble(reader["Wert_Soll"]));
 					break;
 				//no info
@@ -395,8 +395,8 @@ namespace RENRILIO.Service.BAPI
 				switch (maintenanceTaskInfo.MaschineCareType)
 				{
 					//count
-					case 1:
-					case 8:
+					case BAPIService.MachineCareType.COUNT_INTERVAL:
+					case BAPIService.MachineCareType.RUNTIME:
 						// Count tasks keep their values in native units and divide by 1; only
 						// operating-hours tasks override the divisor, so the same output code
 						// serves both kinds.
@@ -404,7 +404,7 @@ namespace RENRILIO.Service.BAPI
 						double finishedResourceValue = 0.0;
 						double totalResourceValue = 0.0;
                         double resourceValue = 0.0;
-						if (maintenanceTaskInfo.MaschineCareType == 1)
+						if (maintenanceTaskInfo.MaschineCareType == BAPIService.MachineCareType.COUNT_INTERVAL)
 						{
 							if (maintenanceTaskInfo.OnlyClockSignals)
 							{
@@ -423,7 +423,7 @@ namespace RENRILIO.Service.BAPI
                                 resourceValue = maintenanceTaskInfo.Pieces;
 							}
 						}
-						else if (maintenanceTaskInfo.MaschineCareType == 8)
+						else if (maintenanceTaskInfo.MaschineCareType == BAPIService.MachineCareType.RUNTIME)
 						{
 							format = "n2";
 							unit = " [h]";
@@ -484,7 +484,7 @@ namespace RENRILIO.Service.BAPI
 						} 
 						break;
 					//date
-					case 3:
+					case BAPIService.MachineCareType.TIME_INTERVAL:
 						format = "n0";
 						unit = " [Tage]";
 						if (maintenanceTaskInfo.FinishedDate < new DateTime(2000, 1, 1))

@@ -54,7 +54,7 @@ namespace RENRILIO.Service.BAPI
                         // history entry instead of their last, so they land on the same SORT value
                         // as the production row they came from. Without history the date above
                         // stays.
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == MaintenanceTaskType.REPAIR && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
                             sortDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                             // RKBDE then get the actual row from table, where dates are the same
@@ -215,7 +215,7 @@ namespace RENRILIO.Service.BAPI
 
                         // The dating rule matches the order rows, so an action sorts next to its
                         // parent order.
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == MaintenanceTaskType.REPAIR && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
                             actualDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                         }
@@ -289,7 +289,7 @@ namespace RENRILIO.Service.BAPI
                         // An order with no order-level history (NULL maxErstelltAm) falls back to
                         // the current time, as in the other two methods.
                         DateTime actualDate = oReader["maxErstelltAm"] != DBNull.Value ? oReader.GetDateTime(oReader.GetOrdinal("maxErstelltAm")) : DateTime.Now;
-                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == 1 && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
+                        if (Convert.ToInt32(oReader["ID_InstandhaltungsauftragsTyp"]) == MaintenanceTaskType.REPAIR && oReader["ID_Buchungssatz_Produktion"] != DBNull.Value && oReader["minErstelltAm"] != DBNull.Value)
                         {
                             actualDate = oReader.GetDateTime(oReader.GetOrdinal("minErstelltAm"));
                         }

@@ -53,9 +53,9 @@ namespace RENRILIO.Service.BAPI {
                                     "LEFT JOIN PLANDATA AS pdata ON zbp.CallIndex = pdata.CALLINDEX WHERE zbr.ID_Ressource = " + nResourceID + " Order by bsp.Start";
 
 
-                using (BAPIConnection csreader = new BAPIConnection())
+                using (BAPIConnection connection = new BAPIConnection())
                 {
-                     _dt = csreader.executeDataTable(szQuery);
+                     _dt = connection.executeDataTable(szQuery);
                 }
 
                 string tmpResState = "";
@@ -78,12 +78,12 @@ namespace RENRILIO.Service.BAPI {
                             // A top-level row with an empty state takes the state of the last
                             // stateful row on the same calendar day. rows is ordered by SORT, so
                             // that is the latest one on that day.
-                            var rr = rows.LastOrDefault(sr => (Convert.ToDateTime(sr[LTCColumnNames.SORT]).Year == sortDate.Year) &&
+                            var sameDayStateRow = rows.LastOrDefault(sr => (Convert.ToDateTime(sr[LTCColumnNames.SORT]).Year == sortDate.Year) &&
                                     (Convert.ToDateTime(sr[LTCColumnNames.SORT]).Month == sortDate.Month) &&
                                     (Convert.ToDateTime(sr[LTCColumnNames.SORT]).Day == sortDate.Day));
-                            if (rr != null)
+                            if (sameDayStateRow != null)
                             {
-                                row[LTCColumnNames.RESOURCE_STATE] = rr[LTCColumnNames.RESOURCE_STATE].ToString();
+                                row[LTCColumnNames.RESOURCE_STATE] = sameDayStateRow[LTCColumnNames.RESOURCE_STATE].ToString();
                             }
                         }
                     }
@@ -120,10 +120,10 @@ namespace RENRILIO.Service.BAPI {
 
                             if (string.IsNullOrEmpty(row[LTCColumnNames.RESOURCE_SHORTCUT].ToString()))
                             {
-                                double sumTakte = res.Cast<DataRow>().Select(myRow => (string.IsNullOrEmpty(myRow["cycles"].ToString()) ? 0 : Convert.ToDouble(myRow["cycles"]))).Sum();
-                                double sumPieces = res.Cast<DataRow>().Select(myRow => (string.IsNullOrEmpty(myRow["pieces"].ToString()) ? 0 : Convert.ToDouble(myRow["pieces"]))).Sum();
+                                double sumTakte = res.Select(myRow => (string.IsNullOrEmpty(myRow["cycles"].ToString()) ? 0 : Convert.ToDouble(myRow["cycles"]))).Sum();
+                                double sumPieces = res.Select(myRow => (string.IsNullOrEmpty(myRow["pieces"].ToString()) ? 0 : Convert.ToDouble(myRow["pieces"]))).Sum();
 
-                                double runtime = res.Cast<DataRow>().Select(myRow => (string.IsNullOrEmpty(myRow["productionTime"].ToString()) ? 0 : Convert.ToDouble(myRow["productionTime"]))).Sum();
+                                double runtime = res.Select(myRow => (string.IsNullOrEmpty(myRow["productionTime"].ToString()) ? 0 : Convert.ToDouble(myRow["productionTime"]))).Sum();
                                 // Runtime is summed in seconds. Convert.ToInt32 rounds it and
                                 // throws once it passes int.MaxValue, and that throw goes to the
                                 // empty catch.
@@ -173,7 +173,7 @@ namespace RENRILIO.Service.BAPI {
                     // summary.
                     summaryRow[LTCColumnNames.ID] = "R";
                     summaryRow[LTCColumnNames.SORT] = DateTime.Now;
-                    summaryRow[LTCColumnNames.SORT_INDEX] = (int)LTCSortIndex.SUMMARY_ROW;
+                    summaryRow[LTCColumnNames.SORT_INDEX] = LTCSortIndex.SUMMARY_ROW;
                     summaryRow[LTCColumnNames.RESOURCE_DATE] = maxDate;
                     summaryRow[LTCColumnNames.RESOURCE_STATE] = tmpResState;
                     if (getStateIdForName(tmpResState) == (int)RessourceState.running)
@@ -242,8 +242,8 @@ namespace RENRILIO.Service.BAPI {
                                                 "GROUP BY ID_Ressource) AS ia ON r.ID = ia.ID_Ressource " +
                                     "WHERE r.ID = " + Convert.ToString(resourceID);
 
-                using (BAPIConnection csreader = new BAPIConnection()){
-                    SqlDataReader reader = csreader.executeSQLReader(szQuery);
+                using (BAPIConnection connection = new BAPIConnection()){
+                    SqlDataReader reader = connection.executeSQLReader(szQuery);
                     // When there is more than one row, the last one read wins.
                     while (reader.Read())
                     {
@@ -552,8 +552,8 @@ namespace RENRILIO.Service.BAPI {
         private DataTable CreateSparePartRows(DataTable oEvaluationTable, int nResourceID, bool bLoadSubResources, bool bIncludeSummary) {
             oEvaluationTable = CreateSparePartByMaintenanceAction(oEvaluationTable, nResourceID, bIncludeSummary);
             if (bLoadSubResources) {
-                List<int> szSubResources = getSubResources(nResourceID);
-                foreach (int resource in szSubResources) {
+                List<int> subResourceIDs = getSubResources(nResourceID);
+                foreach (int resource in subResourceIDs) {
                     oEvaluationTable = CreateSparePartRows(oEvaluationTable, resource, bLoadSubResources, bIncludeSummary);
                 }
 

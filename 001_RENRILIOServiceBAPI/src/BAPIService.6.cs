@@ -23,7 +23,7 @@ namespace RENRILIO.Service.BAPI
             {
                 #region Validate
 
-                ValidationResult validationResult = contextRM.validateForAdd((Object)entity);
+                ValidationResult validationResult = contextRM.validateForAdd(entity);
                 if (!validationResult.IsValidated)
                     throw new ValidationException() { Validation = validationResult };
 

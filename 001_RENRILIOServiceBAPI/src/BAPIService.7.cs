@@ -358,7 +358,7 @@ namespace RENRILIO.Service.BAPI
 		//BEGIN_20130523
 		private BAPIService()
 		{
-			Logging.Info("BAPIService Version: " + Convert.ToString(Application.ProductVersion));
+			Logging.Info("BAPIService Version: " + Application.ProductVersion);
 
 			this.SetClientInformation();
 			ServiceLog.Logging.Info("Service gestartet am : " + DateTime.Now);
@@ -503,8 +503,7 @@ namespace RENRILIO.Service.BAPI
 				return;
 
 			//BEGIN_20130704
-			ObjectContext ctx = this.contextBDE;
-			sync_contextChange(ctx, entity);
+			sync_contextChange(this.contextBDE, entity);
 			//END_20130704
 		}
 
@@ -514,8 +513,8 @@ namespace RENRILIO.Service.BAPI
 				return;
 
 			//BEGIN_20130704
-			ObjectContext ctx = this.contextRM;
 			sync_contextChange(contextRM, entity);
+
 			//END_20130704
 		}
 
@@ -533,9 +532,9 @@ namespace RENRILIO.Service.BAPI
 				// type names in the conceptual model; First() throws when no set matches, and that
 				// exception is swallowed by the empty catch below, so unknown types are silently
 				// ignored.
-				string entityKey = container.BaseEntitySets.Where(meta => meta.ElementType.Name == className).Select(meta => meta.Name).First();
+				string entitySetName = container.BaseEntitySets.Where(meta => meta.ElementType.Name == className).Select(meta => meta.Name).First();
 
-				EntityKey key = ctx.CreateEntityKey(entityKey, entity);
+				EntityKey key = ctx.CreateEntityKey(entitySetName, entity);
 
 				ObjectStateEntry stateEntry = null;
 

@@ -531,7 +531,7 @@ namespace RENRILIO.Service.BAPI
                 switch (nMaintenanceTypeID)
                 {
                     //VOs
-                    case 1: // VO
+                    case MachineCareType.COUNT_INTERVAL: // VO
                         {
                             // Standard: all counterclasses
                             bool bAllCounterclasses = System.DBNull.Value.Equals(oReader["AlleZaehlerklassen"]) ? false : Convert.ToBoolean(oReader["AlleZaehlerklassen"]);
@@ -558,14 +558,14 @@ namespace RENRILIO.Service.BAPI
                             break;
                         }
                     //Time VOs
-                    case 3:     // Termin VO
+                    case MachineCareType.TIME_INTERVAL:     // Termin VO
                         {
                             oMaintenanceTaskInfo.Date = System.DBNull.Value.Equals(oReader["WartungAm"]) ? new DateTime() : Convert.ToDateTime(oReader["WartungAm"]);
                             break;
                         }
 
                     //Operation Hours VO
-                    case 8:      // Betriebsstunden VO
+                    case MachineCareType.RUNTIME:      // Betriebsstunden VO
                         {
                             oMaintenanceTaskInfo.OperatingHours = System.DBNull.Value.Equals(oReader["Wert_Soll"]) ? 0 : Convert.ToDouble(oReader["Wert_Soll"]);
                             break;

@@ -985,9 +985,10 @@ namespace RENRILIO.Service.BAPI
 
         public Dictionary<int, BDEEINHEIT> getOrderStepUnits()
         {
-            using (UnitData planDataData = new UnitData(contextBDE))
+            using (UnitData unitData = new UnitData(contextBDE))
             {
-                return planDataData.getOrderStepUnits();
+                return unitData.getOrderStepUnits();
+
             }
         }
 

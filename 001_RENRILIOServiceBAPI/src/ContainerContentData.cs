@@ -45,9 +45,9 @@ namespace RENRILIO.Service.BAPI
                                        + "left join Arbeitsgang as arg on p.OrderStep = arg.ORDERSTEP "
                                        + "left join ContainerLocation as loc on loc.ID = c.ID_ContainerLocation";
 
-                using (BAPIConnection ops = new BAPIConnection())
+                using (BAPIConnection connection = new BAPIConnection())
                 {
-                    SqlDataReader sqlReader = ops.executeSQLReader(selectStatement);
+                    SqlDataReader sqlReader = connection.executeSQLReader(selectStatement);
 
                     while (sqlReader.Read())
                     {

@@ -180,8 +180,9 @@ namespace RENRILIO.Service.BAPI
             try
             {
                 // select all counter class behaviors in database table CounterClasses
-                List<CounterClasses> af = new List<CounterClasses>(_context.CounterClasses.Where(cc => cc.ID <= 3));
-                return af;
+                List<CounterClasses> counterClassBehaviors = new List<CounterClasses>(_context.CounterClasses.Where(cc => cc.ID <= 3));
+                return counterClassBehaviors;
+
             }
             catch (Exception ex)
             {

@@ -58,9 +58,9 @@ namespace RENRILIO.Service.BAPI
                 // and the method return null.
                 string selectStatement = "SELECT ID, [" + (language ?? "").Replace("]", "]]") + "], Faktor, ZeitProTakt FROM TAKT_EINHEIT";
 
-                using (BAPIConnection ops = new BAPIConnection())
+                using (BAPIConnection connection = new BAPIConnection())
                 {
-                    SqlDataReader sqlReader = ops.executeSQLReader(selectStatement);
+                    SqlDataReader sqlReader = connection.executeSQLReader(selectStatement);
 
                     while (sqlReader.Read())
                     {

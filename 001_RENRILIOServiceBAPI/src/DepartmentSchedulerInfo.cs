@@ -160,9 +160,9 @@ namespace RENRILIO.Service.BAPI
         /// <returns>A list of db objects for update.</returns>
         public List<UpdateObject> synchronizeForSave(CalendarAreaInfo calendarAreaInfo)
         {
-            var sis = synchronize(calendarAreaInfo);
-            var signalCollections = sis.Select(s => new UpdateObject(s)).ToList<UpdateObject>();
-            return signalCollections;
+            var schedules = synchronize(calendarAreaInfo);
+            var updateObjects = schedules.Select(s => new UpdateObject(s)).ToList<UpdateObject>();
+            return updateObjects;
         }
 
         /// <summary>
@@ -171,22 +171,22 @@ namespace RENRILIO.Service.BAPI
         /// <param name="calendarAreaInfo">The area that has to be synchronized.</param>
         public List<AZModell_Schedule> synchronize(CalendarAreaInfo calendarAreaInfo)
         {
-            List<AZModell_Schedule> signalCollections = new List<AZModell_Schedule>();
+            List<AZModell_Schedule> schedules = new List<AZModell_Schedule>();
             switch (calendarAreaInfo.CalendarArea.ChangeTracker.State)
             {
                 case ObjectState.Added:
-                    signalCollections = synchronizeForAdding(calendarAreaInfo);
+                    schedules = synchronizeForAdding(calendarAreaInfo);
                     break;
                 case ObjectState.Modified:
-                    signalCollections = synchronizeForModifying(calendarAreaInfo);
+                    schedules = synchronizeForModifying(calendarAreaInfo);
                     break;
                 case ObjectState.Deleted:
-                    signalCollections = synchronizeForDeleting(calendarAreaInfo);
+                    schedules = synchronizeForDeleting(calendarAreaInfo);
                     break;
                 default:
                     break;
             }
-            return signalCollections;
+            return schedules;
         }
 
         /// <summary>

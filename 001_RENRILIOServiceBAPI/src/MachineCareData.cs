@@ -429,9 +429,10 @@ namespace RENRILIO.Service.BAPI
             {
                 // alle Wartungen aus der Datenbank laden als Liste, wobei die eingebundenen Objekte frühzeitig geladen werden
                 var machineCares = _context.Wartung.Select(w => w)
-                                                   .Include(ex => ex.Wartungsart)
-                                                   .Include(ex => ex.Wartungsschritt)
-                                                   .Include(ex => ex.Wartungsintervall.Wartungstyp);
+                                                   .Include(w => w.Wartungsart)
+                                                   .Include(w => w.Wartungsschritt)
+                                                   .Include(w => w.Wartungsintervall.Wartungstyp);
+
                 // No ordering is applied, so the row order is whatever the database returns.
                 return machineCares.ToList();
             }
