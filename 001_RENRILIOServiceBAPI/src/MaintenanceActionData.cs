@@ -91,19 +91,19 @@ namespace RENRILIO.Service.BAPI
         /// <returns>Die Instandhaltungsmassnahme.</returns>
         public Instandhaltungsmaßnahme getMaintenanceAction(int maintenanceActionID)
         {
-            Instandhaltungsmaßnahme targetTask;
+            Instandhaltungsmaßnahme maintenanceAction;
             try
             {
                 // First throws when no row matches, so a missing id is logged as an error and
                 // comes back as null.
-                targetTask = _context.Instandhaltungsmaßnahme.Where(im => im.ID == maintenanceActionID).First();
+                maintenanceAction = _context.Instandhaltungsmaßnahme.Where(im => im.ID == maintenanceActionID).First();
             }
             catch (Exception e)
             {
                 Logging.Error("Laden der Instandhaltungsmassnahme mit ID = " + Convert.ToString(maintenanceActionID) + " fehlgeschlagen. - ", e);
-                targetTask = null;
+                maintenanceAction = null;
             }
-            return targetTask;
+            return maintenanceAction;
         }
 
 

@@ -201,7 +201,7 @@ namespace RENRILIO.Service.BAPI
             {
                 // Only entries with status 5 count, and the last one in collection order is taken.
                 // The three work fields keep their previous values when there is no such entry.
-                var latestActiveHistory = history.Where(his => his.ID_InstandhaltungsauftragsStatus == 5).LastOrDefault();
+                var latestActiveHistory = history.Where(his => his.ID_InstandhaltungsauftragsStatus == BAPIService.MaintenanceTaskState.IN_USE).LastOrDefault();
                 if (latestActiveHistory != null)
                 {
                     workStart = latestActiveHistory.Von;

@@ -89,7 +89,7 @@ namespace RENRILIO.Service.BAPI
             try
             {
                 List<Instandhaltungsauftrag> lMaintenanceTasks = _context.Instandhaltungsauftrag
-                                                                 .Where(ia => (ia.ID_InstandhaltungsauftragsStatus != 4 || ia.ID_InstandhaltungsauftragsStatus == null)).Include(res => res.Zuordnung_Wartung_Ressource)
+                                                                 .Where(ia => (ia.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CLOSED || ia.ID_InstandhaltungsauftragsStatus == null)).Include(res => res.Zuordnung_Wartung_Ressource)
                                                                                                                                                                        .Include(inv => inv.Zuordnung_Wartung_Ressource.Wartungsintervall)
                                                                                                                                                                        .Include(invlz => invlz.Zuordnung_Wartung_Ressource.Wartungsintervall.Wartungsintervall_Laufzeit)
                                                                                                                                                                        .Include(invt => invt.Zuordnung_Wartung_Ressource.Wartungsintervall.Wartungsintervall_Takt)
@@ -115,7 +115,7 @@ namespace RENRILIO.Service.BAPI
             {
                 bool loadAllResources = resourceIds.Count == 1 && resourceIds[0] == -1;
                 List<Instandhaltungsauftrag> lMaintenanceTasks = _context.Instandhaltungsauftrag
-                                                                         .Where(task => ((task.ID_InstandhaltungsauftragsStatus != 4 && task.ID_InstandhaltungsauftragsStatus != 7) || task.ID_InstandhaltungsauftragsStatus == null) && (loadAllResources ? true : resourceIds.Contains(task.ID_Ressource)))
+                                                                         .Where(task => ((task.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CLOSED && task.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CREATED) || task.ID_InstandhaltungsauftragsStatus == null) && (loadAllResources ? true : resourceIds.Contains(task.ID_Ressource)))
                                                                          .Include(zwr => zwr.Zuordnung_Wartung_Ressource)
                                                                          .Include(wart => wart.Zuordnung_Wartung_Ressource.Wartung)
                                                                          .Include(art => art.Zuordnung_Wartung_Ressource.Wartung.Wartungsart)
@@ -143,17 +143,17 @@ namespace RENRILIO.Service.BAPI
         ///             Der Auftrag scheidet aus, wenn der Status bereits begonnen=4 oder verstrichen=7 ist.
         /// </summary>
         /// <returns>Liste der offenen Instandhaltungsaufträge.</returns>
-        public List<Instandhaltungsauftrag> getActiveMaintenanceTasksForMachineCare(int machineCareID, int resourceID, int wartungsID)
+        public List<Instandhaltungsauftrag> getActiveMaintenanceTasksForMachineCare(int machineCareID, int resourceID, int lastTaskStateID)
         {
             try
             {
                 List<Instandhaltungsauftrag> lMaintenanceTasks;
-                    if (wartungsID != 4)
+                    if (lastTaskStateID != BAPIService.MaintenanceTaskState.CLOSED)
                     {
                         lMaintenanceTasks = _context.Instandhaltungsauftrag
                                                 .Include(stat => stat.InstandhaltungsauftragsStatus)
                                                 .Include(mc => mc.Zuordnung_Wartung_Ressource)
-                                            .Where(task => ((task.ID_InstandhaltungsauftragsStatus != 4 && task.ID_InstandhaltungsauftragsStatus != 7) || task.ID_InstandhaltungsauftragsStatus == null)
+                                            .Where(task => ((task.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CLOSED && task.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CREATED) || task.ID_InstandhaltungsauftragsStatus == null)
                                                             && task.Zuordnung_Wartung_Ressource.ID_Wartung == machineCareID
                                                             && task.ID_Ressource == resourceID
                                                    ).OrderBy(task => task.Wert_Ist ?? 0).ThenBy(task => task.ID)
@@ -164,7 +164,7 @@ namespace RENRILIO.Service.BAPI
                         lMaintenanceTasks = _context.Instandhaltungsauftrag
                                                         .Include(stat => stat.InstandhaltungsauftragsStatus)
                                                         .Include(mc => mc.Zuordnung_Wartung_Ressource)
-                                                    .Where(task => ((task.ID_InstandhaltungsauftragsStatus != 4) || task.ID_InstandhaltungsauftragsStatus == null)
+                                                    .Where(task => ((task.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CLOSED) || task.ID_InstandhaltungsauftragsStatus == null)
                                                                     && task.Zuordnung_Wartung_Ressource.ID_Wartung == machineCareID
                                                                     && task.ID_Ressource == resourceID
                                                            ).OrderBy(task => task.Wert_Ist ?? 0).ThenBy(task => task.ID)
@@ -228,7 +228,7 @@ namespace RENRILIO.Service.BAPI
                                                        .Include(stat => stat.InstandhaltungsauftragsStatus)
                                                        .Include(his => his.Instandhaltung_Historie)
                                                        .Include(bs => bs.Buchungssatz_Produktion)
-                                                       .Where(ia => ia.ID == maintenanceTaskID && ((ia.ID_InstandhaltungsauftragsStatus != 4) || ia.ID_InstandhaltungsauftragsStatus == null))
+                                                       .Where(ia => ia.ID == maintenanceTaskID && ((ia.ID_InstandhaltungsauftragsStatus != BAPIService.MaintenanceTaskState.CLOSED) || ia.ID_InstandhaltungsauftragsStatus == null))
                                                        .First());
             }
             catch (Exception ex)
@@ -276,7 +276,7 @@ namespace RENRILIO.Service.BAPI
                 {
 
                     Zuordnung_Wartung_Ressource objWartung = maintenanceTask.Zuordnung_Wartung_Ressource;
-                    if (objWartung.Wartungsintervall.ID_Typ == 1)
+                    if (objWartung.Wartungsintervall.ID_Typ == BAPIService.MachineCareType.COUNT_INTERVAL)
                     {
                         bool takt = objWartung.Wartungsintervall.Wartungsintervall_Takt.NurTaktSignal.HasValue ? objWartung.Wartungsintervall.Wartungsintervall_Takt.NurTaktSignal.Value : false;
                         bool allevalue = objWartung.Wartungsintervall.Wartungsintervall_Takt.AlleZaehlerklassen.HasValue ? objWartung.Wartungsintervall.Wartungsintervall_Takt.AlleZaehlerklassen.Value : false;
@@ -285,13 +285,13 @@ namespace RENRILIO.Service.BAPI
                         decimal? wert = 0;
                         if (takt)
                         {
-                            wert = q.Where(cnt => cnt.ID_CounterType == 5).Select(cnt => cnt.Menge).Sum();
+                            wert = q.Where(cnt => cnt.ID_CounterType == (int)Renrilio.Model.CounterType.Cycle).Select(cnt => cnt.Menge).Sum();
                         }
                         else
                         {
                             if (allevalue)
                             {
-                                //[0014025]: Bewegungszähler und Inkrementzähler aufsummieren
+                                //Bewegungszähler und Inkrementzähler aufsummieren
                                 wert = q.Where(cnt => cnt.ID_CounterClass == 1 || cnt.ID_CounterClass == 2).Select(cnt => cnt.Menge).Sum();
                             }
                             else
@@ -301,7 +301,7 @@ namespace RENRILIO.Service.BAPI
                         }
                         result = wert.HasValue ? Convert.ToDouble(wert) : 0;
                     }
-                    else if (objWartung.Wartungsintervall.ID_Typ == 8) //Laufzeit
+                    else if (objWartung.Wartungsintervall.ID_Typ == BAPIService.MachineCareType.RUNTIME) //Laufzeit
                     {
                         double zeit = _context.Ressource_Laufzeit.Where(rm => rm.ID_Ressource == maintenanceTask.ID_Ressource).Select(rm => rm.ZeitInProduktion).FirstOrDefault();
                             result = zeit / 3600;

@@ -358,10 +358,10 @@ namespace RENRILIO.Service.BAPI
         /// <summary>
         /// Füllt die Containertabelle im Arbeitsgangstrukturset mit den Containerdaten nach einem als Parameter übergebenen Artikel.
         /// </summary>
-        /// <param name="resources">Die zu füllende Containertabelle.</param>
+        /// <param name="containers">Die zu füllende Containertabelle.</param>
         /// <param name="articleID">Der als Primärschlüssel verwendete Artikel.</param>
         /// <returns></returns>
-        private DataTable fillContainersForArticle(DataTable resources, string articleID)
+        private DataTable fillContainersForArticle(DataTable containers, string articleID)
         {
             try
             {
@@ -381,7 +381,7 @@ namespace RENRILIO.Service.BAPI
                     SqlDataReader bdeReader = baConnection.executeSQLReader(sqlCommand);
                     while (bdeReader.Read())
                     {
-                        DataRow dataRow = resources.NewRow();
+                        DataRow dataRow = containers.NewRow();
                         // The ParentID is built to equal the ID of the matching component row:
                         // step ID, #1, then the component ID and position. For example, it becomes
                         // A100#20#1#1#7#2. This places containers under their component.
@@ -393,11 +393,11 @@ namespace RENRILIO.Service.BAPI
                         // the fraction digits, so 12.00 becomes "12".
                         dataRow[3] = DBNull.Value.Equals(bdeReader["Capacity"]) ? String.Empty : ((decimal)(bdeReader["Capacity"])).ToString("F0");
 
-                        resources.Rows.Add(dataRow);
+                        containers.Rows.Add(dataRow);
                     }
                 }
 
-                return resources;
+                return containers;
             }
             catch (Exception e)
             {

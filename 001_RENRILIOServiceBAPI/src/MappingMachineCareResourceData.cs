@@ -65,16 +65,16 @@ namespace RENRILIO.Service.BAPI
             {
                 using (BAPIConnection connection = new BAPIConnection())
                 {
-                    SqlDataReader read = connection.executeSQLReader(sql);
-                    while (read.Read())
+                    SqlDataReader reader = connection.executeSQLReader(sql);
+                    while (reader.Read())
                     {
                         DataRow row = machineCares.NewRow();
                         // Columns 0 and 1 both take the mapping ID, and a NULL ID becomes the
                         // string "0". The target table must have at least three columns in this
                         // order.
-                        row[0] = DBNull.Value.Equals(read["ID"]) ? "0" : Convert.ToString(read["ID"]);
-                        row[1] = DBNull.Value.Equals(read["ID"]) ? "0" : Convert.ToString(read["ID"]);
-                        row[2] = DBNull.Value.Equals(read["Name"]) ? "" : Convert.ToString(read["Name"]);
+                        row[0] = DBNull.Value.Equals(reader["ID"]) ? "0" : Convert.ToString(reader["ID"]);
+                        row[1] = DBNull.Value.Equals(reader["ID"]) ? "0" : Convert.ToString(reader["ID"]);
+                        row[2] = DBNull.Value.Equals(reader["Name"]) ? "" : Convert.ToString(reader["Name"]);
                         machineCares.Rows.Add(row);
                     }
                 }
@@ -296,7 +296,7 @@ namespace RENRILIO.Service.BAPI
                 // false. Returns null on failure, unlike the list methods that return an empty
                 // list.
                 machineCares = _context.Zuordnung_Wartung_Ressource.Join(_context.Wartungsintervall, zwr => zwr.ID_Wartungsintervall, wi => wi.ID, (zwr, wi) => new { zwr, wi })
-                                        .Where(h => h.zwr.Aktiv == true && (h.wi.KeineAngaben == null || h.wi.KeineAngaben == false) && h.wi.ID_Typ == 3)
+                                        .Where(h => h.zwr.Aktiv == true && (h.wi.KeineAngaben == null || h.wi.KeineAngaben == false) && h.wi.ID_Typ == BAPIService.MachineCareType.TIME_INTERVAL)
                                         .Select(h => h.zwr).ToList();
             }
             catch (Exception ex)

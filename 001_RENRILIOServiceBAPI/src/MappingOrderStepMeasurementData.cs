@@ -114,7 +114,7 @@ namespace RENRILIO.Service.BAPI
                                 "JOIN [PDE].MesswertBeschreibung AS mb ON md.ID_MesswertBeschreibung = mb.ID " +
                                 "JOIN [PDE].MesswertTyp AS mt ON md.ID_MesswertTyp = mt.ID " +
 
-                                "WHERE zmd.PartNum = '" + Convert.ToString(articleID ?? "").Replace("'", "''") + "' AND zmd.OrderStep = " + Convert.ToString(orderStepID) + " AND zmd.CallNum = " + Convert.ToString(callNumber) +
+                                "WHERE zmd.PartNum = '" + (articleID ?? "").Replace("'", "''") + "' AND zmd.OrderStep = " + Convert.ToString(orderStepID) + " AND zmd.CallNum = " + Convert.ToString(callNumber) +
                                 " AND md.ID_MesswertBeschreibung = " + Convert.ToString(measurementDescriptionID) + " AND mt.ID <> 1" +
                                 " ORDER BY mt.Kommentar ASC";
 

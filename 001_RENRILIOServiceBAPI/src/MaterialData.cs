@@ -147,8 +147,7 @@ namespace RENRILIO.Service.BAPI
                         // Specgravity is stored as text, so the number format follows the current
                         // culture of Convert.ToString.
                         matRow[5] = DBNull.Value.Equals(reader1["Specgravity"]) ? "" : Convert.ToString(reader1["Specgravity"]);
-                        DataRow matRow2 = matRow;
-                        materials.Rows.Add(matRow2);
+                        materials.Rows.Add(matRow);
                     }
                 }
                 return materials;
@@ -161,11 +160,11 @@ namespace RENRILIO.Service.BAPI
 
         private string createMaterialDisplayText(SqlDataReader reader)
         {
-            string materialNumber1 = (DBNull.Value.Equals(reader["Nummer"]) ? string.Empty : Convert.ToString(reader["Nummer"]));
-            string str = (DBNull.Value.Equals(reader["Name"]) ? string.Empty : Convert.ToString(reader["Name"]));
+            string materialNumber = (DBNull.Value.Equals(reader["Nummer"]) ? string.Empty : Convert.ToString(reader["Nummer"]));
+            string materialName = (DBNull.Value.Equals(reader["Name"]) ? string.Empty : Convert.ToString(reader["Name"]));
             // Example: Name "Steel", Nummer "4711" gives "Steel - (4711)"; NULL values give " -
             // ()".
-            return str + " - (" + materialNumber1 + ")";
+            return materialName + " - (" + materialNumber + ")";
         }
 
 

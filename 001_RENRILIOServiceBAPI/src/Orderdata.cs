@@ -332,7 +332,7 @@ namespace RENRILIO.Service.BAPI
             }
             catch (Exception ex)
             {
-                Logging.Error("Laden des Auftrags mit ORDERNUM = " + Convert.ToString(orderID) + " fehlgeschlagen. - " , ex);
+                Logging.Error("Laden des Auftrags mit ORDERNUM = " + orderID + " fehlgeschlagen. - " , ex);
                 return null;
             }            
         }
@@ -382,7 +382,7 @@ namespace RENRILIO.Service.BAPI
             }
             catch (Exception ex)
             {
-                Logging.Error("Kopieren des Auftrags mit ORDERNUM = " + Convert.ToString(orderID) + " fehlgeschlagen. - ", ex);
+                Logging.Error("Kopieren des Auftrags mit ORDERNUM = " + orderID + " fehlgeschlagen. - ", ex);
                 return new UpdateResponse(false, null);
             }
         }
@@ -437,14 +437,15 @@ namespace RENRILIO.Service.BAPI
             {
                 // This is true if any step has ZustandPlan equal to 1. Such a step blocks copying
                 // article data, whatever the step states are.
-                bool result = _context.PLANDATA.Where(pd => pd.ORDERNUM == orderID && pd.ZustandPlan != null && pd.ZustandPlan.HasValue && pd.ZustandPlan == 1).Count () > 0;
+                bool hasPlannedStep = _context.PLANDATA.Where(pd => pd.ORDERNUM == orderID && pd.ZustandPlan != null && pd.ZustandPlan.HasValue && pd.ZustandPlan == 1).Count () > 0;
                 // This counts steps whose STEPSTATUS is not 0. An order with no PLANDATA rows also
                 // gives 0 here, so it counts as "not started".
-                bool result2 = _context.PLANDATA.Where(pd => pd.ORDERNUM == orderID && pd.STEPSTATUS != 0).Count () == 0; // Or no step is started
+                bool noStepStarted = _context.PLANDATA.Where(pd => pd.ORDERNUM == orderID && pd.STEPSTATUS != 0).Count () == 0; // Or no step is started
 
                 // The result is false if any step has ZustandPlan 1. Otherwise it is true only
                 // when every step has STEPSTATUS 0.
-                return result == true ? false : result2;
+                return hasPlannedStep == true ? false : noStepStarted;
+
             }
             catch (Exception ex)
             {

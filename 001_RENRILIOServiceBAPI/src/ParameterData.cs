@@ -279,8 +279,8 @@ namespace RENRILIO.Service.BAPI
                     }
                     else
                     {
-                        int oldIndex  = (predecessorParameter == null) ? 0 : parameters.IndexOf(predecessorParameter);
-                        int newIndex  = oldIndex + 1;
+                        int predecessorIndex  = (predecessorParameter == null) ? 0 : parameters.IndexOf(predecessorParameter);
+                        int newIndex  = predecessorIndex + 1;
 
                         if (newIndex > parameters.Count)
                         {

@@ -58,8 +58,8 @@ namespace RENRILIO.Service.BAPI
             try
             {
                 // Each fill method adds its rows to the table it is given and returns that table.
-                DataTable orderStepDetails = fillOrderStepsForOrder(orderStepStructure.Tables["OrderStep"], orderID);
-                orderStepStructure.Tables["OrderStep"].Merge(orderStepDetails);
+                DataTable orderSteps = fillOrderStepsForOrder(orderStepStructure.Tables["OrderStep"], orderID);
+                orderStepStructure.Tables["OrderStep"].Merge(orderSteps);
 
                 DataTable details = fillDetailsForOrder(orderStepStructure.Tables["Detail"], orderID);
                 orderStepStructure.Tables["Detail"].Merge(details);

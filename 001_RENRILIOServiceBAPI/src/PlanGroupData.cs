@@ -179,9 +179,7 @@ namespace RENRILIO.Service.BAPI
             }
             catch
             {
-                AllPlanGroups planGroup = null;
-
-                return planGroup;
+                return null;
             }
         }
 

@@ -88,7 +88,7 @@ namespace RENRILIO.Service.BAPI
 			}
 			catch (Exception ex)
 			{
-				Logging.Error("Laden der Sachnummer mit ID = " + Convert.ToString(articleCode) + " fehlgeschlagen. - ", ex);
+				Logging.Error("Laden der Sachnummer mit ID = " + articleCode + " fehlgeschlagen. - ", ex);
 				return null;
 			}
 		}

@@ -170,9 +170,7 @@ namespace RENRILIO.Service.BAPI
                 ServiceLog.Logging.Error("Ressource mit ID = " + Convert.ToString(resourceID) + ": Laden des letzten Änderungsdatums fehlgeschlagen. - ", ex);
                 // Callers get null both when no record exists and when the query fails, so the two
                 // cases cannot be told apart.
-                DateTime? dt;
-                dt = default(DateTime?);
-                return dt;
+                return null;
             }
         }
         #endregion

@@ -511,7 +511,7 @@ namespace RENRILIO.Service.BAPI
 			{
 
 				List<DataRow> resources = sourceResources.AsEnumerable()
-															.Where(dr => dr.Field<string>("StructureBaseID") == Convert.ToString(structureBaseID))
+															.Where(dr => dr.Field<string>("StructureBaseID") == structureBaseID)
 															.ToList();
 
 				resources.ForEach(row =>

@@ -49,8 +49,7 @@ namespace RENRILIO.Service.BAPI
                     List<Ressourcenaufbau> result = _context.Ressourcenaufbau.Where(p => p.ID_Base.HasValue && p.ID_Base.Value == baseID.Value).Include(r => r.Ressource).Include(t => t.Ressource.Typ).ToList<Ressourcenaufbau>();
                     foreach (Ressourcenaufbau ra in result)
                     {
-                        Ressourcenaufbau resourceStructure = ra;
-                        structures.Add(resourceStructure);
+                        structures.Add(ra);
                     }
                 }
                 else
@@ -58,8 +57,7 @@ namespace RENRILIO.Service.BAPI
                     List<Ressourcenaufbau> result = _context.Ressourcenaufbau.Where(p => !p.ID_Base.HasValue).Include(r => r.Ressource).Include(t => t.Ressource.Typ).ToList<Ressourcenaufbau>();
                     foreach (Ressourcenaufbau ra in result)
                     {
-                        Ressourcenaufbau resourceStructure = ra;
-                        structures.Add(resourceStructure);
+                        structures.Add(ra);
                     }
                 }
 
@@ -105,16 +103,14 @@ namespace RENRILIO.Service.BAPI
                     List<Ressourcenaufbau> ressourcenaufbau = _context.Ressourcenaufbau.Where(p => p.ID_Base.HasValue && p.ID_Base.Value == baseID.Value && p.ID_Kategorie == categoryID).Include(r => r.Ressource).Include(t => t.Ressource.Typ).ToList<Ressourcenaufbau>();
                     foreach (Ressourcenaufbau ra in ressourcenaufbau)
                     {
-                        Ressourcenaufbau resourceStructure = ra;
-                        structures.Add(resourceStructure);
+                        structures.Add(ra);
                     }
                 } else
                 {
                     List<Ressourcenaufbau> ressourcenaufbau = _context.Ressourcenaufbau.Where(p => !p.ID_Base.HasValue && p.ID_Kategorie == categoryID).Include(r => r.Ressource).Include(t => t.Ressource.Typ).ToList<Ressourcenaufbau>();
                     foreach (Ressourcenaufbau ra in ressourcenaufbau)
                     {
-                        Ressourcenaufbau resourceStructure = ra;
-                        structures.Add(resourceStructure);
+                        structures.Add(ra);
                     }
                 }
 
@@ -185,16 +181,16 @@ namespace RENRILIO.Service.BAPI
                     // Direct children of this structure entry; each child resource is then
                     // expanded through all its own structure entries, giving a depth-first list
                     // with every parent before its descendants.
-                    List<Ressourcenaufbau> structurePath = getAllResourceStructuresForBaseID(structure.ID).ToList<Ressourcenaufbau>();
+                    List<Ressourcenaufbau> childStructures = getAllResourceStructuresForBaseID(structure.ID).ToList<Ressourcenaufbau>();
 
                     using (ResourceData resourceData = new ResourceData(_context))
                     {
-                        foreach (Ressourcenaufbau stField in structurePath)
+                        foreach (Ressourcenaufbau childStructure in childStructures)
                         {
-                            result.Add(resourceData.getResource(stField.ID_Ressource));
+                            result.Add(resourceData.getResource(childStructure.ID_Ressource));
                             // A resource reached through two structure entries appears once per
                             // path, so the result can hold duplicates.
-                            result.AddRange(getAllSubResourcesForResource(stField.ID_Ressource));
+                            result.AddRange(getAllSubResourcesForResource(childStructure.ID_Ressource));
                         }
                     }
                 }
@@ -278,13 +274,13 @@ namespace RENRILIO.Service.BAPI
             {
                 // FirstOrDefault yields null both when no terminal row matches and when the
                 // matching row has no resource, so both cases return null without logging.
-                int? iID_RessourceStructure = _context.Stamm_MaschinenKompatibilitaet.Where(smk => smk.VtTerm == vttermNum).Select(smk => smk.ID_Ressource).FirstOrDefault();
+                int? resourceID = _context.Stamm_MaschinenKompatibilitaet.Where(smk => smk.VtTerm == vttermNum).Select(smk => smk.ID_Ressource).FirstOrDefault();
 
-                if (iID_RessourceStructure != null)
+                if (resourceID != null)
                 {
                     // First throws if the resource has no structure entry; that case is logged and
                     // returns null.
-                    return _context.Ressourcenaufbau.Where(ressourcenaufbau => ressourcenaufbau.ID_Ressource == iID_RessourceStructure).First().ID;
+                    return _context.Ressourcenaufbau.Where(ressourcenaufbau => ressourcenaufbau.ID_Ressource == resourceID).First().ID;
                 }
 
                 return null;

@@ -102,13 +102,13 @@ namespace RENRILIO.Service.BAPI
         #endregion
         
         #region ADO.NET
-        public DataTable fillWorkingHourModelTableForUser(DataTable workingModelHourTable)
+        public DataTable fillWorkingHourModelTableForUser(DataTable workingHourModelTable)
         {
             try
             {
-                workingModelHourTable.Merge(fillWorkingHourModelsForUser(workingModelHourTable));
+                workingHourModelTable.Merge(fillWorkingHourModelsForUser(workingHourModelTable));
 
-                return workingModelHourTable;
+                return workingHourModelTable;
             }
             catch (Exception ex)
             {

@@ -116,26 +116,26 @@ namespace RENRILIO.Service.BAPI
 
         private AZModell_Schedule createDefaultCalendarAreaInfo()
         {
-            AZModell_Schedule foundCalendarArea = new AZModell_Schedule();
+            AZModell_Schedule defaultCalendarArea = new AZModell_Schedule();
 
-            foundCalendarArea.ID_PlanGroup = 0;
+            defaultCalendarArea.ID_PlanGroup = 0;
             // The default area uses the workstation's current model and plan group 0, and is
             // flagged as added so it is inserted on save.
-            foundCalendarArea.ID_Kal_Modelle = ActualWorkstationModelID;
-            foundCalendarArea.Start = new DateTime(1900, 1, 1, 0, 0, 0);
-            foundCalendarArea.RecordingRelevant = true;
+            defaultCalendarArea.ID_Kal_Modelle = ActualWorkstationModelID;
+            defaultCalendarArea.Start = new DateTime(1900, 1, 1, 0, 0, 0);
+            defaultCalendarArea.RecordingRelevant = true;
             // Convert.ToInt16 throws OverflowException when VTTermNum is outside -32768..32767.
-            foundCalendarArea.VTTERMNUM = Convert.ToInt16(this.VTTermNum);
-            foundCalendarArea.MarkAsAdded();
+            defaultCalendarArea.VTTERMNUM = Convert.ToInt16(this.VTTermNum);
+            defaultCalendarArea.MarkAsAdded();
 
             CalendarAreaInfo calendarAreaInfo = new CalendarAreaInfo();
             // The ID is numbered by the list size before the add, so a default created on an empty
             // list gets "WS-CalendarArea#0".
             calendarAreaInfo.ID = "WS-CalendarArea#" + CalendarAreaInfos.Count;
-            calendarAreaInfo.CalendarArea = foundCalendarArea;
+            calendarAreaInfo.CalendarArea = defaultCalendarArea;
             CalendarAreaInfos.Add(calendarAreaInfo);
 
-            return foundCalendarArea;
+            return defaultCalendarArea;
         }
 
 

@@ -85,7 +85,7 @@ namespace RENRILIO.Model.Shared
         /// Checks whether an order step may be unassigned from a workstation. Both reasons are
         /// checked independently and can both be reported.
         /// </summary>
-        public ValidationResult validateForMappingWorkstationOrderStep(BDEWORKSTATION workstation, Arbeitsgang orderStepID)
+        public ValidationResult validateForMappingWorkstationOrderStep(BDEWORKSTATION workstation, Arbeitsgang orderStep)
         {
             ValidationResult vr = new ValidationResult();
             int i = 0;
@@ -93,7 +93,7 @@ namespace RENRILIO.Model.Shared
             // Any plan row on this terminal with this order step blocks removal, whatever its
             // state.
             i = PLANDATA
-                .Where(p => p.VTTERMNUM == workstation.VTTERMNUM && p.OrderStep == orderStepID.ORDERSTEP)
+                .Where(p => p.VTTERMNUM == workstation.VTTERMNUM && p.OrderStep == orderStep.ORDERSTEP)
                 .Count();
 
             if (i > 0)
@@ -104,7 +104,7 @@ namespace RENRILIO.Model.Shared
 
             // A step equal to the workstation's own ORDERSTEP is its default step and can never be
             // removed here.
-            if (workstation.ORDERSTEP == orderStepID.ORDERSTEP)
+            if (workstation.ORDERSTEP == orderStep.ORDERSTEP)
             {
                 vr.IsValidated = false;
                 vr.ValidationMessages.Add(new ValidationError("WSOS202", "Dieser Arbeitsgang kann nicht gelöscht werden, da es sich um einen Standard-Arbeitsgang handelt."));
@@ -249,9 +249,8 @@ namespace RENRILIO.Model.Shared
             // WHM201 covers every assignment that canDeleteWorkingHourModel reports. A false
             // result means the model is in use.
             ValidationResult vr = new ValidationResult();
-            ValidationResult vr2;
-            bool b = canDeleteWorkingHourModel(entity.ID_Model);
-            if (!b)
+            bool canDelete = canDeleteWorkingHourModel(entity.ID_Model);
+            if (!canDelete)
             {
                 vr.IsValidated = false;
                 vr.ValidationMessages.Add(new ValidationError("WHM201", "Dieses Arbeitszeitmodell mind. einem Arbeitsplatz, einem Benutzer, einer Plangruppe oder einem Planarbeitsplatz zugeordnet und kann daher nicht gelöscht werden."));
@@ -264,9 +263,7 @@ namespace RENRILIO.Model.Shared
                 vr.ValidationMessages.Add(new ValidationError("WHM202", "Dieses Arbeitszeitmodell wird als Standard-Arbeitszeitmodell verwendet und kann daher nicht gelöscht werden."));
             }
 
-            vr2 = vr;
-
-            return vr2;
+            return vr;
         }
 
         private ValidationResult validateForDeleteHoliday(Kal_Feiertages_Eintraege entity)

@@ -285,7 +285,7 @@ namespace RENRILIO.Model.Shared
                             }),
                               RENRILIO.Service.BAPI.Utilities.TypeSwitch.Case<PlanGroup>(pg =>
                             {
-                                validationResult = this.validateForPlanpause(pg);
+                                validationResult = this.validateForPlanWorkstation(pg);
                             }),
                             RENRILIO.Service.BAPI.Utilities.TypeSwitch.Case<Kal_Modelle>(km =>
                             {
@@ -770,7 +770,7 @@ namespace RENRILIO.Model.Shared
         /// <summary>
         /// PlanGroup holds the plan workstations, so the plan workstation rules apply.
         /// </summary>
-        private ValidationResult validateForPlanpause(PlanGroup entity)
+        private ValidationResult validateForPlanWorkstation(PlanGroup entity)
         {
             return validateForModifyPlanWorkstation(entity);
         }

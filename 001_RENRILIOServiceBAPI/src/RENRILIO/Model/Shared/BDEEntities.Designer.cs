@@ -730,9 +730,9 @@ namespace RENRILIO.Model.Shared
         {
             var validationResult = new ValidationResult();
             
-            var isDepartment = entity.Unterabteilung != null ? Convert.ToBoolean(entity.Unterabteilung) : false;
+            var isSubDepartment = entity.Unterabteilung != null ? Convert.ToBoolean(entity.Unterabteilung) : false;
 
-            if(isDepartment)
+            if(isSubDepartment)
             {
                 var quantityOfAssociatedWorkstations = 0;
                 quantityOfAssociatedWorkstations = (from ws in WORKSTATION
@@ -828,7 +828,7 @@ namespace RENRILIO.Model.Shared
         ValidationResult validateForDeleteBreakReason(BREAKREASONS entity)
         {
             var validationResult = new ValidationResult();
-            using (RENRILIO.Service.BAPI.Utilities.BAPIConnection script = new RENRILIO.Service.BAPI.Utilities.BAPIConnection())
+            using (RENRILIO.Service.BAPI.Utilities.BAPIConnection connection = new RENRILIO.Service.BAPI.Utilities.BAPIConnection())
             {
                 var sqlBenutzerQuery = "SELECT * FROM Benutzer AS b " +
                                         "JOIN MDEDATA AS mde ON b.USERID = mde.USERID " +
@@ -836,7 +836,7 @@ namespace RENRILIO.Model.Shared
                                        + " AND b.BRGROUP = " + Convert.ToString(entity.BRGROUP)
                                        + " AND mde.VTTERMNUM = 0";
 
-                DataTable countOfBenutzerBreakreasons = script.executeDataTable(sqlBenutzerQuery);
+                DataTable countOfBenutzerBreakreasons = connection.executeDataTable(sqlBenutzerQuery);
                 if (countOfBenutzerBreakreasons.Rows.Count > 0)
                 {
                     validationResult.IsValidated = false;
@@ -849,7 +849,7 @@ namespace RENRILIO.Model.Shared
                                         "WHERE mde.BREAKREASON = " + Convert.ToString(entity.BRNr)
                                        + " AND m.BRGROUP = " + Convert.ToString(entity.BRGROUP);
 
-                DataTable countOfMachineBreakreasons = script.executeDataTable(sqlMachineQuery);
+                DataTable countOfMachineBreakreasons = connection.executeDataTable(sqlMachineQuery);
                 if (countOfMachineBreakreasons.Rows.Count > 0)
                 {
                     validationResult.IsValidated = false;

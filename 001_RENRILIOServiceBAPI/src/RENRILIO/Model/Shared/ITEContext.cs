@@ -49,10 +49,10 @@ namespace RENRILIO.Model.Shared {
         }
         public string getTableName(IObjectWithChangeTracker entity)
         {
-            var entityName = getEntitySet(entity);
+            var entitySet = getEntitySet(entity);
             // For example, schema "dbo" and set name "Orders" give "[dbo].[Orders]"; a set mapped to a table of
             // another name (Table in the SSDL) gives that table.
-            return string.Format("[{0}].[{1}]", entityName.MetadataProperties["Schema"].Value, entityName.MetadataProperties["Table"].Value ?? entityName.MetadataProperties["Name"].Value);
+            return string.Format("[{0}].[{1}]", entitySet.MetadataProperties["Schema"].Value, entitySet.MetadataProperties["Table"].Value ?? entitySet.MetadataProperties["Name"].Value);
         }
         /// <summary>
         /// Finds the storage-side (SSpace) entity set that has the same name as the conceptual set
@@ -61,16 +61,16 @@ namespace RENRILIO.Model.Shared {
         private System.Data.Entity.Core.Metadata.Edm.EntitySetBase getEntitySet(IObjectWithChangeTracker entity)
         {
             string entityMetaName = getEntitySetName(entity);
-            var meta = this.MetadataWorkspace
+            var entitySets = this.MetadataWorkspace
                 .GetItemCollection(System.Data.Entity.Core.Metadata.Edm.DataSpace.SSpace)
                 .GetItems<System.Data.Entity.Core.Metadata.Edm.EntityContainer>()
                 .SelectMany(c => c.BaseEntitySets.Where(e => e.Name == entityMetaName));
-            var entt = meta.FirstOrDefault();
+            var entitySet = entitySets.FirstOrDefault();
             // The set name is passed as the parameter name of the ArgumentException, so it shows
             // up in the message.
-            if (entt == null)
+            if (entitySet == null)
                 throw new ArgumentException("Entity type not found in GetEntitySet", entityMetaName);
-            return entt;
+            return entitySet;
         }
         /// <summary>
         /// Matches by the CLR class name against conceptual element type names. First throws if no
@@ -120,18 +120,18 @@ namespace RENRILIO.Model.Shared {
             // The key is first built from the entity's current values. The old key is tried only
             // when the key was changed.
             var key = this.CreateEntityKey(setName, entity);
-            object refreshesEntity;
-            if (this.TryGetObjectByKey(key, out refreshesEntity))
+            object trackedEntity;
+            if (this.TryGetObjectByKey(key, out trackedEntity))
             {
-                return (IObjectWithChangeTracker)refreshesEntity;
+                return (IObjectWithChangeTracker)trackedEntity;
             }
             IPrimaryKeyUpdated pkUpdated = entity as IPrimaryKeyUpdated;
             if (pkUpdated != null && pkUpdated.IsPrimaryKeyUpdated())
             {
                 key = pkUpdated.UniqueKey;
-                if (this.TryGetObjectByKey(key, out refreshesEntity))
+                if (this.TryGetObjectByKey(key, out trackedEntity))
                 {
-                    return (IObjectWithChangeTracker)refreshesEntity;
+                    return (IObjectWithChangeTracker)trackedEntity;
                 }
             }
             // The message shows the last key tried, e.g. "Orders;Id=5;".
@@ -141,22 +141,22 @@ namespace RENRILIO.Model.Shared {
         public IObjectWithChangeTracker getItemWithNavigationProperties(string setName, IObjectWithChangeTracker entity)
         {
             var key = this.CreateEntityKey(setName, entity);
-            object refreshesEntity;
-            if (this.TryGetObjectByKey(key, out refreshesEntity))
+            object trackedEntity;
+            if (this.TryGetObjectByKey(key, out trackedEntity))
             {
                 // The navigation properties are reloaded from the passed entity, not from the
                 // tracked instance that is returned.
                 this.reloadNavigationProperties(entity as IPrimaryKeyUpdated);
-                return (IObjectWithChangeTracker)refreshesEntity;
+                return (IObjectWithChangeTracker)trackedEntity;
             }
             IPrimaryKeyUpdated pkUpdated = entity as IPrimaryKeyUpdated;
             if (pkUpdated != null && pkUpdated.IsPrimaryKeyUpdated())
             {
                 key = pkUpdated.UniqueKey;
-                if (this.TryGetObjectByKey(key, out refreshesEntity))
+                if (this.TryGetObjectByKey(key, out trackedEntity))
                 {
                     this.reloadNavigationProperties(entity as IPrimaryKeyUpdated);
-                    return (IObjectWithChangeTracker)refreshesEntity;
+                    return (IObjectWithChangeTracker)trackedEntity;
                 }
             }
             throw new System.Collections.Generic.KeyNotFoundException(
