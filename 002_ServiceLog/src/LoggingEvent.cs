@@ -99,8 +99,9 @@ namespace ServiceLog
                 FileInfo fi = new FileInfo(fileName);
 
 
-                Assembly someAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly() ?? someAssembly;
+                Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                Assembly rootAssembly = System.Reflection.Assembly.GetEntryAssembly() ?? executingAssembly;
+
                 // GetEntryAssembly is null when no managed entry point exists, for example when
                 // called from unmanaged code; the executing assembly is then used instead.
                 string asmName = rootAssembly.GetName().Name; // this is a friendly name

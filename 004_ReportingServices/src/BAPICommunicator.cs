@@ -12,7 +12,7 @@ namespace ReportingServices
     /// </summary>
     public class BAPICommunicator
     {  
-        private IBAPIServiceRM bapiService = null;
+        private IBAPIServiceRM rmService = null;
         private IBAPIServiceBDE bdeService = null;
         private static BAPICommunicator inst = null;
         private Timer connectionTimer;
@@ -78,27 +78,26 @@ namespace ReportingServices
         private void InitializeRMChannel(){
             // Rebuilds only when no channel exists or it is not Opened; a new proxy stays Created
             // until its first call, so this check is true again on every tick.
-            if (bapiService == null || ((IClientChannel)bapiService).State != CommunicationState.Opened)
+            if (rmService == null || ((IClientChannel)rmService).State != CommunicationState.Opened)
             {
                 try
                 {
                     myBinding.Security.Mode = SecurityMode.None;
 
-                    ServiceHost myHost = new ServiceHost(typeof(RENRILIO.Service.BAPI.BAPIService)); ;
+                    ServiceHost myHost = new ServiceHost(typeof(RENRILIO.Service.BAPI.BAPIService));
 
                     EndpointAddress myAddress = new EndpointAddress(ConfigReader.instance().BAPIPath);
                     myHost.AddServiceEndpoint(typeof(IBAPIServiceBDE), myBinding, myAddress.Uri);
 
-                    ReleaseChannel(bapiService, rmFactory);
-                    ChannelFactory<IBAPIServiceRM> myFactory = new ChannelFactory<IBAPIServiceRM>(myBinding, myAddress);
-                    rmFactory = myFactory;
-                    bapiService = myFactory.CreateChannel();
+                    ReleaseChannel(rmService, rmFactory);
+                    rmFactory = new ChannelFactory<IBAPIServiceRM>(myBinding, myAddress);
+                    rmService = rmFactory.CreateChannel();
 
-                    IClientChannel channel1 = bapiService as IClientChannel;
+                    IClientChannel rmChannel = rmService as IClientChannel;
                     // Closed and Faulted both lead back to InitializeChannels, so a broken channel
                     // is replaced at once instead of waiting for the timer.
-                    channel1.Closed += new EventHandler(bapiConnectionClosed);
-                    channel1.Faulted += new EventHandler(bapiConnectionClosed);
+                    rmChannel.Closed += new EventHandler(bapiConnectionClosed);
+                    rmChannel.Faulted += new EventHandler(bapiConnectionClosed);
 
                 }
                 catch (Exception ex)
@@ -120,14 +119,13 @@ namespace ReportingServices
                     myHost.AddServiceEndpoint(typeof(IBAPIServiceBDE), myBinding, myAddress.Uri);
                     
                     ReleaseChannel(bdeService, bdeFactory);
-                    ChannelFactory<IBAPIServiceBDE> myFactory = new ChannelFactory<IBAPIServiceBDE>(myBinding, myAddress);
-                    bdeFactory = myFactory;
-                    bdeService = myFactory.CreateChannel();
+                    bdeFactory = new ChannelFactory<IBAPIServiceBDE>(myBinding, myAddress);
+                    bdeService = bdeFactory.CreateChannel();
 
-                    IClientChannel channel2 = bdeService as IClientChannel;
+                    IClientChannel bdeChannel = bdeService as IClientChannel;
 
-                    channel2.Closed += new EventHandler(bapiConnectionClosed);
-                    channel2.Faulted += new EventHandler(bapiConnectionClosed);
+                    bdeChannel.Closed += new EventHandler(bapiConnectionClosed);
+                    bdeChannel.Faulted += new EventHandler(bapiConnectionClosed);
                 }
                 catch (Exception ex)
                 {
@@ -168,7 +166,7 @@ namespace ReportingServices
             bdeService = myFactoryBDE.CreateChannel();
 
             ChannelFactory<IBAPIServiceRM> myFactoryRM = new ChannelFactory<IBAPIServiceRM>(myBinding, myAddress);
-            bapiService = myFactoryRM.CreateChannel();
+            rmService = myFactoryRM.CreateChannel();
         }
 
         /// <summary>
@@ -179,21 +177,21 @@ namespace ReportingServices
         {
             DateTime DTdateBegin = DateTime.Parse(dateBegin);
             DateTime DTdateEnd = DateTime.Parse(dateEnd);
-            return (double)bdeService.getPossibleWorkTimeForAllShifts(DTdateBegin, DTdateEnd, workingHourModelID, vtterm);
+            return bdeService.getPossibleWorkTimeForAllShifts(DTdateBegin, DTdateEnd, workingHourModelID, vtterm);
         }
 
         public double getPossibleWorkTimeForSpecifiedShiftNumber(string dateBegin, string dateEnd, int shiftNumber, int workingHourModelID, int vtterm)
         {
             DateTime DTdateBegin = DateTime.Parse(dateBegin);
             DateTime DTdateEnd = DateTime.Parse(dateEnd);
-            return (double)bdeService.getPossibleWorkTimeForSpecifiedShiftNumber(DTdateBegin, DTdateEnd, shiftNumber, workingHourModelID, vtterm);
+            return bdeService.getPossibleWorkTimeForSpecifiedShiftNumber(DTdateBegin, DTdateEnd, shiftNumber, workingHourModelID, vtterm);
         }
 
         public double getPossibleWorktimeForMultipleShiftNumbers(string dateBegin, string dateEnd, int workingHourModelID, List<int> shiftNumbers, int vtterm)
         {
             DateTime DTdateBegin = DateTime.Parse(dateBegin);
             DateTime DTdateEnd = DateTime.Parse(dateEnd);
-            return (double)bdeService.getPossibleWorktimeForMultipleShiftNumbers(DTdateBegin, DTdateEnd, workingHourModelID, shiftNumbers, vtterm);
+            return bdeService.getPossibleWorktimeForMultipleShiftNumbers(DTdateBegin, DTdateEnd, workingHourModelID, shiftNumbers, vtterm);
         }
     }
 }

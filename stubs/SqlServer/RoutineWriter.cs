@@ -34,7 +34,7 @@ namespace RENRILIO.Stubs.SqlServer
             }
         }
 
-        private Emitter E(TSqlFragment f)
+        private Emitter EmitterFor(TSqlFragment f)
         {
             return new Emitter(tokens, f, v => v.StartsWith("@@") && v.ToLowerInvariant() == "@@error" ? "0" : Variable(v), catalog, true);
         }
@@ -43,7 +43,7 @@ namespace RENRILIO.Stubs.SqlServer
         {
             procedure = true;
             var ps = cp.Parameters.Select(p => (p.Modifier == ParameterModifier.Output ? "INOUT " : "") + Variable(p.VariableName.Value) + " "
-                + E(p.DataType).Type(p.DataType) + " DEFAULT " + (p.Value == null ? "NULL" : E(p.Value).Emit(p.Value))).ToList();
+                + EmitterFor(p.DataType).Type(p.DataType) + " DEFAULT " + (p.Value == null ? "NULL" : EmitterFor(p.Value).Emit(p.Value))).ToList();
             ps.Add("OUT _rs integer");
             string body = Statements(cp.StatementList);
             return "CREATE OR REPLACE FUNCTION " + Emitter.TableName(cp.ProcedureReference.Name) + "(" + string.Join(", ", ps) + ") AS $standin$\n"
@@ -52,12 +52,12 @@ namespace RENRILIO.Stubs.SqlServer
 
         public string Function(CreateFunctionStatement cf)
         {
-            var ps = cf.Parameters.Select(p => Variable(p.VariableName.Value) + " " + E(p.DataType).Type(p.DataType)).ToList();
+            var ps = cf.Parameters.Select(p => Variable(p.VariableName.Value) + " " + EmitterFor(p.DataType).Type(p.DataType)).ToList();
             var rt = cf.ReturnType as ScalarFunctionReturnType;
             if (rt == null)
                 throw new NotSupportedException("The stand-in runs only scalar functions");
             string body = Statements(cf.StatementList);
-            return "CREATE OR REPLACE FUNCTION " + Emitter.TableName(cf.Name) + "(" + string.Join(", ", ps) + ") RETURNS " + E(rt.DataType).Type(rt.DataType)
+            return "CREATE OR REPLACE FUNCTION " + Emitter.TableName(cf.Name) + "(" + string.Join(", ", ps) + ") RETURNS " + EmitterFor(rt.DataType).Type(rt.DataType)
                 + " AS $standin$\n" + Declare() + "BEGIN\n" + body + "END $standin$ LANGUAGE plpgsql";
         }
 
@@ -86,7 +86,7 @@ namespace RENRILIO.Stubs.SqlServer
                         var sb = new StringBuilder();
                         foreach (var d in dv.Declarations)
                         {
-                            var e = E(d);
+                            var e = EmitterFor(d);
                             declarations.Add(Variable(d.VariableName.Value) + " " + e.Type(d.DataType) + ";");
                             if (d.Value != null)
                                 sb.Append(Variable(d.VariableName.Value) + " := " + e.Emit(d.Value) + ";\n");
@@ -96,7 +96,7 @@ namespace RENRILIO.Stubs.SqlServer
                 case SetVariableStatement sv:
                     {
                         string v = Variable(sv.Variable.Name);
-                        string expr = E(sv.Expression).Emit(sv.Expression);
+                        string expr = EmitterFor(sv.Expression).Emit(sv.Expression);
                         switch (sv.AssignmentKind)
                         {
                             case AssignmentKind.AddEquals: expr = v + " + (" + expr + ")"; break;
@@ -105,17 +105,17 @@ namespace RENRILIO.Stubs.SqlServer
                         return v + " := " + expr + ";\n";
                     }
                 case IfStatement i:
-                    return "IF " + E(i.Predicate).Emit(i.Predicate) + " THEN\n" + Statement(i.ThenStatement)
+                    return "IF " + EmitterFor(i.Predicate).Emit(i.Predicate) + " THEN\n" + Statement(i.ThenStatement)
                         + (i.ElseStatement != null ? "ELSE\n" + Statement(i.ElseStatement) : "") + "END IF;\n";
                 case WhileStatement wh:
-                    return "WHILE " + E(wh.Predicate).Emit(wh.Predicate) + " LOOP\n" + Statement(wh.Statement) + "END LOOP;\n";
+                    return "WHILE " + EmitterFor(wh.Predicate).Emit(wh.Predicate) + " LOOP\n" + Statement(wh.Statement) + "END LOOP;\n";
                 case ReturnStatement r:
                     if (!procedure)
-                        return "RETURN " + (r.Expression == null ? "NULL" : E(r.Expression).Emit(r.Expression)) + ";\n";
-                    return (r.Expression == null ? "" : "_rs := " + E(r.Expression).Emit(r.Expression) + ";\n") + "RETURN;\n";
+                        return "RETURN " + (r.Expression == null ? "NULL" : EmitterFor(r.Expression).Emit(r.Expression)) + ";\n";
+                    return (r.Expression == null ? "" : "_rs := " + EmitterFor(r.Expression).Emit(r.Expression) + ";\n") + "RETURN;\n";
                 case SelectStatement sel:
                     {
-                        var e = E(sel);
+                        var e = EmitterFor(sel);
                         var qs = sel.QueryExpression as QuerySpecification;
                         var assigns = qs == null ? new List<SelectSetVariable>() : qs.SelectElements.OfType<SelectSetVariable>().ToList();
                         if (assigns.Count > 0)
@@ -127,7 +127,7 @@ namespace RENRILIO.Stubs.SqlServer
                     }
                 case InsertStatement ins:
                     {
-                        string sql = E(ins).Emit(ins).TrimEnd().TrimEnd(';');
+                        string sql = EmitterFor(ins).Emit(ins).TrimEnd().TrimEnd(';');
                         var t = ins.InsertSpecification.Target as NamedTableReference;
                         string identity = t == null ? null : catalog.IdentityColumn(Emitter.SchemaOf(t.SchemaObject), t.SchemaObject.BaseIdentifier.Value);
                         if (identity == null)
@@ -137,7 +137,7 @@ namespace RENRILIO.Stubs.SqlServer
                     }
                 case UpdateStatement _:
                 case DeleteStatement _:
-                    return E(s).Emit(s).TrimEnd().TrimEnd(';') + ";\nGET DIAGNOSTICS _rowcount = ROW_COUNT;\n";
+                    return EmitterFor(s).Emit(s).TrimEnd().TrimEnd(';') + ";\nGET DIAGNOSTICS _rowcount = ROW_COUNT;\n";
                 case PredicateSetStatement _:
                 case SetOnOffStatement _:
                 case BeginTransactionStatement _:
@@ -145,7 +145,7 @@ namespace RENRILIO.Stubs.SqlServer
                 case RollbackTransactionStatement _:
                     return "";
                 case RaiseErrorStatement re:
-                    return "RAISE EXCEPTION '%', " + E(re.FirstParameter).Emit(re.FirstParameter) + ";\n";
+                    return "RAISE EXCEPTION '%', " + EmitterFor(re.FirstParameter).Emit(re.FirstParameter) + ";\n";
                 default:
                     throw new NotSupportedException("The stand-in does not run " + s.GetType().Name + " in a procedure");
             }

@@ -20,25 +20,25 @@ namespace RENRILIO.Stubs.SqlServer
 
         public void Load(NpgsqlConnection conn)
         {
-            var id = new Dictionary<string, string>();
-            var sp = new Dictionary<string, string>();
+            var identities = new Dictionary<string, string>();
+            var spellingsByLower = new Dictionary<string, string>();
             using (var cmd = new NpgsqlCommand("SELECT n.nspname, c.relname, a.attname FROM pg_attribute a JOIN pg_class c ON c.oid = a.attrelid "
                 + "JOIN pg_namespace n ON n.oid = c.relnamespace WHERE a.attidentity <> ''", conn))
             using (var r = cmd.ExecuteReader())
                 while (r.Read())
-                    id[r.GetString(0) + "." + r.GetString(1)] = r.GetString(2);
+                    identities[r.GetString(0) + "." + r.GetString(1)] = r.GetString(2);
             using (var cmd = new NpgsqlCommand("SELECT d.description FROM pg_description d JOIN pg_class c ON c.oid = d.objoid WHERE d.objsubid > 0", conn))
             using (var r = cmd.ExecuteReader())
                 while (r.Read())
-                    sp[r.GetString(0).ToLowerInvariant()] = r.GetString(0);
-            var ti = new HashSet<long>();
+                    spellingsByLower[r.GetString(0).ToLowerInvariant()] = r.GetString(0);
+            var tinyintColumns = new HashSet<long>();
             using (var cmd = new NpgsqlCommand("SELECT a.attrelid, a.attnum FROM pg_attribute a WHERE a.atttypid = to_regtype('public.tinyint')", conn))
             using (var r = cmd.ExecuteReader())
                 while (r.Read())
-                    ti.Add(((long)(uint)r.GetValue(0) << 16) | (ushort)r.GetInt16(1));
-            identity = id;
-            spellings = sp;
-            tinyints = ti;
+                    tinyintColumns.Add(((long)(uint)r.GetValue(0) << 16) | (ushort)r.GetInt16(1));
+            identity = identities;
+            spellings = spellingsByLower;
+            tinyints = tinyintColumns;
         }
 
         public string IdentityColumn(string schema, string table)

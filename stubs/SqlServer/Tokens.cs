@@ -6,7 +6,7 @@ using NpgsqlTypes;
 
 namespace RENRILIO.Stubs.SqlServer
 {
-    /// <summary>Column types of the answers (tds.md §2).</summary>
+    /// <summary>Column types of the answers.</summary>
     public enum TdsKind { TinyInt, SmallInt, Int, BigInt, Bit, Real, Float, Decimal, DateTime, NVarChar, VarBinary, Guid }
 
     public class TdsColumn
