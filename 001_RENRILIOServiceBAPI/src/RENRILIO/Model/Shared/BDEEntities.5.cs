@@ -1,6 +1,0 @@
-namespace RENRILIO.Model.Shared
-{
-    public partial class BDEEntities : ITEContext, IEntityValidation
-    {
-    }
-}
