@@ -93,21 +93,21 @@ namespace RENRILIO.Model.Shared {
                             {
                                 PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                             }
-                            PrimaryKeyChangeInfo priamryKeyChangeInfo = null;
+                            PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                             // Only the first change records OriginalValue; later changes just
                             // overwrite NewValue. Example: 5 to 7 to 9 leaves Original 5, New 9.
                             if (PrimaryKeyChangeInfos.ContainsKey("PlanGroupID"))
                             {
-                                priamryKeyChangeInfo = PrimaryKeyChangeInfos["PlanGroupID"];
+                                primaryKeyChangeInfo = PrimaryKeyChangeInfos["PlanGroupID"];
                             }
                             else
                             {
-                                priamryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                                priamryKeyChangeInfo.PropertyName = "PlanGroupID";
-                                priamryKeyChangeInfo.OriginalValue = _planGroupID;
-                                PrimaryKeyChangeInfos.Add("PlanGroupID", priamryKeyChangeInfo);
+                                primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                                primaryKeyChangeInfo.PropertyName = "PlanGroupID";
+                                primaryKeyChangeInfo.OriginalValue = _planGroupID;
+                                PrimaryKeyChangeInfos.Add("PlanGroupID", primaryKeyChangeInfo);
                             }
-                            priamryKeyChangeInfo.NewValue = value;
+                            primaryKeyChangeInfo.NewValue = value;
                         }
                     }
                     // The field is written after the change info is built, so OriginalValue still

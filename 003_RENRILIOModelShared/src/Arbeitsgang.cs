@@ -17,14 +17,14 @@ namespace RENRILIO.Model.Shared
     {
     	public ValidationResult Validate()
 		{
-			ValidationResult obj = new ValidationResult();
+			ValidationResult result = new ValidationResult();
 			#region Pflichtfeld validation
 			// STEPNAME is required and may be at most 32 characters long. An empty or null name
 			// fails with code OS002.
 			if (String.IsNullOrEmpty(STEPNAME) || STEPNAME.Length > 32)
 			{
-				obj.IsValidated = false;
-				obj.ValidationMessages.Add(new ValidationError("OS002", "Name ist ungültig!"));
+				result.IsValidated = false;
+				result.ValidationMessages.Add(new ValidationError("OS002", "Name ist ungültig!"));
 			}
 			#endregion Pflichtfeld validation
             #region Defaultwerte
@@ -34,7 +34,7 @@ namespace RENRILIO.Model.Shared
             Version = !Version.HasValue ? System.Convert.ToInt16(0) : Version;
             GravityID = !GravityID.HasValue ? System.Convert.ToInt16(-2) : GravityID;
             #endregion Defaultwerte
-			return obj;
+			return result;
 		}
         public Arbeitsgang()
         {

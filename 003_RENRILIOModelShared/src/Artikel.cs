@@ -79,19 +79,19 @@ namespace RENRILIO.Model.Shared
                         if ((PrimaryKeyChangeInfos == null))
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 
-						PrimaryKeyChangeInfo cinfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("PARTNUM"))
 						{
-							cinfo = PrimaryKeyChangeInfos["PARTNUM"];
+							primaryKeyChangeInfo = PrimaryKeyChangeInfos["PARTNUM"];
 						}
 						else
 						{
-							cinfo = new PrimaryKeyChangeInfo();
-							cinfo.PropertyName = "PARTNUM";
-							cinfo.OriginalValue = this._pARTNUM;
-							PrimaryKeyChangeInfos.Add("PARTNUM", cinfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "PARTNUM";
+							primaryKeyChangeInfo.OriginalValue = this._pARTNUM;
+							PrimaryKeyChangeInfos.Add("PARTNUM", primaryKeyChangeInfo);
 						}
-						cinfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 
 					_pARTNUM = value;

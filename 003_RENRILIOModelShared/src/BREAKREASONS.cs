@@ -54,22 +54,22 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo pkch = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // The first change keeps the original value and later changes only
                         // overwrite NewValue. For example, 5 -> 7 -> 9 records Original 5, New 9,
                         // so the row can still be found under its stored key.
                         if (PrimaryKeyChangeInfos.ContainsKey("BRNr"))
                         {
-                            pkch = PrimaryKeyChangeInfos["BRNr"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["BRNr"];
                         }
                         else
                         {
-                            pkch = new PrimaryKeyChangeInfo();
-                            pkch.PropertyName = "BRNr";
-                            pkch.OriginalValue = _bRNr;
-                            PrimaryKeyChangeInfos.Add("BRNr", pkch);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "BRNr";
+                            primaryKeyChangeInfo.OriginalValue = _bRNr;
+                            PrimaryKeyChangeInfos.Add("BRNr", primaryKeyChangeInfo);
                         }
-                        pkch.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _bRNr = value;
                     OnPropertyChanged("BRNr");
@@ -94,19 +94,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo pkch = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("BRGROUP"))
                         {
-                            pkch = PrimaryKeyChangeInfos["BRGROUP"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["BRGROUP"];
                         }
                         else
                         {
-                            pkch = new PrimaryKeyChangeInfo();
-                            pkch.PropertyName = "BRGROUP";
-                            pkch.OriginalValue = _bRGROUP;
-                            PrimaryKeyChangeInfos.Add("BRGROUP", pkch);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "BRGROUP";
+                            primaryKeyChangeInfo.OriginalValue = _bRGROUP;
+                            PrimaryKeyChangeInfos.Add("BRGROUP", primaryKeyChangeInfo);
                         }
-                        pkch.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // Changing the group breaks the link to a predecessor in another group.
                     // skipKeys keeps PreviousBrID, so only the object reference is dropped and the

@@ -62,22 +62,22 @@ namespace RENRILIO.Model.Shared {
                         {
                             PrimaryKeyChangeInfos = new Dictionary<String, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo ctxPKInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // Only the first change stores OriginalValue; later changes overwrite
                         // NewValue alone. Example: 5 -> 7 -> 9 keeps OriginalValue 5 and NewValue
                         // 9, so one record always spans from the stored key to the current one.
                         if(PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            ctxPKInfo = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            ctxPKInfo = new PrimaryKeyChangeInfo();
-                            ctxPKInfo.PropertyName = "ID";
-                            ctxPKInfo.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", ctxPKInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        ctxPKInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // The field is assigned after the record is written, because the record reads
                     // the old _iD as its original value.

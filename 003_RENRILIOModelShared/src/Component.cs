@@ -59,17 +59,17 @@ namespace RENRILIO.Model.Shared
                         // outside setter assigns null, so it is recreated here before use.
                         if (PrimaryKeyChangeInfos == null)
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
-                        PrimaryKeyChangeInfo PrimaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
-                            PrimaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         else
                         {
-                            PrimaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            PrimaryKeyChangeInfo.PropertyName = "ID";
-                            PrimaryKeyChangeInfo.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", PrimaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        PrimaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD = value;
                     OnPropertyChanged("ID");

@@ -62,21 +62,21 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
 
-                        PrimaryKeyChangeInfo pi = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // Repeated changes keep the first OriginalValue: 3 to 4 to 8 is logged as
                         // 3 to 8.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         { // for this refresh the NewValue but keep the OriginalValue
-                            pi = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            pi = new PrimaryKeyChangeInfo();
-                            pi.PropertyName = "ID";
-                            pi.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", pi);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        pi.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // The field is written after the log entry has read the old value.
                     _iD = value;

@@ -619,20 +619,20 @@ namespace RENRILIO.Model.Shared
 	    /// </summary>
 	    public ValidationResult Validate()
 	    {
-	    	var status = new ValidationResult();
+	    	var result = new ValidationResult();
 	
 	    	if(string.IsNullOrEmpty(Nummer) || Nummer.Length > 50)
 	    	{
-			   status.IsValidated = false;
-			   status.ValidationMessages.Add(new ValidationError("R001", "Nummer ist ungültig!"));
+			   result.IsValidated = false;
+			   result.ValidationMessages.Add(new ValidationError("R001", "Nummer ist ungültig!"));
 	    	}
 	
 	    	if(string.IsNullOrEmpty(Name) || Name.Length > 50)
 	    	{
-			   status.IsValidated = false;
-			   status.ValidationMessages.Add(new ValidationError("R002", "Name ist ungültig!"));
+			   result.IsValidated = false;
+			   result.ValidationMessages.Add(new ValidationError("R002", "Name ist ungültig!"));
 	    	}
-	    	return status;
+	    	return result;
 	    }
 
 	    #endregion

@@ -53,21 +53,21 @@ namespace RENRILIO.Model.Shared
                                     PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                                 }
     
-                                PrimaryKeyChangeInfo mapping = null;
+                                PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                                 if (PrimaryKeyChangeInfos.ContainsKey("Errornum"))
                                 {
-                                    mapping = PrimaryKeyChangeInfos["Errornum"];
+                                    primaryKeyChangeInfo = PrimaryKeyChangeInfos["Errornum"];
                                 }
                                 else
                                 {
-                                    mapping = new PrimaryKeyChangeInfo();
-                                    mapping.PropertyName = "Errornum";
+                                    primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                                    primaryKeyChangeInfo.PropertyName = "Errornum";
                                     // Read before the field is overwritten below; reordering would
                                     // store the new number as the original.
-                                    mapping.OriginalValue = _errornum;
-                                    PrimaryKeyChangeInfos.Add("Errornum", mapping);
+                                    primaryKeyChangeInfo.OriginalValue = _errornum;
+                                    PrimaryKeyChangeInfos.Add("Errornum", primaryKeyChangeInfo);
                                 }
-                                mapping.NewValue = value;
+                                primaryKeyChangeInfo.NewValue = value;
                             }
                         }
 

@@ -20,8 +20,8 @@ namespace RENRILIO.Model.Shared
     	/// </summary>
     	public ValidationResult Validate()
 		{
-			ValidationResult obj = new ValidationResult();
-			return obj;
+			ValidationResult result = new ValidationResult();
+			return result;
 		}
         public Kal_Feiertages_Eintraege()
         {

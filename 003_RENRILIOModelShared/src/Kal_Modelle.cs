@@ -36,21 +36,21 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo pki = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // Repeated changes keep the first OriginalValue and update only NewValue.
                         // Changing 3 to 4 and then to 6 records 3 to 6.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_Model"))
                         {
-                            pki = PrimaryKeyChangeInfos["ID_Model"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Model"];
                         }
                         else
                         {
-                            pki = new PrimaryKeyChangeInfo();
-                            pki.PropertyName = "ID_Model";
-                            pki.OriginalValue = _iD_Model;
-                            PrimaryKeyChangeInfos.Add("ID_Model", pki);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Model";
+                            primaryKeyChangeInfo.OriginalValue = _iD_Model;
+                            PrimaryKeyChangeInfos.Add("ID_Model", primaryKeyChangeInfo);
                         }
-                        pki.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD_Model = value;
                     OnPropertyChanged("ID_Model");

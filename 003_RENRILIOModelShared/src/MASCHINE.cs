@@ -49,19 +49,19 @@ namespace RENRILIO.Model.Shared
                         // The first change stores the original value and later changes only
                         // overwrite NewValue, so after edits 5 -> 7 -> 9 the entry still holds
                         // OriginalValue 5 and NewValue 9.
-                        PrimaryKeyChangeInfo propModified = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("MACHINENUM"))
                         {
-                            propModified = PrimaryKeyChangeInfos["MACHINENUM"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["MACHINENUM"];
                         }
                         else
                         {
-                            propModified = new PrimaryKeyChangeInfo();
-                            propModified.PropertyName = "MACHINENUM";
-                            propModified.OriginalValue = _mACHINENUM;
-                            PrimaryKeyChangeInfos.Add("MACHINENUM", propModified);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "MACHINENUM";
+                            primaryKeyChangeInfo.OriginalValue = _mACHINENUM;
+                            PrimaryKeyChangeInfos.Add("MACHINENUM", primaryKeyChangeInfo);
                         }
-                        propModified.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _mACHINENUM = value;
                     OnPropertyChanged("MACHINENUM");

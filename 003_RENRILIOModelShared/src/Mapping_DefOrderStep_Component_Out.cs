@@ -47,19 +47,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo propModified = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("PartNum"))
                         {
-                            propModified = PrimaryKeyChangeInfos["PartNum"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["PartNum"];
                         }
                         else
                         {
-                            propModified = new PrimaryKeyChangeInfo();
-                            propModified.PropertyName = "PartNum";
-                            propModified.OriginalValue = _partNum;
-                            PrimaryKeyChangeInfos.Add("PartNum", propModified);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "PartNum";
+                            primaryKeyChangeInfo.OriginalValue = _partNum;
+                            PrimaryKeyChangeInfos.Add("PartNum", primaryKeyChangeInfo);
                         }
-                        propModified.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // Changing a key part detaches a DefOrderStep whose key no longer matches, so
                     // the navigation and the foreign key never disagree. During deserialization
@@ -93,19 +93,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo propModified = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("OrderStep"))
                         {
-                            propModified = PrimaryKeyChangeInfos["OrderStep"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["OrderStep"];
                         }
                         else
                         {
-                            propModified = new PrimaryKeyChangeInfo();
-                            propModified.PropertyName = "OrderStep";
-                            propModified.OriginalValue = _orderStep;
-                            PrimaryKeyChangeInfos.Add("OrderStep", propModified);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "OrderStep";
+                            primaryKeyChangeInfo.OriginalValue = _orderStep;
+                            PrimaryKeyChangeInfos.Add("OrderStep", primaryKeyChangeInfo);
                         }
-                        propModified.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // Same rule as for PartNum: an OrderStep change that no longer matches the
                     // loaded DefOrderStep clears that reference, except while deserializing.
@@ -137,19 +137,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo propModified = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("CallNum"))
                         {
-                            propModified = PrimaryKeyChangeInfos["CallNum"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["CallNum"];
                         }
                         else
                         {
-                            propModified = new PrimaryKeyChangeInfo();
-                            propModified.PropertyName = "CallNum";
-                            propModified.OriginalValue = _callNum;
-                            PrimaryKeyChangeInfos.Add("CallNum", propModified);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "CallNum";
+                            primaryKeyChangeInfo.OriginalValue = _callNum;
+                            PrimaryKeyChangeInfos.Add("CallNum", primaryKeyChangeInfo);
                         }
-                        propModified.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // Same rule as for PartNum: a CallNum change that no longer matches the loaded
                     // DefOrderStep clears that reference, except while deserializing.
@@ -181,19 +181,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo propModified = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_Component"))
                         {
-                            propModified = PrimaryKeyChangeInfos["ID_Component"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Component"];
                         }
                         else
                         {
-                            propModified = new PrimaryKeyChangeInfo();
-                            propModified.PropertyName = "ID_Component";
-                            propModified.OriginalValue = _iD_Component;
-                            PrimaryKeyChangeInfos.Add("ID_Component", propModified);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Component";
+                            primaryKeyChangeInfo.OriginalValue = _iD_Component;
+                            PrimaryKeyChangeInfos.Add("ID_Component", primaryKeyChangeInfo);
                         }
-                        propModified.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // An ID_Component change that no longer matches the loaded Component clears
                     // that reference, except while deserializing, when the order of members is not

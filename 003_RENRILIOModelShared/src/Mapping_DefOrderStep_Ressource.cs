@@ -59,20 +59,20 @@ namespace RENRILIO.Model.Shared {
 						    PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 						}
 						
-						PrimaryKeyChangeInfo fKeyInfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
 						if(PrimaryKeyChangeInfos.ContainsKey("PartNum"))
 						{
-						    fKeyInfo = PrimaryKeyChangeInfos["PartNum"];
+						    primaryKeyChangeInfo = PrimaryKeyChangeInfos["PartNum"];
 						}
 						else
 						{
-							fKeyInfo = new PrimaryKeyChangeInfo();
-							fKeyInfo.PropertyName = "PartNum";
-							fKeyInfo.OriginalValue = _partNum;
-							PrimaryKeyChangeInfos.Add("PartNum", fKeyInfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "PartNum";
+							primaryKeyChangeInfo.OriginalValue = _partNum;
+							PrimaryKeyChangeInfos.Add("PartNum", primaryKeyChangeInfo);
 						}
 
-						fKeyInfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 					_partNum = value;
 					OnPropertyChanged("PartNum");
@@ -95,20 +95,20 @@ namespace RENRILIO.Model.Shared {
 						    PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 						}
 						
-						PrimaryKeyChangeInfo fKeyInfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
 						if(PrimaryKeyChangeInfos.ContainsKey("OrderStep"))
 						{
-						    fKeyInfo = PrimaryKeyChangeInfos["OrderStep"];
+						    primaryKeyChangeInfo = PrimaryKeyChangeInfos["OrderStep"];
 						}
 						else
 						{
-							fKeyInfo = new PrimaryKeyChangeInfo();
-							fKeyInfo.PropertyName = "OrderStep";
-							fKeyInfo.OriginalValue = _orderStep;
-							PrimaryKeyChangeInfos.Add("OrderStep", fKeyInfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "OrderStep";
+							primaryKeyChangeInfo.OriginalValue = _orderStep;
+							PrimaryKeyChangeInfos.Add("OrderStep", primaryKeyChangeInfo);
 						}
 
-						fKeyInfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 					_orderStep = value;
 					OnPropertyChanged("OrderStep");
@@ -131,20 +131,20 @@ namespace RENRILIO.Model.Shared {
 						    PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 						}
 						
-						PrimaryKeyChangeInfo fKeyInfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
 						if(PrimaryKeyChangeInfos.ContainsKey("CallNum"))
 						{
-						    fKeyInfo = PrimaryKeyChangeInfos["CallNum"];
+						    primaryKeyChangeInfo = PrimaryKeyChangeInfos["CallNum"];
 						}
 						else
 						{
-							fKeyInfo = new PrimaryKeyChangeInfo();
-							fKeyInfo.PropertyName = "CallNum";
-							fKeyInfo.OriginalValue = _callNum;
-							PrimaryKeyChangeInfos.Add("CallNum", fKeyInfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "CallNum";
+							primaryKeyChangeInfo.OriginalValue = _callNum;
+							PrimaryKeyChangeInfos.Add("CallNum", primaryKeyChangeInfo);
 						}
 
-						fKeyInfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 					_callNum = value;
 					OnPropertyChanged("CallNum");
@@ -167,20 +167,20 @@ namespace RENRILIO.Model.Shared {
 						    PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 						}
 						
-						PrimaryKeyChangeInfo fKeyInfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
 						if(PrimaryKeyChangeInfos.ContainsKey("ID_Ressource"))
 						{
-						    fKeyInfo = PrimaryKeyChangeInfos["ID_Ressource"];
+						    primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Ressource"];
 						}
 						else
 						{
-							fKeyInfo = new PrimaryKeyChangeInfo();
-							fKeyInfo.PropertyName = "ID_Ressource";
-							fKeyInfo.OriginalValue = _iD_Ressource;
-							PrimaryKeyChangeInfos.Add("ID_Ressource", fKeyInfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "ID_Ressource";
+							primaryKeyChangeInfo.OriginalValue = _iD_Ressource;
+							PrimaryKeyChangeInfos.Add("ID_Ressource", primaryKeyChangeInfo);
 						}
 
-						fKeyInfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 					// A loaded Ressource whose ID no longer matches is dropped, except during
 					// deserialization, when the fields arrive in no fixed order.

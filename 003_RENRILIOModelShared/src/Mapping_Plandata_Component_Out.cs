@@ -50,23 +50,23 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
 
-                        PrimaryKeyChangeInfo _primaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // The original value is captured only on the first change, so repeated
                         // edits keep the stored key and update only NewValue, e.g. 5 -> 7 -> 9
                         // records Original 5, New 9.
                         if (PrimaryKeyChangeInfos.ContainsKey("Callindex"))
                         {
-                            _primaryKeyChangeInfo = PrimaryKeyChangeInfos["Callindex"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["Callindex"];
                         }
                         else
                         {
-                            _primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            _primaryKeyChangeInfo.PropertyName = "Callindex";
-                            _primaryKeyChangeInfo.OriginalValue = _callindex;
-                            PrimaryKeyChangeInfos.Add("Callindex", _primaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "Callindex";
+                            primaryKeyChangeInfo.OriginalValue = _callindex;
+                            PrimaryKeyChangeInfos.Add("Callindex", primaryKeyChangeInfo);
                         }
 
-                        _primaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _callindex = value;
                     OnPropertyChanged("Callindex");
@@ -90,20 +90,20 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
 
-                        PrimaryKeyChangeInfo _primaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_Component"))
                         {
-                            _primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Component"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Component"];
                         }
                         else
                         {
-                            _primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            _primaryKeyChangeInfo.PropertyName = "ID_Component";
-                            _primaryKeyChangeInfo.OriginalValue = _iD_Component;
-                            PrimaryKeyChangeInfos.Add("ID_Component", _primaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Component";
+                            primaryKeyChangeInfo.OriginalValue = _iD_Component;
+                            PrimaryKeyChangeInfos.Add("ID_Component", primaryKeyChangeInfo);
                         }
 
-                        _primaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // A key that no longer matches the loaded Component drops the reference,
                     // keeping key and navigation consistent; during deserialization the order of

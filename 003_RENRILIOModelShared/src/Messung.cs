@@ -57,21 +57,21 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
 
-                        PrimaryKeyChangeInfo pi = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // After several changes the entry still holds the first OriginalValue and
                         // only its NewValue moves, so 5 to 7 to 9 is logged as 5 to 9.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         { // for this refresh the NewValue but keep the OriginalValue
-                            pi = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            pi = new PrimaryKeyChangeInfo();
-                            pi.PropertyName = "ID";
-                            pi.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", pi);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        pi.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     // The field is written after the log entry, because the entry reads the old
                     // value from _iD.

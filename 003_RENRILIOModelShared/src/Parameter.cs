@@ -104,21 +104,21 @@ namespace RENRILIO.Model.Shared
                                 // The first edit stores the pre-edit value; later edits only move
                                 // NewValue. Example: "A" to "B" to "C" gives OriginalValue "A",
                                 // NewValue "C".
-                                PrimaryKeyChangeInfo mapping = null;
+                                PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                                 if (PrimaryKeyChangeInfos.ContainsKey("Sektor"))
                                 {
-                                    mapping = PrimaryKeyChangeInfos["Sektor"];
+                                    primaryKeyChangeInfo = PrimaryKeyChangeInfos["Sektor"];
                                 }
                                 else
                                 {
-                                    mapping = new PrimaryKeyChangeInfo();
-                                    mapping.PropertyName = "Sektor";
+                                    primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                                    primaryKeyChangeInfo.PropertyName = "Sektor";
                                     // Read from the field before the assignment below; moving the
                                     // assignment up would record the new value as the original.
-                                    mapping.OriginalValue = _sektor;
-                                    PrimaryKeyChangeInfos.Add("Sektor", mapping);
+                                    primaryKeyChangeInfo.OriginalValue = _sektor;
+                                    PrimaryKeyChangeInfos.Add("Sektor", primaryKeyChangeInfo);
                                 }
-                                mapping.NewValue = value;
+                                primaryKeyChangeInfo.NewValue = value;
                             }
                         }
 
@@ -157,19 +157,19 @@ namespace RENRILIO.Model.Shared
                                     PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                                 }
     
-                                PrimaryKeyChangeInfo mapping = null;
+                                PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                                 if (PrimaryKeyChangeInfos.ContainsKey("Eintrag"))
                                 {
-                                    mapping = PrimaryKeyChangeInfos["Eintrag"];
+                                    primaryKeyChangeInfo = PrimaryKeyChangeInfos["Eintrag"];
                                 }
                                 else
                                 {
-                                    mapping = new PrimaryKeyChangeInfo();
-                                    mapping.PropertyName = "Eintrag";
-                                    mapping.OriginalValue = _eintrag;
-                                    PrimaryKeyChangeInfos.Add("Eintrag", mapping);
+                                    primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                                    primaryKeyChangeInfo.PropertyName = "Eintrag";
+                                    primaryKeyChangeInfo.OriginalValue = _eintrag;
+                                    PrimaryKeyChangeInfos.Add("Eintrag", primaryKeyChangeInfo);
                                 }
-                                mapping.NewValue = value;
+                                primaryKeyChangeInfo.NewValue = value;
                             }
                         }
 

@@ -38,19 +38,19 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
                         
-                        PrimaryKeyChangeInfo PrimaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if(PrimaryKeyChangeInfos.ContainsKey("PartNum"))
                         {
-                            PrimaryKeyChangeInfo = PrimaryKeyChangeInfos["PartNum"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["PartNum"];
                         }
                         else
                         {
-                            PrimaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            PrimaryKeyChangeInfo.PropertyName = "PartNum";
-                            PrimaryKeyChangeInfo.OriginalValue = _partNum;
-                            PrimaryKeyChangeInfos.Add("PartNum", PrimaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "PartNum";
+                            primaryKeyChangeInfo.OriginalValue = _partNum;
+                            PrimaryKeyChangeInfos.Add("PartNum", primaryKeyChangeInfo);
                         }
-                        PrimaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                         
                     }
                     _partNum = value;

@@ -37,19 +37,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ID";
-                            _updatedProperty.OriginalValue = this._iD;
-                            PrimaryKeyChangeInfos.Add("ID", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = this._iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD = value;
                     OnPropertyChanged("ID");
@@ -209,19 +209,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_Buchungssatz_Produktion"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ID_Buchungssatz_Produktion"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Buchungssatz_Produktion"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ID_Buchungssatz_Produktion";
-                            _updatedProperty.OriginalValue = this._iD_Buchungssatz_Produktion;
-                            PrimaryKeyChangeInfos.Add("ID_Buchungssatz_Produktion", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Buchungssatz_Produktion";
+                            primaryKeyChangeInfo.OriginalValue = this._iD_Buchungssatz_Produktion;
+                            PrimaryKeyChangeInfos.Add("ID_Buchungssatz_Produktion", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     if (!IsDeserializing)
                     {
@@ -254,19 +254,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ZyklusFaktor"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ZyklusFaktor"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ZyklusFaktor"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ZyklusFaktor";
-                            _updatedProperty.OriginalValue = this._zyklusFaktor;
-                            PrimaryKeyChangeInfos.Add("ZyklusFaktor", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ZyklusFaktor";
+                            primaryKeyChangeInfo.OriginalValue = this._zyklusFaktor;
+                            PrimaryKeyChangeInfos.Add("ZyklusFaktor", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _zyklusFaktor = value;
                     OnPropertyChanged("ZyklusFaktor");
@@ -292,19 +292,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_CounterClass"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ID_CounterClass"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_CounterClass"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ID_CounterClass";
-                            _updatedProperty.OriginalValue = this._iD_CounterClass;
-                            PrimaryKeyChangeInfos.Add("ID_CounterClass", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_CounterClass";
+                            primaryKeyChangeInfo.OriginalValue = this._iD_CounterClass;
+                            PrimaryKeyChangeInfos.Add("ID_CounterClass", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD_CounterClass = value;
                     OnPropertyChanged("ID_CounterClass");
@@ -330,19 +330,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID_CounterType"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ID_CounterType"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_CounterType"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ID_CounterType";
-                            _updatedProperty.OriginalValue = this._iD_CounterType;
-                            PrimaryKeyChangeInfos.Add("ID_CounterType", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_CounterType";
+                            primaryKeyChangeInfo.OriginalValue = this._iD_CounterType;
+                            PrimaryKeyChangeInfos.Add("ID_CounterType", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD_CounterType = value;
                     OnPropertyChanged("ID_CounterType");
@@ -573,19 +573,19 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo _updatedProperty = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            _updatedProperty = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            _updatedProperty = new PrimaryKeyChangeInfo();
-                            _updatedProperty.PropertyName = "ID";
-                            _updatedProperty.OriginalValue = this._iD;
-                            PrimaryKeyChangeInfos.Add("ID", _updatedProperty);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = this._iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        _updatedProperty.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD = value;
                     OnPropertyChanged("ID");

@@ -38,21 +38,21 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo pki = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // If the key changes several times, the first OriginalValue is kept and
                         // only NewValue moves on. Changing 5 to 7 and then to 9 records 5 to 9.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            pki = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            pki = new PrimaryKeyChangeInfo();
-                            pki.PropertyName = "ID";
-                            pki.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", pki);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        pki.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD = value;
                     OnPropertyChanged("ID");

@@ -56,21 +56,21 @@ namespace RENRILIO.Model.Shared {
                             {
                                 PrimaryKeyChangeInfos = new global::System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                             }
-                            PrimaryKeyChangeInfo priamryKeyChangeInfo = null;
+                            PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                             // Only the first change keeps OriginalValue; later ones just update
                             // NewValue, e.g. 3 to 4 to 8 gives Original 3, New 8.
                             if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                             {
-                                priamryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
+                                primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                             }
                             else
                             {
-                                priamryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                                priamryKeyChangeInfo.PropertyName = "ID";
-                                priamryKeyChangeInfo.OriginalValue = _iD;
-                                PrimaryKeyChangeInfos.Add("ID", priamryKeyChangeInfo);
+                                primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                                primaryKeyChangeInfo.PropertyName = "ID";
+                                primaryKeyChangeInfo.OriginalValue = _iD;
+                                PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                             }
-                            priamryKeyChangeInfo.NewValue = value;
+                            primaryKeyChangeInfo.NewValue = value;
                         }
                     }
                     _iD = value;

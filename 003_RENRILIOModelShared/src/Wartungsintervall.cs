@@ -49,22 +49,22 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo PrimaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // The first recorded change keeps the original value; later changes only
                         // overwrite NewValue. For example, ID 5 set to 7 and then to 9 is recorded
                         // as Original 5, New 9.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            PrimaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            PrimaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            PrimaryKeyChangeInfo.PropertyName = "ID";
-                            PrimaryKeyChangeInfo.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", PrimaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        PrimaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     _iD = value;
                     OnPropertyChanged("ID");

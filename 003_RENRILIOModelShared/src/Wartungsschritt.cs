@@ -47,22 +47,22 @@ namespace RENRILIO.Model.Shared
                         {
                             PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
                         }
-                        PrimaryKeyChangeInfo ChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         // Repeated key edits reuse the existing entry, so OriginalValue stays the
                         // first value and only NewValue moves. Example: 5 to 7 to 9 yields
                         // OriginalValue 5, NewValue 9.
                         if (PrimaryKeyChangeInfos.ContainsKey("ID"))
                         {
-                            ChangeInfo = PrimaryKeyChangeInfos["ID"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
                         }
                         else
                         {
-                            ChangeInfo = new PrimaryKeyChangeInfo();
-                            ChangeInfo.PropertyName = "ID";
-                            ChangeInfo.OriginalValue = _iD;
-                            PrimaryKeyChangeInfos.Add("ID", ChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID";
+                            primaryKeyChangeInfo.OriginalValue = _iD;
+                            PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
                         }
-                        ChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                     }
                     //PrimaryKey Update End
 

@@ -40,19 +40,19 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
                         
-                        PrimaryKeyChangeInfo PrimaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if(PrimaryKeyChangeInfos.ContainsKey("ID_Benutzergruppe"))
                         {
-                            PrimaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Benutzergruppe"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Benutzergruppe"];
                         }
                         else
                         {
-                            PrimaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            PrimaryKeyChangeInfo.PropertyName = "ID_Benutzergruppe";
-                            PrimaryKeyChangeInfo.OriginalValue = _iD_Benutzergruppe;
-                            PrimaryKeyChangeInfos.Add("ID_Benutzergruppe", PrimaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Benutzergruppe";
+                            primaryKeyChangeInfo.OriginalValue = _iD_Benutzergruppe;
+                            PrimaryKeyChangeInfos.Add("ID_Benutzergruppe", primaryKeyChangeInfo);
                         }
-                        PrimaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                         
                     }
                     if (!IsDeserializing)
@@ -87,19 +87,19 @@ namespace RENRILIO.Model.Shared
                             PrimaryKeyChangeInfos = new System.Collections.Generic.Dictionary<string, PrimaryKeyChangeInfo>();
                         }
                         
-                        PrimaryKeyChangeInfo PrimaryKeyChangeInfo = null;
+                        PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
                         if(PrimaryKeyChangeInfos.ContainsKey("ID_Gruppenrecht"))
                         {
-                            PrimaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Gruppenrecht"];
+                            primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID_Gruppenrecht"];
                         }
                         else
                         {
-                            PrimaryKeyChangeInfo = new PrimaryKeyChangeInfo();
-                            PrimaryKeyChangeInfo.PropertyName = "ID_Gruppenrecht";
-                            PrimaryKeyChangeInfo.OriginalValue = _iD_Gruppenrecht;
-                            PrimaryKeyChangeInfos.Add("ID_Gruppenrecht", PrimaryKeyChangeInfo);
+                            primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+                            primaryKeyChangeInfo.PropertyName = "ID_Gruppenrecht";
+                            primaryKeyChangeInfo.OriginalValue = _iD_Gruppenrecht;
+                            PrimaryKeyChangeInfos.Add("ID_Gruppenrecht", primaryKeyChangeInfo);
                         }
-                        PrimaryKeyChangeInfo.NewValue = value;
+                        primaryKeyChangeInfo.NewValue = value;
                         
                     }
                     if (!IsDeserializing)

@@ -70,22 +70,22 @@ namespace RENRILIO.Model.Shared {
 						    PrimaryKeyChangeInfos = new Dictionary<string, PrimaryKeyChangeInfo>();
 						}
 						
-						PrimaryKeyChangeInfo fKeyInfo = null;
+						PrimaryKeyChangeInfo primaryKeyChangeInfo = null;
 						// The first change keeps the original value and later changes only update
 						// NewValue. Changing 5 to 7 to 9 records original 5 and new 9.
 						if(PrimaryKeyChangeInfos.ContainsKey("ID"))
 						{
-						    fKeyInfo = PrimaryKeyChangeInfos["ID"];
+						    primaryKeyChangeInfo = PrimaryKeyChangeInfos["ID"];
 						}
 						else
 						{
-							fKeyInfo = new PrimaryKeyChangeInfo();
-							fKeyInfo.PropertyName = "ID";
-							fKeyInfo.OriginalValue = _iD;
-							PrimaryKeyChangeInfos.Add("ID", fKeyInfo);
+							primaryKeyChangeInfo = new PrimaryKeyChangeInfo();
+							primaryKeyChangeInfo.PropertyName = "ID";
+							primaryKeyChangeInfo.OriginalValue = _iD;
+							PrimaryKeyChangeInfos.Add("ID", primaryKeyChangeInfo);
 						}
 
-						fKeyInfo.NewValue = value;
+						primaryKeyChangeInfo.NewValue = value;
 					}
 					_iD = value;
 					OnPropertyChanged("ID");
