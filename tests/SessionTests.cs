@@ -6,7 +6,7 @@ using Xunit;
 namespace RENRILIO.Tests
 {
     /// <summary>
-    /// J01: a client opens a session; both contexts come up from the shipped metadata and the connection string.
+    /// a client opens a session; both contexts come up from the shipped metadata and the connection string.
     /// </summary>
     [Collection("Host")]
     public class SessionTests
