@@ -64,6 +64,9 @@ namespace RENRILIO.Tests
                 // Karfreitag 2049 ist der 16.04. (Ostern am 18.04.) und im Modell als Feiertag eingetragen
                 Assert.Equal(0, bde.getPossibleWorkTimeForAllShifts(new DateTime(2049, 4, 16), new DateTime(2049, 4, 16), zweischicht, 2999));
                 Assert.Equal(15, bde.getPossibleWorkTimeForAllShifts(new DateTime(2049, 4, 23), new DateTime(2049, 4, 23), zweischicht, 2999));
+                // Ein Ausnahmetag im Modell fällt aus der Berechnung mit den Standardtagen heraus
+                HostFixture.Sql("INSERT INTO [dbo].[Kal_Ausnahmetage] ([ID_Model], [Schicht], [Pos], [Anfang], [Ende], [Datum], [Dauer]) VALUES (@p0, 1, 1, '08:00', '10:00', '26.04.2049', 7200)", zweischicht);
+                Assert.Equal(0, bde.getPossibleWorkTimeForAllShifts(new DateTime(2049, 4, 26), new DateTime(2049, 4, 26), zweischicht, 2999));
             }
             finally
             {

@@ -212,7 +212,7 @@ namespace RENRILIO.Service.BAPI
 
         /// <summary>
         /// Returns true when the day is left out of the calculation, either because its public
-        /// holiday is entered in the model or because no exception day exists for it, and false
+        /// holiday is entered in the model or because an exception day exists for it, and false
         /// when shifts should be counted or a query fails.
         /// </summary>
         private bool isHolidayExistingAndExecuted(DateTime date, int workingHourModelID)
@@ -258,17 +258,18 @@ namespace RENRILIO.Service.BAPI
             {
                 // The date is matched as text in the form dd.MM.yyyy with the invariant culture,
                 // so exception days must be stored in exactly this form; any other spelling never
-                // matches.
-                exceptionDays = _context.Kal_Ausnahmetage.Where(h => h.ID_Model == workingHourModelID && h.Datum == date.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(h => h.Pos).ToList();
-                // Any exception day entry for this date means the day counts as a working day, so
-                // false is returned and the shifts are read.
+                // matches. The text is formed before the query, which can't translate ToString.
+                string datum = date.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                exceptionDays = _context.Kal_Ausnahmetage.Where(h => h.ID_Model == workingHourModelID && h.Datum == datum).OrderBy(h => h.Pos).ToList();
+                // Any exception day entry for this date means the day is left out, so true is
+                // returned and its standard shifts are not read.
                 if (exceptionDays.Count > 0)
                 {
-                    return false;
+                    return true;
                 }
                 else
                 {
-                    return true;
+                    return false;
                 }
             }
             catch (Exception exc)
