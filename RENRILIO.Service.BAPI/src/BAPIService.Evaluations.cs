@@ -503,7 +503,7 @@ namespace RENRILIO.Service.BAPI
 				return;
 
 			//BEGIN_20130704
-			sync_contextChange(this.contextBDE, entity);
+			_modifiedBDE.Enqueue(entity);
 			//END_20130704
 		}
 
@@ -513,9 +513,16 @@ namespace RENRILIO.Service.BAPI
 				return;
 
 			//BEGIN_20130704
-			sync_contextChange(contextRM, entity);
+			_modifiedRM.Enqueue(entity);
 
 			//END_20130704
+		}
+
+		private void sync_modifiedEntities(ObjectContext ctx, System.Collections.Concurrent.ConcurrentQueue<object> modified)
+		{
+			object entity;
+			while (ctx != null && modified.TryDequeue(out entity))
+				sync_contextChange(ctx, entity);
 		}
 
 		private void sync_contextChange(ObjectContext ctx, object entity)

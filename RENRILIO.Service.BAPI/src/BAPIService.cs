@@ -16,8 +16,25 @@ namespace RENRILIO.Service.BAPI
     {
         private const string BASE_PARENT_ID = "0";
 
-        private MData_VollIte_Entities contextRM;
-        private BDEEntities contextBDE;
+        private MData_VollIte_Entities _contextRM;
+        private BDEEntities _contextBDE;
+
+        // Entities saved by other sessions; they are refreshed on this session's own thread when it
+        // next uses its context, never on the thread of the session that saved them.
+        private readonly System.Collections.Concurrent.ConcurrentQueue<object> _modifiedRM = new System.Collections.Concurrent.ConcurrentQueue<object>();
+        private readonly System.Collections.Concurrent.ConcurrentQueue<object> _modifiedBDE = new System.Collections.Concurrent.ConcurrentQueue<object>();
+
+        private MData_VollIte_Entities contextRM
+        {
+            get { sync_modifiedEntities(_contextRM, _modifiedRM); return _contextRM; }
+            set { _contextRM = value; }
+        }
+
+        private BDEEntities contextBDE
+        {
+            get { sync_modifiedEntities(_contextBDE, _modifiedBDE); return _contextBDE; }
+            set { _contextBDE = value; }
+        }
 
         #region Methods
         /// <summary>
