@@ -80,7 +80,7 @@ namespace RENRILIO.Service.BAPI
         public List<MDEDATA> getMdeDataUnchecked()
         {
             // The first successful query is cached for the lifetime of this instance, so later
-            // calls never see new rows or rows marked in the meantime unless the cache is emptied.
+            // calls never see new rows or rows marked in the meantime until clearMDEDataList drops it.
             if (_lstmdedata != null)
             {
                 return _lstmdedata;
@@ -319,13 +319,13 @@ namespace RENRILIO.Service.BAPI
         }
 
         /// <summary>
-        /// Clears the cached list in place rather than dropping it, so later calls return the same
-        /// empty list and do not query again; callers holding the list also see it emptied.
+        /// Empties and drops the cached list, so the next call queries the unchecked records again.
         /// </summary>
         public void clearMDEDataList()
         {
             if (_lstmdedata != null)
                 _lstmdedata.Clear();
+            _lstmdedata = null;
         }
 
         #endregion
