@@ -3,15 +3,11 @@ using System.Runtime.Serialization;
 namespace RENRILIO.Service.BAPI
 {
     /// <summary>
-    /// IsReference keeps object identity when the same task is serialized more than once in a
-    /// graph.
+    /// Second piece of MaintenanceTaskInfo; the data contract, its known types and the ID stand in
+    /// MaintenanceTaskInfo.cs.
     /// </summary>
-    [DataContract(IsReference = true)]
-    [KnownType(typeof(MaintenanceTaskInfo))]
-    public class MaintenanceTaskInfo
+    public partial class MaintenanceTaskInfo
     {
-        [DataMember]
-        public string ID { get; internal set; }
         [DataMember]
         public string ParentID { get; internal set; }
         [DataMember]

@@ -8,7 +8,7 @@ namespace RENRILIO.Service.BAPI {
     /// </summary>
     [KnownType("GetKnownTypes")]
     [DataContract(IsReference = true)]
-    public class MaintenanceTaskInfo {
+    public partial class MaintenanceTaskInfo {
 
         [DataMember]
         public string ID { get; internal set; }
