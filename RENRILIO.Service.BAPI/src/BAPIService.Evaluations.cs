@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Data;
 using System.ServiceModel;
@@ -518,7 +519,7 @@ namespace RENRILIO.Service.BAPI
 			//END_20130704
 		}
 
-		private void sync_modifiedEntities(ObjectContext ctx, System.Collections.Concurrent.ConcurrentQueue<object> modified)
+		private void sync_modifiedEntities(ObjectContext ctx, ConcurrentQueue<object> modified)
 		{
 			object entity;
 			while (ctx != null && modified.TryDequeue(out entity))

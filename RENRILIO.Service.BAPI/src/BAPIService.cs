@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
@@ -21,8 +22,8 @@ namespace RENRILIO.Service.BAPI
 
         // Entities saved by other sessions; they are refreshed on this session's own thread when it
         // next uses its context, never on the thread of the session that saved them.
-        private readonly System.Collections.Concurrent.ConcurrentQueue<object> _modifiedRM = new System.Collections.Concurrent.ConcurrentQueue<object>();
-        private readonly System.Collections.Concurrent.ConcurrentQueue<object> _modifiedBDE = new System.Collections.Concurrent.ConcurrentQueue<object>();
+        private readonly ConcurrentQueue<object> _modifiedRM = new ConcurrentQueue<object>();
+        private readonly ConcurrentQueue<object> _modifiedBDE = new ConcurrentQueue<object>();
 
         private MData_VollIte_Entities contextRM
         {
